@@ -1,0 +1,8 @@
+public class TransitionTimeArgs
+{
+	public TransitionTimeArgs ()
+	{ 
+	}
+	
+	public float time;
+}
