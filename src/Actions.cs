@@ -254,7 +254,7 @@ public class ActionManager
 	
 	private void checkForEndGame(GameState gs)
 	{
-		if (gs.getOutcome() != GameState.GameOutcome.GS_NONE) return;
+		if (gs.getOutcome() != GameOutcome.GO_None) return;
 		
 		if (gs.isInCheckmateCondition())
 		{

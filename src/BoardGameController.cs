@@ -107,7 +107,7 @@ public class BoardGameController : MonoBehaviour
 
 		// A finished online game plays its replay. A public replay skips straight to the end; any
 		// other finished game waits for the player to press skip.
-		if (_gameState.getOutcome() != GameOutcome.GO_NA && _gameState.isOnline() == true)
+		if (_gameState.getOutcome() != GameOutcome.GO_None && _gameState.isOnline() == true)
 		{ // backward compat: game is complete, play replay if available
 			GameStateService gss = GameStateService.instance;
 			if (gss.canPlayReplay() == true)

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-public class GameConstants : MonoBehaviour
+public partial class GameConstants : MonoBehaviour
 {
 	public static bool isLiteVersion = true;
 	

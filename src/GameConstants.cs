@@ -5,7 +5,7 @@ using System.IO;
 /// Static fields rather than const, so callers read these values at run time and a change here
 /// reaches every reader with no inlined copies left behind.
 /// </summary>
-public class GameConstants {
+public partial class GameConstants {
    
 
 	//COST OF MOVING

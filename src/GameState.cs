@@ -153,7 +153,7 @@ public class GameState
 				_tiles[k, j] = tile;
 				Pawn pawn = data.getPawn(k, j);
 				// Board entries with no role or no team are empty cells and create no pawn.
-				if (pawn.role != PawnClass.PC_NONE && pawn.team != TeamSide.TS_none)
+				if (pawn.role != PawnClass.PC_NIL && pawn.team != TeamSide.TS_NULL)
 				{
 					Pawn p = GameDataFunctions.CreatePawn(pawn.color, pawn.role, pawn.race, pawn.owner, pawn.team, !useUnitStats);
 					// Without unit stats, the pawn keeps the defaults from CreatePawn. With them,

@@ -489,7 +489,7 @@ public static class GameStateUtil
 		if(!g_savingLocalGame)
 		{
 			localGameSaves[gsKey] = new ProxyString(gameStateStr);
-			if(gameOutcome != GameOutcome.NONE_YET)
+			if(gameOutcome != GameOutcome.GO_None)
 			{
 				localGameSaves.Remove(gsKey);
 			}
@@ -498,7 +498,7 @@ public static class GameStateUtil
 		{
 			// A finished offline match is removed from the local dictionary. An unfinished one is
 			// added or replaced under its local key.
-			if(gameOutcome != GameOutcome.NONE_YET)
+			if(gameOutcome != GameOutcome.GO_None)
 			{
 				//remove it from the cache since it is over now
 				g_gameStateKey = string.Empty;
@@ -632,7 +632,7 @@ public static class GameStateUtil
 	/// </summary>
 	public static bool ShouldReadGameStateFromDisk(string roomID, int turnCount, GameOutcome outcome)
 	{
-		if(outcome != GameOutcome.NONE_YET)
+		if(outcome != GameOutcome.GO_None)
 		{
 			ProxyObject localGameSaves = GetLocalGameSavesFile() as ProxyObject;
 			if(localGameSaves != null && localGameSaves.ContainsKey(roomID))
@@ -792,7 +792,7 @@ public static class GameStateUtil
 				continue;
 			}
 			GameOutcome outcome = (GameOutcome)(int)turnMap["outcome"];
-			if(outcome != GameOutcome.NONE_YET)
+			if(outcome != GameOutcome.GO_None)
 			{
 				//this is the same in both lists, its just to see them over when viewing the
 				//games over list

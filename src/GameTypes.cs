@@ -1,4 +1,16 @@
 /// <summary>
+/// Stored as a number in saves and server turn data: 0 means the game goes on.
+/// </summary>
+public enum GameOutcome
+{
+	GO_None = 0,
+	GO_Player1Wins,
+	GO_Player2Wins,
+	GO_Team1Wins,
+	GO_Team2Wins
+}
+
+/// <summary>
 /// Values start at 1, so GS_Invited is 1 and GS_PassNPlay is 8. default(GameStatus) is 0, which
 /// matches no member.
 /// </summary>

@@ -2,6 +2,61 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+public delegate void Callback();
+public delegate void Callback<T>(T arg1);
+public delegate void Callback<T, U>(T arg1, U arg2);
+public delegate void Callback<T, U, V>(T arg1, U arg2, V arg3);
+
+/// <summary>
+/// Events with no argument, in a table of their own.
+/// </summary>
+public static class Messenger
+{
+	static Dictionary<string, Delegate> eventTable = new Dictionary<string, Delegate>();
+	
+	public static void AddListener(string eventType, Callback handler)
+	{
+		lock(eventTable)
+		{
+			if(!eventTable.ContainsKey(eventType))
+			{
+				eventTable.Add(eventType, null);
+			}
+			
+			eventTable[eventType] = (Callback)System.Delegate.Combine((Callback)eventTable[eventType], handler);
+		}
+	}
+	
+	public static void RemoveListener(string eventType, Callback handler)
+	{
+		lock(eventTable)
+		{
+			if(eventTable.ContainsKey(eventType))
+			{
+				eventTable[eventType] = (Callback)Delegate.Remove((Callback)eventTable[eventType], handler);
+				
+				if(eventTable[eventType] == null)
+				{
+					eventTable.Remove(eventType);
+				}
+			}
+		}
+	}
+	
+	public static void Invoke(string eventType)
+	{
+		Delegate delegates;
+		if(eventTable.TryGetValue(eventType, out delegates))
+		{
+			Callback action = (Callback) delegates;
+			if(action != null)
+			{
+				action();
+			}
+		}
+	}
+}
+
 /// <summary>
 /// One table per type argument, so listeners registered under Messenger&lt;int&gt; never hear
 /// Invoke on Messenger&lt;float&gt; even with the same event name.

@@ -132,6 +132,51 @@ public static class Preferences
 	}
 
 	/// <summary>
+	/// Reads the file on every call; a missing or unreadable file means no game was viewed.
+	/// </summary>
+	public static bool IsGameInViewedList( string gameKey )
+	{
+		var jsonArray = LoadViewListCacheJSON().ToJSONValue() as ProxyArray;
+		if ( jsonArray != null )
+		{
+			foreach ( Variant key in jsonArray )
+			{
+				if ( (string)key == gameKey )
+				{
+					return true;
+				}
+			}
+		}
+
+		return false;
+	}
+
+	/// <summary>
+	/// Keeps the kMaxViewListCount most recently added keys; the oldest is dropped first.
+	/// </summary>
+	public static void AddGameToViewedList( string gameKey )
+	{
+		if ( IsGameInViewedList( gameKey ) )
+		{
+			return;
+		}
+
+		var jsonArray = LoadViewListCacheJSON().ToJSONValue() as ProxyArray;
+		if ( jsonArray == null )
+		{
+			jsonArray = new ProxyArray();
+		}
+
+		jsonArray.Add( new ProxyString( gameKey ) );
+		if ( jsonArray.Count > kMaxViewListCount )
+		{
+			jsonArray.RemoveAt(0);
+		}
+
+		SaveViewListCache( jsonArray );
+	}
+
+	/// <summary>
 	/// Null when the file is missing or its content is not a JSON object.
 	/// </summary>
 	static ProxyObject LoadTutorialProgress()

@@ -38,7 +38,7 @@ public class SelectEnemyUnitAction : IAction
 		}
 		
 		// no selecting opponents units when game is over
-		if (gs.getOutcome() != GameOutcome.IN_PROGRESS)
+		if (gs.getOutcome() != GameOutcome.GO_None)
 		{
 			return false;
 		}

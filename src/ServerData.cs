@@ -17,7 +17,7 @@ public class ServerData : MonoBehaviour {
 	/// </summary>
 	public static string Domain { 
 		get {
-			return "https://game-server.example/outwitters";
+			return System.Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "https://game-server.example/outwitters";
 		}
 	}
 

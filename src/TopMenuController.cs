@@ -161,7 +161,7 @@ public class TopMenuController : MonoBehaviour {
 		GameState gs = GameStateService.GetCurrentGameState();
 		
 		if (gs.isInReplay()) return;
-		if(gs.getOutcome() != GameState.Outcome.IN_PROGRESS) return;
+		if(gs.getOutcome() != GameOutcome.GO_None) return;
 
 		Player localP = gs.getCurrentPlayer();
 
@@ -180,7 +180,7 @@ public class TopMenuController : MonoBehaviour {
 		GameState gs = GameStateService.GetCurrentGameState();
 
 		if(gs.isInReplay()) return;
-		if(gs.getOutcome() != GameState.Outcome.IN_PROGRESS) return;
+		if(gs.getOutcome() != GameOutcome.GO_None) return;
 
 		HideMovePopUp();
 
@@ -279,7 +279,7 @@ public class TopMenuController : MonoBehaviour {
 
 		if(gs.isPublicReplay()) return; // don't go into giveUpDialoge if you're in publicReplay
 
-		if(gs.getOutcome() != GameState.Outcome.IN_PROGRESS) return;
+		if(gs.getOutcome() != GameOutcome.GO_None) return;
 
 		if(gs.isInReplay()) return;
 
@@ -297,7 +297,7 @@ public class TopMenuController : MonoBehaviour {
 		GameState gs = GameStateService.GetCurrentGameState();
 
 		if(gs.isInReplay()) return;
-		if(gs.getOutcome() != GameState.Outcome.IN_PROGRESS) return;
+		if(gs.getOutcome() != GameOutcome.GO_None) return;
 
 		Player thisPlayer = null;
 		if(gs.isOnline()) {

@@ -290,7 +290,7 @@ public class TurnListCacheService : IService, IUpdateableService {
                     if (gcId == GameCenterService.GetLocalPlayerGCID()) {
                         bool isInvited = ((int)player["isInvited"] == 1);
                         if (isInvited) {
-                            if (outcome == GameOutcome.GO_IN_PROGRESS) {
+                            if (outcome == GameOutcome.GO_None) {
                                 room["isInvited"] = new TinyJSON.ProxyNumber(1);
                                 if (currentPlayerIndex != i) {
                                     dirtyList.Add(room);
@@ -400,7 +400,7 @@ public class TurnListCacheService : IService, IUpdateableService {
     /// </summary>
     private GameStatus getGameStatus (bool myTurn, GameOutcome outcome, TinyJSON.ProxyObject roomData) {
         GameStatus gameStatus = GameStatus.GS_TheirTurn;
-        if (outcome == GameOutcome.GO_IN_PROGRESS) {
+        if (outcome == GameOutcome.GO_None) {
             if (myTurn) {
                 gameStatus = GameStatus.GS_MyTurn;
             } else {
@@ -459,7 +459,7 @@ public class TurnListCacheService : IService, IUpdateableService {
 
             if (roomToUpdate != null) {
                 // A finished game that still has placeholder seats is removed rather than updated.
-                if (gs.getOutcome() != GameOutcome.GO_IN_PROGRESS && gs.hasPlaceholderPlayers()) {
+                if (gs.getOutcome() != GameOutcome.GO_None && gs.hasPlaceholderPlayers()) {
                     _roomList.Remove(roomToUpdate);
                     return;
                 } else {

@@ -1,0 +1,44 @@
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+
+/// <summary>
+/// The signed-in local player of the social platform.
+/// </summary>
+public class GameCenterService : IService {
+	private string _name;
+
+	public GameCenterService() {}
+
+	public static GameCenterService instance { get; set; }
+
+	public void init() {
+	}
+
+	public void onRemove() {
+	}
+
+	public void cleanUp() {
+	}
+
+	public void onResumeFromBackground() {
+	}
+
+	public string Name {
+		get { return _name; }
+		set { _name = value; }
+	}
+
+	public bool isSignedIn() {
+		return Social.localUser != null && Social.localUser.authenticated;
+	}
+
+	/// <summary>
+	/// Empty while nobody is signed in.
+	/// </summary>
+	public static string GetLocalPlayerGCID() {
+		if (instance == null || !instance.isSignedIn()) {
+			return string.Empty;
+		}
+		return Social.localUser.id;
+	}
+}

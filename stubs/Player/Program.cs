@@ -1,0 +1,49 @@
+// Stand-in for the Unity player: builds what the game's first scene holds and runs the frame loop.
+//   dotnet run --project stubs/Player -- --frames 120 --data <dir>
+using System;
+using System.Diagnostics;
+using System.Threading;
+using UnityEngine;
+
+public static class FirstScene
+{
+	/// <summary>The objects the first scene holds, as the engine would load them.</summary>
+	public static void Load()
+	{
+		GameObject startUp = new GameObject("StartUpGame");
+		startUp.AddComponent<StartUpGame>().LevelToLoad = "MainMenu";
+
+		GameObject services = new GameObject("ServiceBootStrap");
+		services.AddComponent<ServiceLocator>();
+		services.AddComponent<ServiceBootStrap>();
+
+		new GameObject("SYVEVOWebService").AddComponent<SYVEVOWebService>();
+
+		new GameObject("UIBootStrap").AddComponent<UIBootStrap>();
+	}
+}
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		int frames = 120;
+		for (int i = 0; i + 1 < args.Length; i++)
+		{
+			if (args[i] == "--frames") frames = int.Parse(args[i + 1]);
+			if (args[i] == "--data") UnityEngine.Application.persistentDataPath = args[i + 1];
+		}
+
+		FirstScene.Load();
+		Stopwatch clock = Stopwatch.StartNew();
+		for (int frame = 1; frame <= frames && !UnityEngine.Application.quitRequested; frame++)
+		{
+			Engine.RunFrame();
+			// Frames keep real time at 60 per second, so answers from the network come in as they would.
+			int wait = (int)(frame * 1000L / 60 - clock.ElapsedMilliseconds);
+			if (wait > 0) Thread.Sleep(wait);
+		}
+		Console.WriteLine("Ran " + frames + " frames; level " + UnityEngine.Application.loadedLevelName);
+		return 0;
+	}
+}

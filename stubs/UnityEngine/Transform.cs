@@ -1,0 +1,84 @@
+// Stand-in for Unity's Transform: a parent/child tree with position, rotation and scale.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Transform : Component, IEnumerable
+	{
+		internal readonly List<Transform> children = new List<Transform>();
+		Transform parentTransform;
+		public Vector3 localPosition = Vector3.zero;
+		public Vector3 localScale = Vector3.one;
+		public Quaternion localRotation = Quaternion.identity;
+
+		public Transform parent
+		{
+			get { return parentTransform; }
+			set { SetParent(value); }
+		}
+
+		public void SetParent(Transform value) { SetParent(value, true); }
+
+		public void SetParent(Transform value, bool worldPositionStays)
+		{
+			Vector3 world = position;
+			if (parentTransform != null) parentTransform.children.Remove(this);
+			parentTransform = value;
+			if (value != null) value.children.Add(this);
+			if (worldPositionStays) position = world;
+		}
+
+		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
+		public int childCount { get { return children.Count; } }
+		public Transform GetChild(int index) { return children[index]; }
+		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
+
+		public Transform Find(string childName)
+		{
+			foreach (Transform c in children) if (c.name == childName) return c;
+			return null;
+		}
+
+		public void DetachChildren() { foreach (Transform c in new List<Transform>(children)) c.parent = null; }
+
+		public Vector3 lossyScale
+		{
+			get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
+		}
+
+		public Vector3 position
+		{
+			get { return TransformPointOfParent(localPosition); }
+			set { localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
+		}
+
+		Vector3 TransformPointOfParent(Vector3 p) { return parentTransform == null ? p : parentTransform.TransformPoint(p); }
+
+		public Quaternion rotation
+		{
+			get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
+			set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+		}
+
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+
+		public Vector3 TransformPoint(Vector3 p) { return TransformPointOfParent(localRotation * Vector3.Scale(localScale, p) + localPosition); }
+
+		public Vector3 InverseTransformPoint(Vector3 p)
+		{
+			Vector3 local = (parentTransform == null ? p : parentTransform.InverseTransformPoint(p)) - localPosition;
+			local = Quaternion.Inverse(localRotation) * local;
+			return new Vector3(Div(local.x, localScale.x), Div(local.y, localScale.y), Div(local.z, localScale.z));
+		}
+
+		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
+
+		public Matrix4x4 localToWorldMatrix { get { return Matrix4x4.TRS(position, rotation, lossyScale); } }
+
+		public void Translate(Vector3 delta) { position = position + delta; }
+		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
+		public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
+	}
+}

@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>A new start of the player: an empty scene, a new data folder, no loaded preferences.</summary>
+public abstract class Fresh : IDisposable
+{
+	protected readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+	protected Fresh()
+	{
+		Engine.Reset();
+		Resources.Clear();
+		Application.persistentDataPath = DataDir;
+		Preferences.g_prefs = null;
+		Preferences.g_tutorialProgress = null;
+		GameStateUtil.SetDataPath(DataDir);
+	}
+
+	/// <summary>The player quits and starts again on the same device.</summary>
+	protected void Relaunch()
+	{
+		Engine.Reset();
+		Preferences.g_prefs = null;
+		Preferences.g_tutorialProgress = null;
+	}
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		if (Directory.Exists(DataDir)) Directory.Delete(DataDir, true);
+	}
+}

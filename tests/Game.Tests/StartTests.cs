@@ -1,0 +1,103 @@
+using System.IO;
+using TinyJSON;
+using UnityEngine;
+using Xunit;
+
+public class StartTests : Fresh
+{
+	string PrefsFile { get { return Path.Combine(DataDir, "owprefs.dat"); } }
+
+	[Fact]
+	public void FirstSceneRegistersAndInitialisesEveryServiceAndRecordsTheFirstRun()
+	{
+		FirstScene.Load();
+		Engine.RunFrames(3);
+
+		Assert.Equal("timeManager", TimerManager.instance.Name);
+		Assert.Equal("DLCService", DLCService.instance.Name);
+		Assert.Equal("AudioService", AudioService.instance.Name);
+		Assert.Equal("AnalyticsService", AnalyticsService.instance.Name);
+		Assert.Equal("gameState", GameStateService.instance.Name);
+		Assert.Equal("outwittersOnline", OutwittersOnlineService.instance.Name);
+		Assert.Equal("gameCenter", GameCenterService.instance.Name);
+		Assert.Equal("turnListCache", TurnListCacheService.instance.Name);
+		Assert.True(GoogleAnalytics.IsTracking);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.NotNull(Object.FindObjectOfType<ServiceLocator>());
+
+		Assert.True(File.Exists(PrefsFile));
+		ProxyObject saved = JSON.Load(File.ReadAllText(PrefsFile)) as ProxyObject;
+		Assert.True(saved.ContainsKey(Preferences.kFirstRunVersionKey));
+	}
+
+	[Fact]
+	public void NextLaunchReadsThePreferencesBackAndAppliesTheirVolumes()
+	{
+		FirstScene.Load();
+		Engine.RunFrames(2);
+		Preferences.SetMusicVolume(0.25f);
+		Preferences.SetSFXVolume(0.5f);
+		Preferences._SavePreferences();
+
+		Relaunch();
+		AudioService.instance.setMusicVolume(1f);
+		AudioService.instance.setSFXVolume(1f);
+		FirstScene.Load();
+		Engine.RunFrames(2);
+
+		Assert.Equal(0.25f, MasterAudio.PlaylistMasterVolume);
+		Assert.Equal(0.25f, PlaylistController.InstanceByName("MusicController", true).PlaylistVolume);
+		Assert.Equal(0.5f, MasterAudio.MasterVolumeLevel);
+		Assert.Equal(0.5f, PlaylistController.InstanceByName("soundscapeController", true).PlaylistVolume);
+		// The package's build, learnt on the first launch, is the version recorded on this one.
+		Assert.Equal("1", (string)Preferences.GetPreferenceValue(Preferences.kFirstRunVersionKey));
+		Assert.False(Preferences.IsFirstRunOnThisVersion());
+	}
+
+	class CountingService : IUpdateableService
+	{
+		public int updates, inits;
+		public string Name { get; set; }
+		public void init() { inits++; }
+		public void update() { updates++; }
+		public void onRemove() { }
+		public void cleanUp() { }
+		public void onResumeFromBackground() { }
+	}
+
+	[Fact]
+	public void ServiceLocatorUpdatesItsUpdateableServicesEachFrame()
+	{
+		ServiceLocator locator = new GameObject("services").AddComponent<ServiceLocator>();
+		CountingService counting = new CountingService();
+		locator.addService(counting, "counting");
+		locator.initServices();
+
+		Engine.RunFrames(5);
+
+		Assert.Equal(1, counting.inits);
+		Assert.Equal(5, counting.updates);
+	}
+
+	[Fact]
+	public void TimerRegisteredWithTimerManagerExpiresAfterItsTimeAndIsRemoved()
+	{
+		FirstScene.Load();
+		Timer timer = new Timer(1, false);
+		TimerManager.instance.registerTimerWithRealTime(timer);
+		timer.start();
+
+		Engine.RunFrames(55);
+		Assert.False(timer.isExpired());
+		Engine.RunFrames(10);
+		Assert.True(timer.isExpired());
+
+		var timers = (System.Collections.Generic.List<Timer>)typeof(TimerManager)
+			.GetField("_realTimers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+			.GetValue(TimerManager.instance);
+		Assert.Contains(timer, timers);
+		timer.markForDelete();
+		Engine.RunFrames(1);
+		Assert.DoesNotContain(timer, timers);
+	}
+}
