@@ -34,7 +34,7 @@ public class AStar
 		_openList = new List<ANode>();
 		_closedList = new List<ANode>();
 		_invalidBitMask = new BitArray(GameConstants.kNUMOFLOGICALTYPES);
-		_homeTeam = TeamSide.TS_TEAM0;
+		_homeTeam = TeamSide.TS_NULL;
 		_logicalTypes = new List<TileLogicalType>();
 		_endTile = null;
 	}
@@ -255,9 +255,9 @@ public class AStar
 	
 	private bool isTileOccupiedByEnemy(TileInstance tile)
 	{
-		// With TS_TEAM0 as home, which is the default until setHomeTeam is called, no tile counts
-		// as blocked by enemies.
-		if(_homeTeam == TeamSide.TS_TEAM0)
+		// With no home team (TS_NULL), which is the default until setHomeTeam is called, no tile
+		// counts as blocked by enemies.
+		if(_homeTeam == TeamSide.TS_NULL)
 		{
 			return false;
 		}

@@ -47,7 +47,7 @@ public static class Actions
 		if(gs.isOnline() )
 		{
 			// The win award is unlocked only when the winner shares a team with the local player.
-			if(winner.team == gs.getPlayer(GameCenterService.instance.getLocalPlayerGCID()).team)
+			if(winner.team == gs.getPlayer(GameCenterService.GetLocalPlayerGCID()).team)
 			{
 				AwardService.instance.UnlockAward(AwardService.AWARD_WIN);
 			}

@@ -89,7 +89,7 @@ public class BoardGameController : MonoBehaviour
 
 		if (addReplayFirstState)
 		{ // seed the board
-			TimelineStateData tsData = GameStateTimeline.CreateStateTimelineData(_gameState);
+			GSTimelineData tsData = GameStateTimeline.CreateStateTimelineData(_gameState);
 			_gameState.pushOntoTimeline(tsData);
 		}
 

@@ -41,6 +41,18 @@ public static class CoreUtil
 		return _versionName ?? PlayerPrefs.GetString(kVersionNameKey, string.Empty);
 	}
 
+	/// <summary>
+	/// The text of a file shipped in Resources, e.g. "GameData/Maps/mapOrderList.json"; null when
+	/// there is none.
+	/// </summary>
+	public static string LoadText(string path)
+	{
+		string resourceName = path.Replace(System.IO.Path.DirectorySeparatorChar, '/');
+		resourceName = resourceName.Substring(0, resourceName.Length - System.IO.Path.GetExtension(resourceName).Length);
+		TextAsset asset = Resources.Load<TextAsset>(resourceName);
+		return asset == null ? null : asset.text;
+	}
+
 	public static void SetAppBadgeNumber(int number)
 	{
 		_appBadgeNumber = number;

@@ -870,8 +870,8 @@ public class GameDataFunctions
     public static bool IsTileWalkableType(TileInstance tile)
     {
 
-        // Empty, capture and spawn tiles are walkable. Base tiles and walls are not.
-        if (tile.logicalType == TileLogicalType.LT_NONE || IsTileCaptureType(tile) || IsTileSpawnType(tile))
+        // Ground, capture and spawn tiles are walkable. Off-map tiles, base tiles and walls are not.
+        if (tile.logicalType == TileLogicalType.LT_GROUND || IsTileCaptureType(tile) || IsTileSpawnType(tile))
         {
             return true;
         }

@@ -62,11 +62,11 @@ public class InviteSetupController : MonoBehaviour {
 	public string Race {
 		get {
 			if (_gameType == "1v1") {
-				return GameDataFunctions.GetRaceToString((RaceType)raceChooser1v1.CurrentRace);	
+				return GameDataFunctions.GetRaceToString((TeamRace)raceChooser1v1.CurrentRace);	
 			} else if (_gameType == "2v2") {
-				return GameDataFunctions.GetRaceToString((RaceType)raceChooser2v2.CurrentRace);	
+				return GameDataFunctions.GetRaceToString((TeamRace)raceChooser2v2.CurrentRace);	
 			}
-			return GameDataFunctions.GetRaceToString((RaceType)raceChooser1v1.CurrentRace);
+			return GameDataFunctions.GetRaceToString((TeamRace)raceChooser1v1.CurrentRace);
 		}
 	}
 
