@@ -1,3 +1,5 @@
+using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -51,6 +53,48 @@ public static class CoreUtil
 		resourceName = resourceName.Substring(0, resourceName.Length - System.IO.Path.GetExtension(resourceName).Length);
 		TextAsset asset = Resources.Load<TextAsset>(resourceName);
 		return asset == null ? null : asset.text;
+	}
+
+	/// <summary>
+	/// How long before now a timestamp (GameConstants.kTimestampFormat) was, e.g. "5 minutes ago";
+	/// under a minute, or unreadable, is "Moments ago".
+	/// </summary>
+	public static string GetNaturalLanguageTimeAgo(DateTime now, string timestamp)
+	{
+		TimeSpan ago = TimeSince(now, timestamp);
+		if (ago.TotalMinutes < 1) return "Moments ago";
+		if (ago.TotalHours < 1) return Plural((int)ago.TotalMinutes, "minute") + " ago";
+		if (ago.TotalDays < 1) return Plural((int)ago.TotalHours, "hour") + " ago";
+		if (ago.TotalDays < 7) return Plural((int)ago.TotalDays, "day") + " ago";
+		return Plural((int)(ago.TotalDays / 7), "week") + " ago";
+	}
+
+	/// <summary>
+	/// The short form for chat: "now", "5m", "3h", "2d", "1w".
+	/// </summary>
+	public static string GetNaturalLanguageTimeAgoShortHand(DateTime now, string timestamp)
+	{
+		TimeSpan ago = TimeSince(now, timestamp);
+		if (ago.TotalMinutes < 1) return "now";
+		if (ago.TotalHours < 1) return (int)ago.TotalMinutes + "m";
+		if (ago.TotalDays < 1) return (int)ago.TotalHours + "h";
+		if (ago.TotalDays < 7) return (int)ago.TotalDays + "d";
+		return (int)(ago.TotalDays / 7) + "w";
+	}
+
+	private static TimeSpan TimeSince(DateTime now, string timestamp)
+	{
+		DateTimeOffset then;
+		if (timestamp == null || !DateTimeOffset.TryParse(timestamp, CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out then))
+		{
+			return TimeSpan.Zero;
+		}
+		return new DateTimeOffset(now) - then;
+	}
+
+	private static string Plural(int count, string unit)
+	{
+		return count + " " + unit + (count == 1 ? "" : "s");
 	}
 
 	public static void SetAppBadgeNumber(int number)

@@ -41,4 +41,31 @@ public class GameCenterService : IService {
 		}
 		return Social.localUser.id;
 	}
+
+	/// <summary>
+	/// The signed-in player's display name; empty while nobody is signed in.
+	/// </summary>
+	public static string GetLocalPlayerGCAlias() {
+		if (instance == null || !instance.isSignedIn()) {
+			return string.Empty;
+		}
+		return Social.localUser.userName;
+	}
+
+	/// <summary>
+	/// A friend on the social platform or one added on this device.
+	/// </summary>
+	public bool IsFriend(string gcID) {
+		if (LocalFriendsList.instance.IsFriend(gcID)) {
+			return true;
+		}
+		if (isSignedIn() && Social.localUser.friends != null) {
+			foreach (IUserProfile friend in Social.localUser.friends) {
+				if (friend.id == gcID) {
+					return true;
+				}
+			}
+		}
+		return false;
+	}
 }

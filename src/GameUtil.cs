@@ -8,18 +8,18 @@ public static class GameUtil
 	
 	public static void ShowServerError(string errMsg)
 	{
-		UIPopUpController.ShowAlert("Connection Error", errMsg, true);
+		UIPopUpController.ShowAlert("Connection Error", errMsg, true, null, null);
 	}
 
 	public static void ShowServerError(string title, string msg)
 	{
-		UIPopUpController.ShowAlert(title, msg, true);
+		UIPopUpController.ShowAlert(title, msg, true, null, null);
 	}
 
 
 	public static void ShowAlert(string title, string msg)
 	{
-		UIPopUpController.ShowAlert(title, msg, true);
+		UIPopUpController.ShowAlert(title, msg, true, null, null);
 	}
 	
 	/// <summary>
@@ -64,7 +64,7 @@ public static class GameUtil
 	public static string GetDeviceID()
 	{
 		// The ID is created once and reused from preferences, so it stays stable for this install.
-		Variant deviceIDvar = Preferences.GetPreferenceValue("uniqueID");
+		TinyJSON.Variant deviceIDvar = Preferences.GetPreferenceValue("uniqueID");
 		if(deviceIDvar != null)
 		{
 			return deviceIDvar.ToString();

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using TinyJSON;
 
 /// <summary>
 /// The game's client of its online server: each call is one SYVEVOWebRequest.
@@ -8,6 +9,11 @@ public class OutwittersOnlineService : IService {
 	private static OutwittersOnlineService _instance;
 	private string _name;
 	private bool _unlockOnSignIn;
+	private static bool _isFetchingReplay;
+	private static bool _isLoadingFromRemoteNotification;
+	private ProxyObject _fetchedReplay;
+	private string _chatRoomKey;
+	private ProxyArray _chatData = new ProxyArray();
 
 	public OutwittersOnlineService() {}
 
@@ -52,6 +58,106 @@ public class OutwittersOnlineService : IService {
 	public void viewTurns(Action<bool, SYVEVOWebResponse> callback) {
 		SYVEVOWebRequest request = new SYVEVOWebRequest("/viewTurns", "GET");
 		request.RequestData["gcID"] = GameCenterService.GetLocalPlayerGCID();
+		request.Send(callback);
+	}
+
+	public static bool IsFetchingReplay() {
+		return _isFetchingReplay;
+	}
+
+	public static void SetIsFetchingReplayInProgress() {
+		_isFetchingReplay = true;
+	}
+
+	/// <summary>
+	/// Set when the app was opened from a turn notification.
+	/// </summary>
+	public static bool IsLoadingFromRemoteNotification() {
+		return _isLoadingFromRemoteNotification;
+	}
+
+	public static void ClearRemoteNotification() {
+		_isLoadingFromRemoteNotification = false;
+	}
+
+	/// <summary>
+	/// A public replay by its game id: {"viewResponse":{"foundRoom":..., "reason":..., ...}}.
+	/// </summary>
+	public void fetchPublicReplay(string gameId, Action<bool, SYVEVOWebResponse> callback) {
+		SYVEVOWebRequest request = new SYVEVOWebRequest("/viewGame", "GET");
+		request.RequestData["id"] = gameId;
+		request.Send(callback);
+	}
+
+	public void setFetchedPublicReplayData(ProxyObject viewResponse) {
+		_fetchedReplay = viewResponse;
+	}
+
+	public void clearFetchedReplay() {
+		_isFetchingReplay = false;
+		_fetchedReplay = null;
+	}
+
+	/// <summary>
+	/// Joins a room's game and its chat channel; the reply holds roomKey, gameState, mapName and
+	/// the globalChat, teamChat0 and teamChat1 message lists.
+	/// </summary>
+	public void joinGameInProgress(string roomKey, int chatChannel, Action<bool, SYVEVOWebResponse> callback) {
+		SYVEVOWebRequest request = new SYVEVOWebRequest("/joinGame", "GET");
+		request.RequestData["roomKey"] = roomKey;
+		request.RequestData["chatChannel"] = chatChannel;
+		request.RequestData["gcID"] = GameCenterService.GetLocalPlayerGCID();
+		request.Send(callback);
+	}
+
+	/// <summary>
+	/// The room's chat as the player may read it: the global messages, then their team's.
+	/// </summary>
+	public void setChatData(string roomKey, string globalChatJSON, string privateChatJSON) {
+		_chatRoomKey = roomKey;
+		_chatData = new ProxyArray();
+		foreach (string json in new string[] { globalChatJSON, privateChatJSON }) {
+			ProxyArray messages = json.ToJSONValue() as ProxyArray;
+			if (messages != null) {
+				foreach (Variant message in messages) {
+					_chatData.Add(message);
+				}
+			}
+		}
+	}
+
+	public ProxyArray getChatData() {
+		return _chatData;
+	}
+
+	/// <summary>
+	/// Messages in the open room beyond those the player has seen.
+	/// </summary>
+	public int getNewMessageCount() {
+		if (string.IsNullOrEmpty(_chatRoomKey)) {
+			return 0;
+		}
+		return Math.Max(0, _chatData.Count - Preferences.GetChatLogCount(_chatRoomKey));
+	}
+
+	public void clearMessageCount(string roomKey) {
+		if (roomKey == _chatRoomKey) {
+			Preferences.SetChatLogCount(roomKey, _chatData.Count);
+		}
+	}
+
+	/// <summary>
+	/// Posts a message to a room's channel; it is also added to the open room's chat at once.
+	/// </summary>
+	public void sendChatMessage(string roomKey, int channel, string messageJSON, Action<bool, SYVEVOWebResponse> callback) {
+		if (roomKey == _chatRoomKey) {
+			_chatData.Add(messageJSON.ToJSONValue());
+			Preferences.SetChatLogCount(roomKey, _chatData.Count);
+		}
+		SYVEVOWebRequest request = new SYVEVOWebRequest("/sendChat", "POST");
+		request.RequestData["roomKey"] = roomKey;
+		request.RequestData["channel"] = channel;
+		request.RequestData["message"] = messageJSON;
 		request.Send(callback);
 	}
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using wAPI;
 using UnionAssets.FLE;
 
 public class Script_Constants

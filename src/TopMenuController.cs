@@ -1,6 +1,5 @@
 using UnityEngine;
 using Random=UnityEngine.Random;
-using com.outtwit.data;
 
 
 public class TopMenuController : MonoBehaviour {

@@ -49,6 +49,7 @@ namespace UnityEngine
 		public static void RunFrame()
 		{
 			Time.Advance();
+			Input.BeginFrame();
 			List<MonoBehaviour> live = LiveBehaviours();
 			foreach (MonoBehaviour b in live)
 			{

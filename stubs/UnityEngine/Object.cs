@@ -94,8 +94,6 @@ namespace UnityEngine
 			foreach (Type t in types) AddComponent(t);
 		}
 
-		internal GameObject(bool register) { if (register) Engine.Register(this); }
-
 		public Transform transform { get { return (Transform)components[0]; } }
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
@@ -111,6 +109,7 @@ namespace UnityEngine
 		}
 
 		public Animation animation { get { return GetComponent<Animation>(); } }
+		public Collider collider { get { return GetComponent<Collider>(); } }
 
 		public void SetActive(bool value)
 		{

@@ -238,31 +238,61 @@ namespace UnityEngine
 
 	public enum KeyCode { None, Backspace, Return, Escape, Space, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9, LeftArrow, RightArrow, UpArrow, DownArrow, Mouse0 }
 
-	/// <summary>Answers from what the Player or a test feeds it.</summary>
+	/// <summary>
+	/// Answers from what the Player or a test feeds it: each fed press or release takes effect at
+	/// the start of a frame of its own, in the order fed. A touch is the mouse's button 0.
+	/// </summary>
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> released = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
-		static int fedFrame = -1;
+		static readonly Queue<Action> fed = new Queue<Action>();
+		static bool mouseHeld, mouseDown, mouseUp;
 
-		static void Sync()
-		{
-			if (fedFrame != Time.frameCount) { pressed.Clear(); released.Clear(); fedFrame = Time.frameCount; }
-		}
+		public static Vector3 mousePosition { get; private set; }
 
-		/// <summary>Presses or releases a key for the frame that comes next.</summary>
 		public static void FeedKey(KeyCode key, bool down)
 		{
-			fedFrame = Time.frameCount + 1;
-			if (down) { held.Add(key); pressed.Add(key); } else { held.Remove(key); released.Add(key); }
+			fed.Enqueue(() => { if (down) { held.Add(key); pressed.Add(key); } else { held.Remove(key); released.Add(key); } });
 		}
 
-		public static bool GetKey(KeyCode key) { Sync(); return held.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { Sync(); return pressed.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { Sync(); return released.Contains(key); }
+		/// <summary>A finger or the mouse goes down at a screen point.</summary>
+		public static void FeedPress(Vector2 screenPoint)
+		{
+			fed.Enqueue(() => { mousePosition = screenPoint; mouseHeld = true; mouseDown = true; });
+		}
 
-		internal static void Reset() { held.Clear(); released.Clear(); pressed.Clear(); fedFrame = -1; }
+		/// <summary>The finger or mouse moves, still down, to a screen point.</summary>
+		public static void FeedDrag(Vector2 screenPoint)
+		{
+			fed.Enqueue(() => { mousePosition = screenPoint; });
+		}
+
+		/// <summary>The finger or mouse comes up at a screen point.</summary>
+		public static void FeedRelease(Vector2 screenPoint)
+		{
+			fed.Enqueue(() => { mousePosition = screenPoint; mouseHeld = false; mouseUp = true; });
+		}
+
+		internal static void BeginFrame()
+		{
+			pressed.Clear(); released.Clear(); mouseDown = false; mouseUp = false;
+			if (fed.Count > 0) fed.Dequeue()();
+		}
+
+		public static bool GetKey(KeyCode key) { return held.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return pressed.Contains(key); }
+		public static bool GetKeyUp(KeyCode key) { return released.Contains(key); }
+		public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
+
+		internal static void Reset()
+		{
+			held.Clear(); released.Clear(); pressed.Clear(); fed.Clear();
+			mouseHeld = mouseDown = mouseUp = false; mousePosition = Vector3.zero;
+		}
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

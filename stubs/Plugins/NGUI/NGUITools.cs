@@ -20,6 +20,15 @@ public static class NGUITools
 		return null;
 	}
 
+	/// <summary>Instantiates the prefab under the parent, as NGUI does, on the parent's layer.</summary>
+	public static GameObject AddChild(GameObject parent, GameObject prefab)
+	{
+		GameObject go = (GameObject)Object.Instantiate(prefab);
+		go.transform.SetParent(parent.transform, false);
+		go.layer = parent.layer;
+		return go;
+	}
+
 	public static T FindInParents<T>(Transform trans) where T : Component
 	{
 		return trans == null ? null : FindInParents<T>(trans.gameObject);

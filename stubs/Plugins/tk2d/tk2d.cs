@@ -10,3 +10,57 @@ public static class tk2dSystem
 public class tk2dSpriteCollectionData : MonoBehaviour
 {
 }
+
+public class tk2dBaseSprite : MonoBehaviour
+{
+	public Color color = Color.white;
+	public tk2dSpriteCollectionData Collection;
+	public int spriteId;
+}
+
+public class tk2dSprite : tk2dBaseSprite
+{
+	public static tk2dSprite AddComponent(GameObject go, tk2dSpriteCollectionData collection, int spriteId)
+	{
+		tk2dSprite sprite = go.AddComponent<tk2dSprite>();
+		sprite.Collection = collection;
+		sprite.spriteId = spriteId;
+		return sprite;
+	}
+}
+
+public class tk2dTextMesh : MonoBehaviour
+{
+	public Color color = Color.white;
+	public string text = string.Empty;
+	public int commits;
+	public void Commit() { commits++; }
+}
+
+public class tk2dSpriteAnimationFrame
+{
+	public tk2dSpriteCollectionData spriteCollection;
+	public int spriteId;
+}
+
+public class tk2dSpriteAnimationClip
+{
+	public string name;
+	public tk2dSpriteAnimationFrame[] frames = new tk2dSpriteAnimationFrame[0];
+}
+
+public class tk2dSpriteAnimation : MonoBehaviour
+{
+	public tk2dSpriteAnimationClip[] clips = new tk2dSpriteAnimationClip[0];
+}
+
+/// <summary>Plays clips by name; the playing clip is recorded, no frames are drawn.</summary>
+public class tk2dSpriteAnimator : MonoBehaviour
+{
+	public tk2dSpriteAnimation Library;
+	public string CurrentClipName;
+	public bool Playing;
+	public void Play() { Playing = true; }
+	public void Play(string clipName) { CurrentClipName = clipName; Playing = true; }
+	public void StopAndResetFrame() { Playing = false; }
+}

@@ -1,0 +1,63 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Picks a player's race: a tap moves to the next race, and only the current race's entry is
+/// shown, tinted in the player's colour.
+/// </summary>
+public class RaceCycler : MonoBehaviour
+{
+	[System.Serializable]
+	public class RaceEntry
+	{
+		public TeamRace race;
+		public GameObject target;
+	}
+
+	public List<RaceEntry> entries = new List<RaceEntry>();
+
+	private TeamRace _currentRace = TeamRace.TR_NULL;
+
+	public TeamRace CurrentRace
+	{
+		get { return _currentRace; }
+		set
+		{
+			_currentRace = value;
+			foreach (RaceEntry entry in entries)
+			{
+				entry.target.SetActive(entry.race == value);
+			}
+		}
+	}
+
+	public bool IsValidRace()
+	{
+		return _currentRace != TeamRace.TR_NULL;
+	}
+
+	/// <summary>
+	/// Each entry's sprite becomes "race_<race>_<colour>".
+	/// </summary>
+	public void SetRaceColors(TeamColor color)
+	{
+		foreach (RaceEntry entry in entries)
+		{
+			UISprite sprite = entry.target.GetComponent<UISprite>();
+			if (sprite != null)
+			{
+				sprite.spriteName = "race_" + GameDataFunctions.GetRaceToString(entry.race) + "_" + GameDataFunctions.GetColorShortString(color);
+			}
+		}
+	}
+
+	void OnClick()
+	{
+		if (entries.Count == 0)
+		{
+			return;
+		}
+		int index = entries.FindIndex(x => x.race == _currentRace);
+		CurrentRace = entries[(index + 1) % entries.Count].race;
+	}
+}
