@@ -174,8 +174,8 @@ namespace UnityEngine
 				foreach (Component c in new List<Component>(g.components))
 				{
 					MonoBehaviour m = c as MonoBehaviour;
-					if (m == null || !m.enabled) continue;
-					if (nowActive && !m.awoken) { Awaken(m); continue; }
+					if (m == null || !m.enabled || BuildingAsset) continue;
+					if (!m.awoken) { if (nowActive) Awaken(m); continue; }
 					Call(m, nowActive ? "OnEnable" : "OnDisable");
 				}
 			}

@@ -34,4 +34,54 @@ public static class Match
 		state.startGame();
 		return state;
 	}
+
+	/// <summary>
+	/// A match started as the board controller starts one: the current game, a new action
+	/// manager, the seed state on the timeline, the top menu, and the opening StartTurnAction.
+	/// </summary>
+	public static GameState Begin(string mapFile = "crossing.bytes", bool twoVsTwo = false)
+	{
+		Prefabs.TopMenu();
+		GameState gs = Load(mapFile, Settings(twoVsTwo));
+		GameStateService.SetCurrentGameState(gs);
+		ActionManager.instance = new ActionManager();
+		gs.setStartingPlayerIndex(0);
+		gs.startGame();
+		gs.pushOntoTimeline(GameStateTimeline.CreateStateTimelineData(gs));
+		TopMenuController.CreateTopMenu();
+		StartTurnAction start = new StartTurnAction();
+		start.setInitialStart(true);
+		ActionManager.instance.doAction(start, gs);
+		return gs;
+	}
+
+	/// <summary>An action rebuilt from its JSON, as a save or replay holds it.</summary>
+	public static IAction Action(GameState gs, string name, string keys = "")
+	{
+		return ActionFactory.loadAction(gs, "{\"action\":{\"name\":\"" + name + "\"" + (keys == "" ? "" : "," + keys) + "}}");
+	}
+
+	/// <summary>Rebuilds the action from JSON, checks it is allowed and does it.</summary>
+	public static void Do(GameState gs, string name, string keys = "")
+	{
+		IAction action = Action(gs, name, keys);
+		Xunit.Assert.True(ActionManager.instance.isValid(action, gs), name + " " + keys + " should be allowed");
+		ActionManager.instance.doAction(action, gs);
+	}
+
+	public static string At(int pawnID, int i, int j)
+	{
+		return "\"pawnID\":" + pawnID + ",\"desti\":" + i + ",\"destj\":" + j;
+	}
+
+	public static Pawn Place(GameState gs, int i, int j, PawnClass role, int player)
+	{
+		Player p = gs.getPlayer(player);
+		return gs.createPawnAtPosition(i, j, p.color, role, p.owner, p.race, p.team);
+	}
+
+	public static void Select(GameState gs, Pawn unit)
+	{
+		Do(gs, "SelectUnitAction", "\"pawnID\":" + unit.identifier + ",\"touchX\":0,\"touchY\":0");
+	}
 }
