@@ -5,7 +5,8 @@ using System.Collections.Generic;
 /// <summary>
 /// Starts the current player's turn: every unit may act again, the spawn points open, and the
 /// player gets wits: kPointsPerStartTurn, kPointsPerCaptureTile for each capture point the player
-/// holds, and on the first turn of a later seat its head-start points.
+/// holds, and on the first turn of a later seat its head-start points. The turn banner names the
+/// player.
 /// </summary>
 public class StartTurnAction : IAction
 {
@@ -81,6 +82,10 @@ public class StartTurnAction : IAction
 		gs.addActionPointsToCurrentPlayer(wits);
 
 		gs.calculateFogOfWar();
+		if (!gs.isInReplay())
+		{
+			TurnStartController.ShowTurnBanner(currentPlayer, gs);
+		}
 	}
 
 	/// <summary>

@@ -35,9 +35,11 @@ namespace UnityEngine
 				foreach (GameObject g in Hierarchy(child.gameObject)) yield return g;
 		}
 
-		/// <summary>Empties the scene and clocks, as a fresh start of the player.</summary>
+		/// <summary>Destroys the scene, as quitting does, and resets the clocks for a fresh start of the player.</summary>
 		public static void Reset()
 		{
+			foreach (GameObject go in new List<GameObject>(scene))
+				if (go.transform.parent == null) DestroyNow(go);
 			scene.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
 			pendingLevel = null; pendingLoad = null;
 			Time.Reset();

@@ -3,11 +3,17 @@ using Xunit;
 
 public class ActionTests : Fresh
 {
+	/// <summary>The match as saved, less the time it is saved at.</summary>
+	static string State(GameState gs)
+	{
+		return System.Text.RegularExpressions.Regex.Replace(GameStateUtil.SerializeGameStateToJSON(gs, false), "\"\\d{4}-\\d\\d-\\d\\dT[^\"]*\"", "");
+	}
+
 	static void Refused(GameState gs, string name, string keys = "")
 	{
-		string before = GameStateUtil.SerializeGameStateToJSON(gs, false);
+		string before = State(gs);
 		Assert.False(ActionManager.instance.isValid(Match.Action(gs, name, keys), gs), name + " " + keys + " should be refused");
-		Assert.Equal(before, GameStateUtil.SerializeGameStateToJSON(gs, false));
+		Assert.Equal(before, State(gs));
 	}
 
 	[Fact]

@@ -17,7 +17,7 @@ public abstract class Fresh : IDisposable
 		Application.persistentDataPath = DataDir;
 		Preferences.g_prefs = null;
 		Preferences.g_tutorialProgress = null;
-		GameStateUtil.SetDataPath(DataDir);
+		GameStateUtil.SetDataPath(Application.persistentDataPath);
 	}
 
 	/// <summary>The player quits and starts again on the same device.</summary>
@@ -31,6 +31,8 @@ public abstract class Fresh : IDisposable
 	public void Dispose()
 	{
 		Engine.Reset();
-		if (Directory.Exists(DataDir)) Directory.Delete(DataDir, true);
+		// Saves dispatched to a worker thread may still be writing; the temporary folder is left then.
+		try { if (Directory.Exists(DataDir)) Directory.Delete(DataDir, true); }
+		catch (IOException) { }
 	}
 }

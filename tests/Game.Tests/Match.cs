@@ -42,6 +42,7 @@ public static class Match
 	public static GameState Begin(string mapFile = "crossing.bytes", bool twoVsTwo = false)
 	{
 		Prefabs.TopMenu();
+		Prefabs.TurnBanner();
 		GameState gs = Load(mapFile, Settings(twoVsTwo));
 		GameStateService.SetCurrentGameState(gs);
 		ActionManager.instance = new ActionManager();

@@ -50,13 +50,59 @@ public static class Prefabs
 		Asset("GameUI/" + name, go => { go.AddComponent<GameScreen>(); go.AddComponent<UIPanel>(); });
 	}
 
-	/// <summary>The main camera the board is seen through.</summary>
-	public static Camera MainCamera()
+
+	/// <summary>The turn banner that names whose turn starts.</summary>
+	public static void TurnBanner()
 	{
+		Asset("GameUI/UI_turnbanner", go =>
+		{
+			go.AddComponent<GameScreen>();
+			TurnStartController banner = go.AddComponent<TurnStartController>();
+			banner.nameLabel = Child(go, "Name").AddComponent<UILabel>();
+			banner.turnLabel = Child(go, "Turn").AddComponent<UILabel>();
+			banner.blackout = Child(go, "Blackout");
+			banner.colors = new System.Collections.Generic.List<TeamColorTag>();
+			banner.logos = new System.Collections.Generic.List<TeamRaceTag>();
+		});
+	}
+
+	/// <summary>The alert pop-up with its yes and no buttons.</summary>
+	public static void PopUp()
+	{
+		Asset("GameUI/UI_popup", go =>
+		{
+			UIPopUpController popUp = go.AddComponent<UIPopUpController>();
+			popUp.screen = go.AddComponent<GameScreen>();
+			popUp.titleLabel = Child(go, "Title").AddComponent<UILabel>();
+			popUp.messageLabel = Child(go, "Message").AddComponent<UILabel>();
+			popUp.yesLabel = Child(go, "Yes").AddComponent<UILabel>();
+			popUp.noLabel = Child(go, "No").AddComponent<UILabel>();
+			popUp.singleContainer = Child(go, "Single", false);
+			popUp.multiContainer = Child(go, "Multi");
+		});
+	}
+
+	/// <summary>The white flash that leads to the game-over screen.</summary>
+	public static void WhiteOut()
+	{
+		Asset("GameUI/UI_WhiteOut", go =>
+		{
+			go.AddComponent<GameScreen>();
+			go.AddComponent<WhiteOutController>().sprite = go.AddComponent<UISprite>();
+		});
+	}
+
+	/// <summary>What the match's scenes hold: the main camera the board is seen through and the UI camera.</summary>
+	public static Camera Cameras()
+	{
+		GameObject ui = new GameObject("UI Camera");
+		ui.tag = "UICamera";
+		ui.AddComponent<Camera>();
+		UnityEngine.Object.DontDestroyOnLoad(ui);
 		GameObject go = new GameObject("Main Camera");
 		go.tag = "MainCamera";
+		UnityEngine.Object.DontDestroyOnLoad(go);
 		Camera cam = go.AddComponent<Camera>();
-		cam.orthographicSize = 5f;
 		go.AddComponent<CameraBoundsComponent>();
 		return cam;
 	}
