@@ -9,6 +9,8 @@ public static class CoreUtil
 {
 	private static string kVersionNameKey = "coreVersionName";
 	private static string kVersionCodeKey = "coreVersionCode";
+	private static string kDefaultVersionName = "1.0";
+	private static string kDefaultVersionCode = "1";
 
 	private static string _versionName;
 	private static string _versionCode;
@@ -16,7 +18,8 @@ public static class CoreUtil
 
 	/// <summary>
 	/// The package info arrives after start-up has read the version, so it is also kept for the
-	/// next launch, which reads it before its own info arrives.
+	/// next launch, which reads it before its own info arrives; the very first launch reads the
+	/// defaults.
 	/// </summary>
 	public static void SetBuildInfo(string versionName, string versionCode)
 	{
@@ -28,11 +31,11 @@ public static class CoreUtil
 	}
 
 	/// <summary>
-	/// The build number, e.g. "45"; empty before any package info has arrived.
+	/// The build number, e.g. "45".
 	/// </summary>
 	public static string GetBuildVersion()
 	{
-		return _versionCode ?? PlayerPrefs.GetString(kVersionCodeKey, string.Empty);
+		return _versionCode ?? PlayerPrefs.GetString(kVersionCodeKey, kDefaultVersionCode);
 	}
 
 	/// <summary>
@@ -40,7 +43,7 @@ public static class CoreUtil
 	/// </summary>
 	public static string GetVersion()
 	{
-		return _versionName ?? PlayerPrefs.GetString(kVersionNameKey, string.Empty);
+		return _versionName ?? PlayerPrefs.GetString(kVersionNameKey, kDefaultVersionName);
 	}
 
 	/// <summary>

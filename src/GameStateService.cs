@@ -49,7 +49,11 @@ public class GameStateService : IService, IUpdateableService {
 		set { _name = value; }
 	}
 
+	/// <summary>
+	/// A new match ends any replay of the one before.
+	/// </summary>
 	public static void SetCurrentGameState(GameState gs) {
+		instance._replayState = null;
 		instance._gameState = gs;
 	}
 

@@ -388,7 +388,19 @@ public static class GameStateUtil
 
 
 	//writing
+	/// <summary>
+	/// Stages the state for FinalizeGameStateToDisk under the save file's lock, so a write still
+	/// running on the worker thread cannot wipe this newer staging when it finishes.
+	/// </summary>
 	public static void SaveGameStateToDisk(GameState gs)
+	{
+		lock(saveFileLocker)
+		{
+			StageGameState(gs);
+		}
+	}
+
+	private static void StageGameState(GameState gs)
 	{
 		string gsStr = SerializeGameStateToJSON(gs, true); //save timeline
 
@@ -448,7 +460,7 @@ public static class GameStateUtil
 	public static void EncryptGameSaveFile(Variant dictionary)
 	{
 		// Serializes concurrent writers of the save file. Reads in GetLocalGameSavesFile are not
-		// taken under this lock.
+		// taken under this lock; FinalizeGameStateToDisk takes it around its read and write.
 		lock(saveFileLocker)
 		{
 			string dataToSave = TinyJSON.JSON.Dump(dictionary, true);
@@ -459,9 +471,18 @@ public static class GameStateUtil
 
 	/// <summary>
 	/// Writes the staged state into the save file, then clears the staging. Does nothing if nothing
-	/// is staged.
+	/// is staged. Runs under the save file's lock, so two writes dispatched one after the other do
+	/// not read the file before either has written it.
 	/// </summary>
 	public static void FinalizeGameStateToDisk()
+	{
+		lock(saveFileLocker)
+		{
+			FinalizeStagedGameState();
+		}
+	}
+
+	private static void FinalizeStagedGameState()
 	{
 		if(string.IsNullOrEmpty(g_gameStateToSave))
 		{
@@ -867,8 +888,21 @@ public static class GameStateUtil
 		return completeList;
 	}
 
+	/// <summary>
+	/// Drops the local cache file with every cached game in it, and anything staged to be saved.
+	/// </summary>
 	public static void ClearLocalGameCache()
 	{
+		lock(saveFileLocker)
+		{
+			if(File.Exists(LocalCacheFilename))
+			{
+				File.Delete(LocalCacheFilename);
+			}
+		}
+		g_gameStateKey = string.Empty;
+		g_gameStateToSave = string.Empty;
+		g_savingLocalGame = false;
 	}
 
 }

@@ -31,7 +31,9 @@ public abstract class Fresh : IDisposable
 	public void Dispose()
 	{
 		Engine.Reset();
-		// Saves dispatched to a worker thread may still be writing; the temporary folder is left then.
+		// What is still staged for the worker thread is written now, so no later write reaches the
+		// next test's folder.
+		GameStateUtil.FinalizeGameStateToDisk();
 		try { if (Directory.Exists(DataDir)) Directory.Delete(DataDir, true); }
 		catch (IOException) { }
 	}

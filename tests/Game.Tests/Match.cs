@@ -39,11 +39,12 @@ public static class Match
 	/// A match started as the board controller starts one: the current game, a new action
 	/// manager, the seed state on the timeline, the top menu, and the opening StartTurnAction.
 	/// </summary>
-	public static GameState Begin(string mapFile = "crossing.bytes", bool twoVsTwo = false)
+	public static GameState Begin(string localKey = "test-game")
 	{
 		Prefabs.TopMenu();
 		Prefabs.TurnBanner();
-		GameState gs = Load(mapFile, Settings(twoVsTwo));
+		GameState gs = Load("crossing.bytes", Settings(false));
+		gs.setLocalKey(localKey);
 		GameStateService.SetCurrentGameState(gs);
 		ActionManager.instance = new ActionManager();
 		gs.setStartingPlayerIndex(0);

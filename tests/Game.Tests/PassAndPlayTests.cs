@@ -33,13 +33,6 @@ public class PassAndPlayTests : Fresh
 		Engine.RunFrames(3);
 	}
 
-	/// <summary>Saves are written on a worker thread; this waits for one to land.</summary>
-	public static bool Eventually(System.Func<bool> condition)
-	{
-		for (int i = 0; i < 200 && !condition(); i++) System.Threading.Thread.Sleep(10);
-		return condition();
-	}
-
 	static T Screen<T>() where T : Component
 	{
 		return ScreenManager.instance.AllScreens.Select(s => s.GetComponent<T>()).LastOrDefault(c => c != null);
@@ -132,7 +125,8 @@ public class PassAndPlayTests : Fresh
 	public void ADestroyedBaseEndsAnOfflineGameRemovesItsSaveAndAsksForTheGameOverScreen()
 	{
 		gs = StartMatch();
-		Assert.True(Eventually(() => GameStateUtil.LocalGameHasBeenSaved(gs.getLocalKey())));
+		GameStateUtil.FinalizeGameStateToDisk();
+		Assert.True(GameStateUtil.LocalGameHasBeenSaved(gs.getLocalKey()));
 		Pawn soldier = gs.getPawnAtPosition(2, 3);
 		gs.moveUnit(soldier.identifier, 7, 3);
 		soldier.hasMoved = false;
@@ -143,7 +137,8 @@ public class PassAndPlayTests : Fresh
 		Engine.RunFrames(2);
 
 		Assert.Equal(GameOutcome.GO_Player1Wins, gs.getOutcome());
-		Assert.True(Eventually(() => !GameStateUtil.LocalGameHasBeenSaved(gs.getLocalKey())));
+		GameStateUtil.FinalizeGameStateToDisk();
+		Assert.False(GameStateUtil.LocalGameHasBeenSaved(gs.getLocalKey()));
 		Assert.Equal(GameConstants.baseExplosionDuration, Screen<WhiteOutController>().baseExplosionDelay);
 	}
 

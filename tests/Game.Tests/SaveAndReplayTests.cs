@@ -1,0 +1,152 @@
+using System.Collections;
+using System.IO;
+using TinyJSON;
+using UnityEngine;
+using Xunit;
+
+public class SaveAndReplayTests : Fresh
+{
+	string SaveFile { get { return Path.Combine(DataDir, "status2.dat"); } }
+
+	/// <summary>Blue's soldier moves from (2,3) to (3,4); the move commits the match to disk.</summary>
+	static GameState MatchAfterAMove(string localKey)
+	{
+		GameState gs = Match.Begin(localKey);
+		Pawn soldier = gs.getPawnAtPosition(2, 3);
+		Match.Select(gs, soldier);
+		Match.Do(gs, "MoveUnitAction", Match.At(soldier.identifier, 3, 4) + ",\"cancelled\":false");
+		// Whatever the worker thread has not written yet is written now, as when the app goes to the background.
+		GameStateUtil.FinalizeGameStateToDisk();
+		Assert.True(GameStateUtil.LocalGameHasBeenSaved(localKey));
+		return gs;
+	}
+
+	[Fact]
+	public void ASavedLocalMatchReadsBackFromTheEncryptedSaveFile()
+	{
+		GameState gs = MatchAfterAMove("saved-match");
+
+		string json = GameStateUtil.ReadGameStateFromDisk("saved-match", true);
+		BoardData board = new BoardData(gs.getMapName(), json);
+		GameState back = new GameState(board.getGameSettings());
+		back.initializeFromBoardData(board, true);
+
+		Assert.Equal(gs.getCurrentPlayerIndex(), back.getCurrentPlayerIndex());
+		Assert.Equal(gs.getTurnCount(), back.getTurnCount());
+		Assert.Equal("Player 2", back.getPlayer(1).name);
+		Assert.Equal(4, back.getCurrentPlayer().actionPoints);
+		Assert.Equal(PawnClass.PC_SOLDIER, back.getPawnAtPosition(3, 4).role);
+		Assert.True(back.getPawnAtPosition(3, 4).hasMoved);
+		Assert.Null(back.getPawnAtPosition(2, 3));
+		Assert.Null(JSON.Load(File.ReadAllText(SaveFile)));
+		Assert.DoesNotContain("gameState", File.ReadAllText(SaveFile));
+	}
+
+	[Fact]
+	public void ASavedLocalMatchResumesThroughTheLoadingScreen()
+	{
+		MatchAfterAMove("resumed-match");
+		Relaunch();
+
+		Prefabs.TopMenu();
+		Prefabs.TurnBanner();
+		Prefabs.Cameras();
+		GameObject loading = new GameObject("UI_LoadingScreen");
+		loading.AddComponent<GameScreen>();
+		loading.AddComponent<LoadingScreenController>().Initialize("resumed-match", "crossing.bytes", null);
+		Engine.RunFrames(60);
+
+		GameState gs = GameStateService.GetCurrentGameState();
+		Assert.Equal("resumed-match", gs.getLocalKey());
+		Assert.Equal(0, gs.getCurrentPlayerIndex());
+		Assert.Equal(PawnClass.PC_SOLDIER, gs.getPawnAtPosition(3, 4).role);
+		// The turn had started before the save, so no wits are given twice.
+		Assert.Equal(4, gs.getCurrentPlayer().actionPoints);
+	}
+
+	[Fact]
+	public void TheLocalSavesListShowsTheMatchesSortedAndEmptiesWhenTheyAreRemoved()
+	{
+		GameState first = MatchAfterAMove("first-match");
+		System.Threading.Thread.Sleep(50);
+		GameState second = MatchAfterAMove("second-match");
+		Assert.Equal(2, GameStateUtil.CountLocalGameSaves());
+
+		ProxyArray listed = null;
+		Assert.True(TurnListCacheService.instance.fetchList((outdated, rooms) => listed = rooms));
+		Assert.Equal(2, listed.Count);
+		Assert.Equal("first-match", (string)listed[0]["key"]);
+		Assert.Equal("second-match", (string)listed[1]["key"]);
+		Assert.Equal((int)GameStatus.GS_PassNPlay, (int)listed[0]["gameStatus"]);
+		Assert.Equal("1v1", (string)listed[0]["gameType"]);
+
+		GameStateUtil.RemoveLocalGameFromDisk(first);
+		GameStateUtil.RemoveLocalGameFromDisk(second);
+		Assert.Equal(0, GameStateUtil.CountLocalGameSaves());
+		Assert.False(TurnListCacheService.instance.fetchList(null));
+	}
+
+	[Fact]
+	public void AReplayStepsThroughTheTurnsAndEndsAtTheLiveState()
+	{
+		FirstScene.Load();
+		Engine.RunFrames(2);
+		GameState live = Match.Begin();
+		Pawn blue = live.getPawnAtPosition(2, 3);
+		Pawn red = live.getPawnAtPosition(6, 3);
+		Match.Select(live, blue);
+		Match.Do(live, "MoveUnitAction", Match.At(blue.identifier, 3, 4) + ",\"cancelled\":false");
+		TopMenuController.instance.onEndTurn();
+		Match.Select(live, red);
+		Match.Do(live, "MoveUnitAction", Match.At(red.identifier, 5, 4) + ",\"cancelled\":false");
+		TopMenuController.instance.onEndTurn();
+		Assert.True(GameStateService.instance.canPlayReplay());
+
+		GameStateService.instance.playReplay();
+		GameState replay = GameStateService.GetCurrentGameState();
+		Assert.NotSame(live, replay);
+		Assert.True(replay.isInReplay());
+		Assert.Same(live, GameStateService.GetCurrentNonReplayGameState());
+		// The last finished turn, red's, starts with red's soldier at home and blue's already moved.
+		Assert.NotNull(replay.getPawnAtPosition(6, 3));
+		Assert.NotNull(replay.getPawnAtPosition(3, 4));
+
+		GameStateService.instance.gotoPreviousTurn();
+		replay = GameStateService.GetCurrentGameState();
+		Assert.NotNull(replay.getPawnAtPosition(2, 3));
+		Assert.NotNull(replay.getPawnAtPosition(6, 3));
+
+		// Actions follow each half second: blue's turn start, select and move, end turn, then red's.
+		Engine.RunFrames(100);
+		Assert.Null(replay.getPawnAtPosition(2, 3));
+		Assert.NotNull(replay.getPawnAtPosition(6, 3));
+		Engine.RunFrames(120);
+		Assert.NotNull(replay.getPawnAtPosition(5, 4));
+
+		GameStateService.instance.gotoNextTurn();
+		Assert.NotSame(replay, GameStateService.GetCurrentGameState());
+		GameStateService.instance.gotoNextTurn();
+		Assert.Same(live, GameStateService.GetCurrentGameState());
+
+		GameStateService.instance.playReplay();
+		Engine.RunFrames(600);
+		Assert.Same(live, GameStateService.GetCurrentGameState());
+	}
+
+	[Fact]
+	public void TheFirstRunOfANewVersionClearsTheCachedGames()
+	{
+		FirstScene.Load();
+		Engine.RunFrames(2);
+		MatchAfterAMove("cached-match");
+		Assert.True(File.Exists(SaveFile));
+
+		CoreUtil.SetBuildInfo("1.1", "2");
+		Relaunch();
+		FirstScene.Load();
+		Engine.RunFrames(2);
+
+		Assert.False(File.Exists(SaveFile));
+		Assert.Equal(0, GameStateUtil.CountLocalGameSaves());
+	}
+}
