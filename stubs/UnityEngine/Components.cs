@@ -75,6 +75,7 @@ namespace UnityEngine
 		public byte[] data;
 		public bool LoadImage(byte[] bytes) { data = bytes; return bytes != null && bytes.Length > 0; }
 		public void Apply() { }
+		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 	}
 
 	public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
