@@ -100,4 +100,18 @@ public class StartTests : Fresh
 		Engine.RunFrames(1);
 		Assert.DoesNotContain(timer, timers);
 	}
+
+	[Fact]
+	public void TheViewedGamesListKeepsTheNewestKeysAndSurvivesARelaunch()
+	{
+		for (int i = 0; i <= Preferences.kMaxViewListCount; i++)
+			Preferences.AddGameToViewedList("room" + i);
+		Preferences.AddGameToViewedList("room5");
+
+		Relaunch();
+		Assert.False(Preferences.IsGameInViewedList("room0"));
+		Assert.True(Preferences.IsGameInViewedList("room1"));
+		Assert.True(Preferences.IsGameInViewedList("room" + Preferences.kMaxViewListCount));
+		Assert.False(Preferences.IsGameInViewedList("room" + (Preferences.kMaxViewListCount + 1)));
+	}
 }
