@@ -127,6 +127,25 @@ public class ActionTests : Fresh
 	}
 
 	[Fact]
+	public void EndingTheTurnBeforeTheSpitLeavesTheEatenUnitWhereItWas()
+	{
+		GameState gs = Match.Begin();
+		Pawn soldier = gs.getPawnAtPosition(2, 3);
+		Pawn mobi = Match.Place(gs, 2, 2, PawnClass.PC_MOBI, 0);
+		Match.Select(gs, mobi);
+		Match.Do(gs, "EatAction", Match.At(mobi.identifier, 2, 3));
+
+		Match.Do(gs, "EndTurnAction");
+
+		Assert.Same(soldier, gs.getPawnAtPosition(2, 3));
+		Assert.Null(gs.getActionContext());
+		// The selection and the eating are taken off the timeline with the spit they led to.
+		var frames = new System.Collections.Generic.List<string>();
+		foreach (System.Collections.Hashtable frame in gs.getTimeline().serializeToJSON()) frames.Add((string)frame["frameName"]);
+		Assert.Equal(new[] { "State", "StartTurnAction", "EndTurnAction" }, frames.ToArray());
+	}
+
+	[Fact]
 	public void ABrambleRootsGrowsThornsRetractsOneAndUprootingKillsTheRest()
 	{
 		GameState gs = Match.Begin();
