@@ -78,7 +78,7 @@ namespace UnityEngine
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 	}
 
-	public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
+	public class Shader : Object { }
 
 	public class Material : Object
 	{

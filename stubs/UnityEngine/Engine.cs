@@ -22,8 +22,6 @@ namespace UnityEngine
 
 		class InvokeEntry { public MonoBehaviour owner; public string method; public float at; public float repeat; }
 
-		public static int FrameCount { get { return Time.frameCount; } }
-
 		internal static void Register(GameObject go) { if (!BuildingAsset) scene.Add(go); }
 
 		internal static List<GameObject> AllObjects() { return new List<GameObject>(scene); }

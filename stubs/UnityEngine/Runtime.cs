@@ -177,15 +177,12 @@ namespace UnityEngine
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static string GetString(string key) { return GetString(key, string.Empty); }
 		public static string GetString(string key, string defaultValue) { string v; return Values.TryGetValue(key, out v) ? v : defaultValue; }
 		public static void SetString(string key, string value) { Values[key] = value; Save(); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { string v; int i; return Values.TryGetValue(key, out v) && int.TryParse(v, out i) ? i : defaultValue; }
 		public static void SetInt(string key, int value) { SetString(key, value.ToString()); }
-		public static float GetFloat(string key, float defaultValue = 0f) { string v; float f; return Values.TryGetValue(key, out v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f) ? f : defaultValue; }
-		public static void SetFloat(string key, float value) { SetString(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
 
 		public static void Save()
 		{
@@ -233,7 +230,6 @@ namespace UnityEngine
 		}
 
 		public static string EscapeURL(string s) { return System.Net.WebUtility.UrlEncode(s); }
-		public static string UnEscapeURL(string s) { return System.Net.WebUtility.UrlDecode(s); }
 	}
 
 	public enum KeyCode { None, Backspace, Return, Escape, Space, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9, LeftArrow, RightArrow, UpArrow, DownArrow, Mouse0 }
@@ -246,7 +242,6 @@ namespace UnityEngine
 	{
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> released = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
 		static readonly Queue<Action> fed = new Queue<Action>();
 		static bool mouseHeld, mouseDown, mouseUp;
 
@@ -254,19 +249,13 @@ namespace UnityEngine
 
 		public static void FeedKey(KeyCode key, bool down)
 		{
-			fed.Enqueue(() => { if (down) { held.Add(key); pressed.Add(key); } else { held.Remove(key); released.Add(key); } });
+			fed.Enqueue(() => { if (down) { held.Add(key); } else { held.Remove(key); released.Add(key); } });
 		}
 
 		/// <summary>A finger or the mouse goes down at a screen point.</summary>
 		public static void FeedPress(Vector2 screenPoint)
 		{
 			fed.Enqueue(() => { mousePosition = screenPoint; mouseHeld = true; mouseDown = true; });
-		}
-
-		/// <summary>The finger or mouse moves, still down, to a screen point.</summary>
-		public static void FeedDrag(Vector2 screenPoint)
-		{
-			fed.Enqueue(() => { mousePosition = screenPoint; });
 		}
 
 		/// <summary>The finger or mouse comes up at a screen point.</summary>
@@ -277,12 +266,11 @@ namespace UnityEngine
 
 		internal static void BeginFrame()
 		{
-			pressed.Clear(); released.Clear(); mouseDown = false; mouseUp = false;
+			released.Clear(); mouseDown = false; mouseUp = false;
 			if (fed.Count > 0) fed.Dequeue()();
 		}
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return pressed.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return released.Contains(key); }
 		public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
@@ -290,7 +278,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			held.Clear(); released.Clear(); pressed.Clear(); fed.Clear();
+			held.Clear(); released.Clear(); fed.Clear();
 			mouseHeld = mouseDown = mouseUp = false; mousePosition = Vector3.zero;
 		}
 	}

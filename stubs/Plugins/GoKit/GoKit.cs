@@ -134,15 +134,14 @@ public abstract class AbstractGoTween
 	public float duration;
 	public float totalElapsedTime { get; protected set; }
 	protected Action<AbstractGoTween> onCompleteHandler;
-	protected bool isReversed;
 
 	/// <summary>Advances the tween; true once it has completed.</summary>
 	public bool update(float dt)
 	{
 		if (state != GoTweenState.Running) return state == GoTweenState.Complete;
-		totalElapsedTime = Mathf.Clamp(totalElapsedTime + (isReversed ? -dt : dt), 0f, duration);
+		totalElapsedTime = Mathf.Clamp(totalElapsedTime + dt, 0f, duration);
 		apply(totalElapsedTime);
-		if ((!isReversed && totalElapsedTime >= duration) || (isReversed && totalElapsedTime <= 0f))
+		if (totalElapsedTime >= duration)
 		{
 			state = GoTweenState.Complete;
 			if (onCompleteHandler != null) onCompleteHandler(this);
@@ -154,8 +153,7 @@ public abstract class AbstractGoTween
 	/// <summary>Sets the tween to its state at the given time.</summary>
 	protected abstract void apply(float time);
 
-	public void play() { isReversed = false; state = GoTweenState.Running; Go.addTween(this); }
-	public void playBackwards() { isReversed = true; state = GoTweenState.Running; Go.addTween(this); }
+	public void play() { state = GoTweenState.Running; Go.addTween(this); }
 	public void pause() { state = GoTweenState.Paused; }
 	public void rewind() { rewind(false); }
 	public void rewind(bool skipDelay) { totalElapsedTime = 0f; apply(0f); if (state == GoTweenState.Complete) state = GoTweenState.Paused; }
