@@ -16,6 +16,8 @@ public class GestureRecognizerComponent : MonoBehaviour
 	private bool _inputEnabled = true;
 	private TileInstance _pressTile;
 	private Vector3 _pressPosition;
+	private CharacterSpawnData _previewed;
+	private ActionContext _previewContext;
 
 	void Awake()
 	{
@@ -172,13 +174,20 @@ public class GestureRecognizerComponent : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A unit picked in the spawn menu is spawned on the spawn point picked before it.
+	/// A unit picked in the spawn menu is previewed; picked again, it is spawned on the spawn point
+	/// picked before it.
 	/// </summary>
 	void OnCharacterSelected(CharacterSpawnData character)
 	{
 		GameState gs = GameStateService.GetCurrentGameState();
 		if (!_inputEnabled || gs == null || ActionManager.instance == null || !gs.isInContext("SelectSpawnUnitContext"))
 		{
+			return;
+		}
+		if (character != _previewed || gs.getActionContext() != _previewContext)
+		{
+			_previewed = character;
+			_previewContext = gs.getActionContext();
 			return;
 		}
 		TryAction(new SpawnUnitAction(gs.getCurrentPlayer().color, character.role), gs);

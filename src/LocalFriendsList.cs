@@ -31,7 +31,7 @@ public class LocalFriendsList
 
 	public bool IsFriend(string id)
 	{
-		return Friends().ContainsKey(id);
+		return id != null && Friends().ContainsKey(id);
 	}
 
 	public ProxyObject Friends()

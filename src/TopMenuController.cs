@@ -42,6 +42,7 @@ public class TopMenuController : MonoBehaviour {
 	public static int TWEENGROUP_ENEMYHUD_TRANSITION_IN = 11;
 
 	public GameObject witHUDContainer;
+	public GameObject spawnMenu;
 	
 	public static TopMenuController instance
 	{
@@ -146,6 +147,14 @@ public class TopMenuController : MonoBehaviour {
 			else {
 				onGamesButton();
 			}
+		}
+		// The spawn menu is up while a spawn point is picked, its start button describing itself.
+		GameState current = GameStateService.GetCurrentGameState();
+		bool spawning = current != null && current.isInContext("SelectSpawnUnitContext");
+		if (spawnMenu.activeSelf != spawning) {
+			spawnMenu.SetActive(spawning);
+			foreach (UICharacterButton button in spawnMenu.GetComponentsInChildren<UICharacterButton>())
+				button.Init();
 		}
 	}
 

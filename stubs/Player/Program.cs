@@ -7,9 +7,14 @@ using UnityEngine;
 
 public static class FirstScene
 {
+	/// <summary>The main navigation screen that the MainMenu level's UIBootStrap opens.</summary>
+	public const string MainNavigationScreen = "UI_MainMenu";
+
 	/// <summary>The objects the first scene holds, as the engine would load them.</summary>
 	public static void Load()
 	{
+		Engine.LevelLoaded = Level;
+
 		GameObject startUp = new GameObject("StartUpGame");
 		startUp.AddComponent<StartUpGame>().LevelToLoad = "MainMenu";
 
@@ -18,8 +23,34 @@ public static class FirstScene
 		services.AddComponent<ServiceBootStrap>();
 
 		new GameObject("SYVEVOWebService").AddComponent<SYVEVOWebService>();
+	}
 
-		new GameObject("UIBootStrap").AddComponent<UIBootStrap>();
+	/// <summary>What each level holds that the code looks up, made when the level has loaded.</summary>
+	public static void Level(string level)
+	{
+		if (level == "MainMenu")
+		{
+			GameObject boot = new GameObject("UIBootStrap");
+			boot.SetActive(false);
+			boot.AddComponent<UIBootStrap>().startingScreenName = MainNavigationScreen;
+			boot.SetActive(true);
+		}
+		else if (level == "LoadingScene" || level == "LoadingScene-hd")
+		{
+			GameObject main = new GameObject("Main Camera");
+			main.tag = "MainCamera";
+			main.AddComponent<Camera>();
+			main.AddComponent<CameraBoundsComponent>();
+			GameObject ui = new GameObject("UI Camera");
+			ui.tag = "UICamera";
+			ui.AddComponent<Camera>();
+		}
+		else if (level.StartsWith("bg_"))
+		{
+			GameObject bg = new GameObject(level);
+			bg.tag = "BGElement";
+			bg.AddComponent<WorldBoundary>();
+		}
 	}
 }
 

@@ -14,8 +14,11 @@ namespace UnityEngine
 		static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
 		static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
-		static string pendingLevel;
+		static readonly List<KeyValuePair<string, bool>> pendingLevels = new List<KeyValuePair<string, bool>>();
 		static AsyncOperation pendingLoad;
+
+		/// <summary>Told of each level once it has loaded, as Unity's level-loaded callback is: the player fills the level.</summary>
+		public static Action<string> LevelLoaded;
 
 		/// <summary>Objects made while this is set are assets (prefabs): outside the scene, never awoken.</summary>
 		public static bool BuildingAsset;
@@ -39,7 +42,8 @@ namespace UnityEngine
 			foreach (GameObject go in new List<GameObject>(scene))
 				if (go.transform.parent == null) DestroyNow(go);
 			scene.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
-			pendingLevel = null; pendingLoad = null;
+			pendingLevels.Clear(); pendingLoad = null;
+			Application.loadedLevelName = string.Empty;
 			Time.Reset();
 			Input.Reset();
 		}
@@ -94,13 +98,16 @@ namespace UnityEngine
 				pendingDestroy.Remove(d);
 				DestroyNow(d.Key);
 			}
-			if (pendingLevel != null)
+			foreach (KeyValuePair<string, bool> level in new List<KeyValuePair<string, bool>>(pendingLevels))
 			{
-				string level = pendingLevel;
-				pendingLevel = null;
-				foreach (GameObject go in new List<GameObject>(scene))
-					if (go.transform.parent == null && !go.keptOnLoad) DestroyNow(go);
-				Application.loadedLevelName = level;
+				pendingLevels.Remove(level);
+				if (!level.Value)
+				{
+					foreach (GameObject go in new List<GameObject>(scene))
+						if (go.transform.parent == null && !go.keptOnLoad) DestroyNow(go);
+					Application.loadedLevelName = level.Key;
+				}
+				if (LevelLoaded != null) LevelLoaded(level.Key);
 			}
 			if (pendingLoad != null) { pendingLoad.isDone = true; pendingLoad.progress = 1f; pendingLoad = null; }
 		}
@@ -108,7 +115,7 @@ namespace UnityEngine
 		internal static AsyncOperation LoadLevel(string level, bool additive)
 		{
 			Debug.Log("Loading level " + level + (additive ? " (additive)" : ""));
-			if (!additive) pendingLevel = level;
+			pendingLevels.Add(new KeyValuePair<string, bool>(level, additive));
 			if (pendingLoad == null) pendingLoad = new AsyncOperation();
 			return pendingLoad;
 		}
@@ -334,6 +341,10 @@ namespace UnityEngine
 			if (src is Behaviour b) ((Behaviour)dst).enabled = b.enabled;
 		}
 
+		static bool IsEntry(Type t) { return t.IsClass && t.IsSerializable && t.Assembly != typeof(object).Assembly && !typeof(Object).IsAssignableFrom(t); }
+
+		static bool IsCopied(Type t) { return typeof(Object).IsAssignableFrom(t) || IsEntry(t); }
+
 		static object Remap(object value, Dictionary<Object, Object> map)
 		{
 			if (value is Object o) { Object n; return map.TryGetValue(o, out n) ? n : value; }
@@ -343,10 +354,18 @@ namespace UnityEngine
 				for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), map), i);
 				return copy;
 			}
-			if (value is IList list && value.GetType().IsGenericType && typeof(Object).IsAssignableFrom(value.GetType().GetGenericArguments()[0]))
+			if (value is IList list && value.GetType().IsGenericType && IsCopied(value.GetType().GetGenericArguments()[0]))
 			{
 				IList copy = (IList)Activator.CreateInstance(value.GetType());
 				foreach (object item in list) copy.Add(Remap(item, map));
+				return copy;
+			}
+			if (value != null && IsEntry(value.GetType()))
+			{
+				// A [Serializable] entry is copied with the object, its references pointing into the copy.
+				object copy = Activator.CreateInstance(value.GetType(), true);
+				foreach (FieldInfo f in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					f.SetValue(copy, Remap(f.GetValue(value), map));
 				return copy;
 			}
 			return value;

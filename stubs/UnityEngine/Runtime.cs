@@ -119,9 +119,6 @@ namespace UnityEngine
 		/// <summary>The folder that holds the game's Resources (copied beside the build).</summary>
 		public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
-		/// <summary>Puts an asset (a prefab built as its scene or prefab file would hold it) at a path.</summary>
-		public static void Put(string path, Object asset) { assets[path] = asset; }
-
 		public static void Clear() { assets.Clear(); }
 
 		public static Object Load(string path)
@@ -132,8 +129,12 @@ namespace UnityEngine
 			string file = Path.GetFileName(path);
 			if (!Directory.Exists(dir)) return null;
 			foreach (string candidate in Directory.GetFiles(dir, file + ".*"))
-				if (Path.GetFileNameWithoutExtension(candidate) == file)
-					return new TextAsset { name = file, bytes = File.ReadAllBytes(candidate) };
+			{
+				if (Path.GetFileNameWithoutExtension(candidate) != file) continue;
+				string ext = Path.GetExtension(candidate);
+				if (ext != ".prefab" && ext != ".asset") return new TextAsset { name = file, bytes = File.ReadAllBytes(candidate) };
+				return assets[path] = PrefabLoader.Load(file, ext, File.ReadAllText(candidate));
+			}
 			return null;
 		}
 

@@ -36,25 +36,27 @@ public static class Match
 	}
 
 	/// <summary>
-	/// A match started as the board controller starts one: the current game, a new action
-	/// manager, the seed state on the timeline, the top menu, and the opening StartTurnAction.
+	/// A match started as the game starts one: the Player's first scene up to the main menu, then
+	/// the loading screen opened and initialised as its opener does. The first player is drawn at
+	/// random; this draw seats blue (player 0) first.
 	/// </summary>
-	public static GameState Begin(string localKey = "test-game")
+	public static GameState Open(System.Action<LoadingScreenController> initialize)
 	{
-		Prefabs.TopMenu();
-		Prefabs.TurnBanner();
-		GameState gs = Load("crossing.bytes", Settings(false));
-		gs.setLocalKey(localKey);
-		GameStateService.SetCurrentGameState(gs);
-		ActionManager.instance = new ActionManager();
-		gs.setStartingPlayerIndex(0);
-		gs.startGame();
-		gs.pushOntoTimeline(GameStateTimeline.CreateStateTimelineData(gs));
-		TopMenuController.CreateTopMenu();
-		StartTurnAction start = new StartTurnAction();
-		start.setInitialStart(true);
-		ActionManager.instance.doAction(start, gs);
-		return gs;
+		if (UnityEngine.Object.FindObjectOfType<ServiceLocator>() == null)
+		{
+			FirstScene.Load();
+			while (UnityEngine.Application.loadedLevelName != "MainMenu") UnityEngine.Engine.RunFrame();
+		}
+		initialize(ScreenManager.instance.AddScreen("UI_LoadingScreen").GetComponent<LoadingScreenController>());
+		UnityEngine.Random.InitState(1);
+		UnityEngine.Engine.RunFrames(60);
+		return GameStateService.GetCurrentGameState();
+	}
+
+	/// <summary>A new pass-and-play 1v1 on the crossing map.</summary>
+	public static GameState Begin()
+	{
+		return Open(loading => loading.Initialize(Settings(false), "crossing.bytes", null));
 	}
 
 	/// <summary>An action rebuilt from its JSON, as a save or replay holds it.</summary>

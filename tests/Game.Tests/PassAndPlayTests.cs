@@ -9,18 +9,7 @@ public class PassAndPlayTests : Fresh
 
 	GameState StartMatch()
 	{
-		Prefabs.TopMenu();
-		Prefabs.TurnBanner();
-		Prefabs.PopUp();
-		Prefabs.WhiteOut();
-		Prefabs.Cameras();
-		GameObject loading = new GameObject("UI_LoadingScreen");
-		loading.AddComponent<GameScreen>();
-		loading.AddComponent<LoadingScreenController>().Initialize(Match.Settings(false), "crossing.bytes", null);
-		// The first player is drawn at random; this draw seats blue (player 0) first.
-		Random.InitState(1);
-		Engine.RunFrames(60);
-		GameState match = GameStateService.GetCurrentGameState();
+		GameState match = Match.Begin();
 		Assert.Equal(0, match.getCurrentPlayerIndex());
 		return match;
 	}
@@ -77,21 +66,32 @@ public class PassAndPlayTests : Fresh
 	}
 
 	[Fact]
-	public void AUnitPickedInTheSpawnMenuIsSpawnedOnTheTappedSpawnPoint()
+	public void TheSpawnMenuPreviewsAUnitAndATapOnTheSameUnitSpawnsIt()
 	{
 		gs = StartMatch();
-		CharacterSpawnData runner = ScriptableObject.CreateInstance<CharacterSpawnData>();
-		runner.role = PawnClass.PC_RUNNER;
-		UICharacterButton button = new GameObject("RunnerButton").AddComponent<UICharacterButton>();
-		button.data = runner;
-		button.dimmer = button.gameObject.AddComponent<UIWidgetColorController>();
+		GameObject menu = TopMenuController.instance.spawnMenu;
+		Assert.False(menu.activeSelf);
 
 		Tap(1, 1);
-		Assert.True(gs.isInContext("SelectSpawnUnitContext"));
-		button.UpdateDescription();
+		Engine.RunFrames(30);
+		Assert.True(menu.activeSelf);
+		CharacterSpawnSelectListener description = menu.GetComponentInChildren<CharacterSpawnSelectListener>();
+		UIWitSpawnSelectListener cost = menu.GetComponentInChildren<UIWitSpawnSelectListener>();
+		Assert.Equal("Runner", description.roleLabel.text);
+		Assert.Equal("x 1", cost.witLabel.text);
 
-		Assert.Equal(PawnClass.PC_RUNNER, gs.getPawnAtPosition(1, 1).role);
-		Assert.Equal(4, gs.getCurrentPlayer().actionPoints);
+		UICharacterButton soldier = menu.GetComponentsInChildren<UICharacterButton>().Single(b => b.data.role == PawnClass.PC_SOLDIER);
+		soldier.UpdateDescription();
+		Engine.RunFrames(30);
+		Assert.Equal("Soldier", description.roleLabel.text);
+		Assert.Equal("3 Spaces", description.moveLabel.text);
+		Assert.Null(gs.getPawnAtPosition(1, 1));
+
+		soldier.UpdateDescription();
+		Engine.RunFrames(2);
+		Assert.Equal(PawnClass.PC_SOLDIER, gs.getPawnAtPosition(1, 1).role);
+		Assert.Equal(3, gs.getCurrentPlayer().actionPoints);
+		Assert.False(menu.activeSelf);
 	}
 
 	[Fact]
@@ -122,7 +122,7 @@ public class PassAndPlayTests : Fresh
 	}
 
 	[Fact]
-	public void ADestroyedBaseEndsAnOfflineGameRemovesItsSaveAndAsksForTheGameOverScreen()
+	public void ADestroyedBaseEndsAnOfflineGameRemovesItsSaveAndShowsTheWinnerOnTheGameOverScreen()
 	{
 		gs = StartMatch();
 		GameStateUtil.FinalizeGameStateToDisk();
@@ -140,6 +140,10 @@ public class PassAndPlayTests : Fresh
 		GameStateUtil.FinalizeGameStateToDisk();
 		Assert.False(GameStateUtil.LocalGameHasBeenSaved(gs.getLocalKey()));
 		Assert.Equal(GameConstants.baseExplosionDuration, Screen<WhiteOutController>().baseExplosionDelay);
+		Engine.RunFrames((int)((GameConstants.baseExplosionDuration + 2f) * 60));
+		GameOverController gameOver = Screen<GameOverController>();
+		Assert.Equal(gs.getPlayer(0).name, gameOver.slots[0].nameLabel.text);
+		Assert.False(gameOver.slots[2].gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -168,5 +172,39 @@ public class PassAndPlayTests : Fresh
 		Engine.RunFrames(40);
 
 		Assert.NotEqual(first, gs.getCurrentPlayerIndex());
+	}
+}
+
+/// <summary>Every screen the game ships, opened as the game opens it, in a running match (UI_GameOver: the match test).</summary>
+public class ShippedScreensTests : Fresh
+{
+	[Theory]
+	[InlineData("UI_topmenu", typeof(TopMenuController))]
+	[InlineData("UI_turnbanner", typeof(TurnStartController))]
+	[InlineData("UI_popup", typeof(UIPopUpController))]
+	[InlineData("UI_popup_extended", typeof(UIPopUpController))]
+	[InlineData("UI_SendTurn", typeof(SendTurnController))]
+	[InlineData("UI_WhiteOut", typeof(WhiteOutController))]
+	[InlineData("UI_PromotionScreen", typeof(PromotionController))]
+	[InlineData("UI_DemotionScreen", typeof(DemotionController))]
+	[InlineData("UI_Chat", typeof(ChatViewController))]
+	[InlineData("UI_ProfileScreen", typeof(ProfileViewController))]
+	[InlineData("UI_Tutorial", typeof(TutorialController))]
+	[InlineData("UI_TutorialCap", typeof(TutorialController))]
+	[InlineData("UI_TutorialDone", typeof(TutorialController))]
+	[InlineData("UI_HelpScreen", typeof(GameScreen))]
+	[InlineData("UI_ProgressLoader", typeof(GameScreen))]
+	[InlineData("UI_LinkCopied", typeof(UILinkCopiedController))]
+	public void EachScreenComesUpWithItsController(string name, System.Type controller)
+	{
+		Match.Begin();
+		int logged = Debug.History.Count;
+
+		GameObject screen = ScreenManager.instance.AddScreen(name);
+		Engine.RunFrames(60);
+
+		Assert.NotNull(screen.GetComponent(controller));
+		Assert.NotNull(screen.GetComponent<GameScreen>());
+		Assert.DoesNotContain(Debug.History.Skip(logged), l => l.StartsWith("Exception") || l.StartsWith("Error"));
 	}
 }

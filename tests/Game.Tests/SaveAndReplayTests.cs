@@ -9,24 +9,24 @@ public class SaveAndReplayTests : Fresh
 	string SaveFile { get { return Path.Combine(DataDir, "status2.dat"); } }
 
 	/// <summary>Blue's soldier moves from (2,3) to (3,4); the move commits the match to disk.</summary>
-	static GameState MatchAfterAMove(string localKey)
+	static GameState MatchAfterAMove()
 	{
-		GameState gs = Match.Begin(localKey);
+		GameState gs = Match.Begin();
 		Pawn soldier = gs.getPawnAtPosition(2, 3);
 		Match.Select(gs, soldier);
 		Match.Do(gs, "MoveUnitAction", Match.At(soldier.identifier, 3, 4) + ",\"cancelled\":false");
 		// Whatever the worker thread has not written yet is written now, as when the app goes to the background.
 		GameStateUtil.FinalizeGameStateToDisk();
-		Assert.True(GameStateUtil.LocalGameHasBeenSaved(localKey));
+		Assert.True(GameStateUtil.LocalGameHasBeenSaved(gs.getLocalKey()));
 		return gs;
 	}
 
 	[Fact]
 	public void ASavedLocalMatchReadsBackFromTheEncryptedSaveFile()
 	{
-		GameState gs = MatchAfterAMove("saved-match");
+		GameState gs = MatchAfterAMove();
 
-		string json = GameStateUtil.ReadGameStateFromDisk("saved-match", true);
+		string json = GameStateUtil.ReadGameStateFromDisk(gs.getLocalKey(), true);
 		BoardData board = new BoardData(gs.getMapName(), json);
 		GameState back = new GameState(board.getGameSettings());
 		back.initializeFromBoardData(board, true);
@@ -45,19 +45,11 @@ public class SaveAndReplayTests : Fresh
 	[Fact]
 	public void ASavedLocalMatchResumesThroughTheLoadingScreen()
 	{
-		MatchAfterAMove("resumed-match");
+		string key = MatchAfterAMove().getLocalKey();
 		Relaunch();
 
-		Prefabs.TopMenu();
-		Prefabs.TurnBanner();
-		Prefabs.Cameras();
-		GameObject loading = new GameObject("UI_LoadingScreen");
-		loading.AddComponent<GameScreen>();
-		loading.AddComponent<LoadingScreenController>().Initialize("resumed-match", "crossing.bytes", null);
-		Engine.RunFrames(60);
-
-		GameState gs = GameStateService.GetCurrentGameState();
-		Assert.Equal("resumed-match", gs.getLocalKey());
+		GameState gs = Match.Open(loading => loading.Initialize(key, "crossing.bytes", null));
+		Assert.Equal(key, gs.getLocalKey());
 		Assert.Equal(0, gs.getCurrentPlayerIndex());
 		Assert.Equal(PawnClass.PC_SOLDIER, gs.getPawnAtPosition(3, 4).role);
 		// The turn had started before the save, so no wits are given twice.
@@ -67,16 +59,16 @@ public class SaveAndReplayTests : Fresh
 	[Fact]
 	public void TheLocalSavesListShowsTheMatchesSortedAndEmptiesWhenTheyAreRemoved()
 	{
-		GameState first = MatchAfterAMove("first-match");
+		GameState first = MatchAfterAMove();
 		System.Threading.Thread.Sleep(50);
-		GameState second = MatchAfterAMove("second-match");
+		GameState second = MatchAfterAMove();
 		Assert.Equal(2, GameStateUtil.CountLocalGameSaves());
 
 		ProxyArray listed = null;
 		Assert.True(TurnListCacheService.instance.fetchList((outdated, rooms) => listed = rooms));
 		Assert.Equal(2, listed.Count);
-		Assert.Equal("first-match", (string)listed[0]["key"]);
-		Assert.Equal("second-match", (string)listed[1]["key"]);
+		Assert.Equal(first.getLocalKey(), (string)listed[0]["key"]);
+		Assert.Equal(second.getLocalKey(), (string)listed[1]["key"]);
 		Assert.Equal((int)GameStatus.GS_PassNPlay, (int)listed[0]["gameStatus"]);
 		Assert.Equal("1v1", (string)listed[0]["gameType"]);
 
@@ -89,8 +81,6 @@ public class SaveAndReplayTests : Fresh
 	[Fact]
 	public void AReplayStepsThroughTheTurnsAndEndsAtTheLiveState()
 	{
-		FirstScene.Load();
-		Engine.RunFrames(2);
 		GameState live = Match.Begin();
 		Pawn blue = live.getPawnAtPosition(2, 3);
 		Pawn red = live.getPawnAtPosition(6, 3);
@@ -136,9 +126,7 @@ public class SaveAndReplayTests : Fresh
 	[Fact]
 	public void TheFirstRunOfANewVersionClearsTheCachedGames()
 	{
-		FirstScene.Load();
-		Engine.RunFrames(2);
-		MatchAfterAMove("cached-match");
+		MatchAfterAMove();
 		Assert.True(File.Exists(SaveFile));
 
 		CoreUtil.SetBuildInfo("1.1", "2");
