@@ -7,8 +7,6 @@ using UnityEngine;
 /// </summary>
 public static class CoreUtil
 {
-	private static string kVersionNameKey = "coreVersionName";
-	private static string kVersionCodeKey = "coreVersionCode";
 	private static string kDefaultVersionName = "1.0";
 	private static string kDefaultVersionCode = "1";
 
@@ -17,17 +15,12 @@ public static class CoreUtil
 	private static int _appBadgeNumber;
 
 	/// <summary>
-	/// The package info arrives after start-up has read the version, so it is also kept for the
-	/// next launch, which reads it before its own info arrives; the very first launch reads the
-	/// defaults.
+	/// The package's own version, once its info arrives; until then this build's defaults answer.
 	/// </summary>
 	public static void SetBuildInfo(string versionName, string versionCode)
 	{
 		_versionName = versionName;
 		_versionCode = versionCode;
-		PlayerPrefs.SetString(kVersionNameKey, versionName);
-		PlayerPrefs.SetString(kVersionCodeKey, versionCode);
-		PlayerPrefs.Save();
 	}
 
 	/// <summary>
@@ -35,7 +28,7 @@ public static class CoreUtil
 	/// </summary>
 	public static string GetBuildVersion()
 	{
-		return _versionCode ?? PlayerPrefs.GetString(kVersionCodeKey, kDefaultVersionCode);
+		return _versionCode ?? kDefaultVersionCode;
 	}
 
 	/// <summary>
@@ -43,7 +36,7 @@ public static class CoreUtil
 	/// </summary>
 	public static string GetVersion()
 	{
-		return _versionName ?? PlayerPrefs.GetString(kVersionNameKey, kDefaultVersionName);
+		return _versionName ?? kDefaultVersionName;
 	}
 
 	/// <summary>

@@ -3,8 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Starts the current player's turn: every unit may act again, the spawn points open, and the
-/// player gets wits: kPointsPerStartTurn, kPointsPerCaptureTile for each capture point the player
+/// Starts the current player's turn: every unit may act again, damaged units heal
+/// kHPForPassiveHeal up to their maximum, the spawn points open, and the player gets wits: kPointsPerStartTurn, kPointsPerCaptureTile for each capture point the player
 /// holds, and on the first turn of a later seat its head-start points. The turn banner names the
 /// player.
 /// </summary>
@@ -67,6 +67,11 @@ public class StartTurnAction : IAction
 			for (int j = 0; j < GameConstants.kMaxMapHeight; j++)
 			{
 				TileInstance tile = gs.getTileAtPosition(i, j);
+				Pawn unit = gs.getPawnAtPosition(i, j);
+				if (unit != null && unit.owner == currentPlayer.owner && unit.health < unit.maxHealth)
+				{
+					gs.addHealthToPawn(GameConstants.kHPForPassiveHeal, unit.identifier, true);
+				}
 				if (GameDataFunctions.IsCaptureTileSameTeam(tile.logicalType, currentPlayer.owner))
 				{
 					wits += GameConstants.kPointsPerCaptureTile;

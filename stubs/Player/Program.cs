@@ -15,6 +15,14 @@ public static class FirstScene
 	{
 		Engine.LevelLoaded = Level;
 
+		// The audio host's playlists, kept across levels.
+		foreach (string playlist in new[] { "MusicController", "soundscapeController" })
+		{
+			GameObject pl = new GameObject(playlist);
+			pl.AddComponent<PlaylistController>();
+			UnityEngine.Object.DontDestroyOnLoad(pl);
+		}
+
 		GameObject startUp = new GameObject("StartUpGame");
 		startUp.AddComponent<StartUpGame>().LevelToLoad = "MainMenu";
 
@@ -23,6 +31,7 @@ public static class FirstScene
 		services.AddComponent<ServiceBootStrap>();
 
 		new GameObject("SYVEVOWebService").AddComponent<SYVEVOWebService>();
+
 	}
 
 	/// <summary>What each level holds that the code looks up, made when the level has loaded.</summary>

@@ -1,5 +1,5 @@
 // Stand-in for Unity's built-in components and assets the scripts touch: cameras, colliders,
-// renderers, materials, textures, animation, text meshes, gizmos, IMGUI, layers and Social.
+// renderers, materials, textures, animation, text meshes, gizmos, layers and Social.
 // Nothing is drawn: these hold the values the scripts set and read.
 using System;
 using System.Collections.Generic;
@@ -13,9 +13,6 @@ namespace UnityEngine
 		public float orthographicSize = 5f;
 		public bool orthographic = true;
 		public Rect rect = new Rect(0, 0, 1, 1);
-		public Color backgroundColor = Color.black;
-		public float depth;
-		public int cullingMask = -1;
 
 		public static Camera main
 		{
@@ -93,8 +90,6 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public Material material = new Material((Shader)null);
-		public Material sharedMaterial { get { return material; } set { material = value; } }
-		public int sortingOrder;
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -103,16 +98,14 @@ namespace UnityEngine
 
 	public class AudioClip : Object { }
 
-	/// <summary>Plays clips by name; playback is recorded, nothing is animated.</summary>
+	/// <summary>Plays clips by name; nothing is animated.</summary>
 	public class Animation : Behaviour
 	{
 		public AnimationClip clip;
 		public readonly List<AnimationClip> clips = new List<AnimationClip>();
-		public string lastPlayed;
 		public bool isPlaying;
 		public bool Play() { return Play(clip != null ? clip.name : null); }
-		public bool Play(string name) { lastPlayed = name; isPlaying = name != null; return isPlaying; }
-		public void Stop() { isPlaying = false; }
+		public bool Play(string name) { isPlaying = name != null; return isPlaying; }
 	}
 
 	public class TextMesh : Component { public string text; public Color color = Color.white; }
@@ -122,18 +115,6 @@ namespace UnityEngine
 		public static Color color;
 		public static Matrix4x4 matrix = Matrix4x4.identity;
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
-	}
-
-	public class GUIStyle { }
-
-	/// <summary>Immediate-mode GUI: no clicks come from a screen, so buttons answer false.</summary>
-	public static class GUI
-	{
-		public static void BeginGroup(Rect r) { }
-		public static void EndGroup() { }
-		public static void Label(Rect r, string text) { }
-		public static void Label(Rect r, string text, GUIStyle style) { }
-		public static bool Button(Rect r, string text) { return false; }
 	}
 
 	public class ScriptableObject : Object

@@ -14,7 +14,6 @@ namespace UnityEngine
 		public static float timeScale = 1f;
 		public static float deltaTime { get { return FrameStep * timeScale; } }
 		public static float unscaledDeltaTime { get { return FrameStep; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float time { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
@@ -35,7 +34,6 @@ namespace UnityEngine
 	{
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
-		public bool allowSceneActivation = true;
 	}
 
 	public static class Application
@@ -51,20 +49,14 @@ namespace UnityEngine
 			set { dataFolder = value; }
 		}
 
-		public static string dataPath = AppContext.BaseDirectory;
 		public static int targetFrameRate = -1;
 		public static string loadedLevelName = string.Empty;
-		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
 		public static bool quitRequested;
-		public static readonly List<string> openedURLs = new List<string>();
 
 		public static void LoadLevel(string name) { Engine.LoadLevel(name, false); }
 		public static AsyncOperation LoadLevelAsync(string name) { return Engine.LoadLevel(name, false); }
 		public static AsyncOperation LoadLevelAdditiveAsync(string name) { return Engine.LoadLevel(name, true); }
-		public static void LoadLevelAdditive(string name) { Engine.LoadLevel(name, true); }
 		public static void Quit() { quitRequested = true; }
-		public static void OpenURL(string url) { openedURLs.Add(url); }
 	}
 
 	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = LandscapeLeft }
@@ -73,7 +65,7 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		/// <summary>The device's screen, in pixels: a 9:16 phone unless a setting or test says otherwise.</summary>
+		/// <summary>The device's screen, in pixels: a 9:16 phone unless a test says otherwise.</summary>
 		public static int width = 1080;
 		public static int height = 1920;
 		public static float dpi = 320f;
@@ -103,7 +95,6 @@ namespace UnityEngine
 		public static void LogError(object message) { Write("Error: ", message); }
 		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception e) { Write("Exception: ", e); }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
 	}
 
 	public class TextAsset : Object
@@ -247,11 +238,6 @@ namespace UnityEngine
 		static bool mouseHeld, mouseDown, mouseUp;
 
 		public static Vector3 mousePosition { get; private set; }
-
-		public static void FeedKey(KeyCode key, bool down)
-		{
-			fed.Enqueue(() => { if (down) { held.Add(key); } else { held.Remove(key); released.Add(key); } });
-		}
 
 		/// <summary>A finger or the mouse goes down at a screen point.</summary>
 		public static void FeedPress(Vector2 screenPoint)

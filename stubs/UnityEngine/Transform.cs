@@ -30,7 +30,6 @@ namespace UnityEngine
 		}
 
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
@@ -40,7 +39,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public void DetachChildren() { foreach (Transform c in new List<Transform>(children)) c.parent = null; }
 
 		public Vector3 lossyScale
 		{
@@ -79,6 +77,5 @@ namespace UnityEngine
 
 		public void Translate(Vector3 delta) { position = position + delta; }
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
 	}
 }

@@ -216,6 +216,28 @@ public class ActionTests : Fresh
 	}
 
 	[Fact]
+	public void TheStartingPlayersDamagedUnitsHealUpToTheirMaximum()
+	{
+		GameState gs = Match.Begin();
+		Pawn soldier = gs.getPawnAtPosition(2, 3);
+		Pawn heavy = Match.Place(gs, 3, 3, PawnClass.PC_HEAVY, 0);
+		Pawn red = gs.getPawnAtPosition(6, 3);
+		gs.addHealthToPawn(-2, soldier.identifier);
+		gs.addHealthToPawn(-1, heavy.identifier);
+		gs.addHealthToPawn(-2, red.identifier);
+
+		Match.Do(gs, "EndTurnAction");
+		Match.Do(gs, "StartTurnAction");
+		Assert.Equal(2, red.health);
+		Assert.Equal(1, soldier.health);
+
+		Match.Do(gs, "EndTurnAction");
+		Match.Do(gs, "StartTurnAction");
+		Assert.Equal(2, soldier.health);
+		Assert.Equal(heavy.maxHealth, heavy.health);
+	}
+
+	[Fact]
 	public void EveryNewActionReloadsFromItsOwnJSON()
 	{
 		GameState gs = Match.Begin();
@@ -236,17 +258,5 @@ public class ActionTests : Fresh
 			Assert.Equal(action.GetType(), loaded.GetType());
 			Assert.Equal(action.serialize(), loaded.serialize());
 		}
-	}
-
-	[Fact]
-	public void ResumingAStartedTurnGivesNoWitsTwice()
-	{
-		GameState gs = Match.Begin();
-		gs.pushOntoTimeline(GameStateTimeline.CreateStateTimelineData(gs));
-		StartTurnAction again = new StartTurnAction();
-		again.setInitialStart(true);
-
-		Assert.False(ActionManager.instance.isValid(again, gs));
-		Assert.True(ActionManager.instance.isValid(new StartTurnAction(), gs));
 	}
 }

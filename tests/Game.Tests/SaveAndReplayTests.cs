@@ -128,8 +128,10 @@ public class SaveAndReplayTests : Fresh
 	{
 		MatchAfterAMove();
 		Assert.True(File.Exists(SaveFile));
+		// The preferences as an older build left them.
+		Preferences.SetPreferenceValue(Preferences.kFirstRunVersionKey, "0");
+		Preferences._SavePreferences();
 
-		CoreUtil.SetBuildInfo("1.1", "2");
 		Relaunch();
 		FirstScene.Load();
 		Engine.RunFrames(2);

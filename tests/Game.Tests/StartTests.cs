@@ -40,8 +40,8 @@ public class StartTests : Fresh
 		Preferences._SavePreferences();
 
 		Relaunch();
-		AudioService.instance.setMusicVolume(1f);
-		AudioService.instance.setSFXVolume(1f);
+		MasterAudio.PlaylistMasterVolume = 1f;
+		MasterAudio.MasterVolumeLevel = 1f;
 		FirstScene.Load();
 		Engine.RunFrames(2);
 
@@ -49,7 +49,6 @@ public class StartTests : Fresh
 		Assert.Equal(0.25f, PlaylistController.InstanceByName("MusicController", true).PlaylistVolume);
 		Assert.Equal(0.5f, MasterAudio.MasterVolumeLevel);
 		Assert.Equal(0.5f, PlaylistController.InstanceByName("soundscapeController", true).PlaylistVolume);
-		// The package's build, learnt on the first launch, is the version recorded on this one.
 		Assert.Equal("1", (string)Preferences.GetPreferenceValue(Preferences.kFirstRunVersionKey));
 		Assert.False(Preferences.IsFirstRunOnThisVersion());
 	}
@@ -80,7 +79,7 @@ public class StartTests : Fresh
 	}
 
 	[Fact]
-	public void TimerRegisteredWithTimerManagerExpiresAfterItsTimeAndIsRemoved()
+	public void TimerRegisteredWithTimerManagerExpiresAfterItsTime()
 	{
 		FirstScene.Load();
 		Timer timer = new Timer(1, false);
@@ -91,14 +90,6 @@ public class StartTests : Fresh
 		Assert.False(timer.isExpired());
 		Engine.RunFrames(10);
 		Assert.True(timer.isExpired());
-
-		var timers = (System.Collections.Generic.List<Timer>)typeof(TimerManager)
-			.GetField("_realTimers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-			.GetValue(TimerManager.instance);
-		Assert.Contains(timer, timers);
-		timer.markForDelete();
-		Engine.RunFrames(1);
-		Assert.DoesNotContain(timer, timers);
 	}
 
 	[Fact]

@@ -1,5 +1,4 @@
-// Stand-in for the Chartboost ad SDK: no ads are fetched or shown; the requests are recorded.
-using System.Collections.Generic;
+// Stand-in for the Chartboost ad SDK: no ads are fetched or shown.
 
 namespace ChartboostSDK
 {
@@ -13,10 +12,7 @@ namespace ChartboostSDK
 
 	public static class Chartboost
 	{
-		public static readonly List<string> Cached = new List<string>();
-		public static readonly List<string> Shown = new List<string>();
-
-		public static void cacheInterstitial(CBLocation location) { Cached.Add(location.ToString()); }
-		public static void showInterstitial(CBLocation location) { Shown.Add(location.ToString()); }
+		public static void cacheInterstitial(CBLocation location) { }
+		public static void showInterstitial(CBLocation location) { }
 	}
 }

@@ -56,12 +56,6 @@ public class Go : MonoBehaviour
 		return tween;
 	}
 
-	public static GoTween from(object target, float duration, GoTweenConfig config)
-	{
-		config.setIsFrom();
-		return to(target, duration, config);
-	}
-
 	public static void addTween(AbstractGoTween tween)
 	{
 		if (!driver)
@@ -154,13 +148,10 @@ public abstract class AbstractGoTween
 	protected abstract void apply(float time);
 
 	public void play() { state = GoTweenState.Running; Go.addTween(this); }
-	public void pause() { state = GoTweenState.Paused; }
 	public void rewind() { rewind(false); }
 	public void rewind(bool skipDelay) { totalElapsedTime = 0f; apply(0f); if (state == GoTweenState.Complete) state = GoTweenState.Paused; }
 	public void goTo(float time) { totalElapsedTime = Mathf.Clamp(time, 0f, duration); apply(totalElapsedTime); }
 	public void goToAndPlay(float time) { goTo(time); play(); }
-	public void complete() { goTo(duration); state = GoTweenState.Complete; }
-	public void destroy() { state = GoTweenState.Destroyed; Go.removeTween(this); }
 }
 
 public class GoTween : AbstractGoTween

@@ -1,5 +1,4 @@
-// Stand-in for the Google Analytics plug-in: hits are recorded, nothing is sent.
-using System.Collections.Generic;
+// Stand-in for the Google Analytics plug-in: nothing is sent.
 
 public static class GoogleAnalytics
 {
@@ -10,13 +9,8 @@ public static class GoogleAnalytics
 
 	public class AnalyticsClient
 	{
-		public readonly List<string> Hits = new List<string>();
+		public void SendScreenHit(string screenName) { }
 
-		public void SendScreenHit(string screenName) { Hits.Add("screen:" + screenName); }
-
-		public void SendEventHit(string category, string action, string label, int value)
-		{
-			Hits.Add("event:" + category + "/" + action + "/" + label + "/" + value);
-		}
+		public void SendEventHit(string category, string action, string label, int value) { }
 	}
 }

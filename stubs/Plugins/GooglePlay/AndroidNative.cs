@@ -62,33 +62,21 @@ public class AndroidAppInfoLoader : EventDispatcherBase
 
 public static class ImmersiveMode
 {
-	public static bool IsOn;
-	public static void AddCurrentActivity() { IsOn = true; }
+	public static void AddCurrentActivity() { }
 }
 
 public enum AndroidDialogResult { RATED, REMIND, DECLINED, CLOSED, YES, NO }
 
 public class AndroidRateUsPopUp
 {
-	public static readonly List<AndroidRateUsPopUp> Shown = new List<AndroidRateUsPopUp>();
-	public string title, message, url;
 	public event Action<AndroidDialogResult> OnComplete = delegate { };
 
-	public static AndroidRateUsPopUp Create(string title, string message, string url)
-	{
-		AndroidRateUsPopUp pop = new AndroidRateUsPopUp { title = title, message = message, url = url };
-		Shown.Add(pop);
-		return pop;
-	}
-
-	/// <summary>What the person's tap on the dialog would answer.</summary>
-	public void Answer(AndroidDialogResult result) { OnComplete(result); }
+	public static AndroidRateUsPopUp Create(string title, string message, string url) { return new AndroidRateUsPopUp(); }
 }
 
 public static class AndroidNativeUtility
 {
-	public static readonly List<string> OpenedRatingPages = new List<string>();
-	public static void OpenAppRatingPage(string url) { OpenedRatingPages.Add(url); }
+	public static void OpenAppRatingPage(string url) { }
 }
 
 public class GooglePlayManager
@@ -97,12 +85,11 @@ public class GooglePlayManager
 	public static GooglePlayManager instance { get { return _instance ?? (_instance = new GooglePlayManager()); } }
 
 	public readonly List<string> unlockedAchievements = new List<string>();
-	public bool achievementsUIShown;
 
 	public void UnlockAchievementById(string achievementId)
 	{
 		if (!unlockedAchievements.Contains(achievementId)) unlockedAchievements.Add(achievementId);
 	}
 
-	public void ShowAchievementsUI() { achievementsUIShown = true; }
+	public void ShowAchievementsUI() { }
 }

@@ -5,10 +5,7 @@ namespace UnityThreading
 {
 	public class Task
 	{
-		internal readonly System.Threading.Tasks.Task work;
-		internal Task(System.Threading.Tasks.Task work) { this.work = work; }
-		public bool HasEnded { get { return work.IsCompleted; } }
-		public void Wait() { work.Wait(); }
+		internal Task(System.Threading.Tasks.Task work) { }
 	}
 
 	public class TaskDistributor

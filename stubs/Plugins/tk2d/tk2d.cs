@@ -33,8 +33,7 @@ public class tk2dTextMesh : MonoBehaviour
 {
 	public Color color = Color.white;
 	public string text = string.Empty;
-	public int commits;
-	public void Commit() { commits++; }
+	public void Commit() { }
 }
 
 public class tk2dSpriteAnimationFrame
