@@ -1,14 +1,23 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
-/// The main menu's tabbed navigation screen.
+/// The main menu's tabbed navigation screen: the current tab's panel is shown, the others hidden.
 /// </summary>
 public class MainMenuViewController : MonoBehaviour
 {
+	[System.Serializable]
+	public class TabEntry
+	{
+		public NavTab tab;
+		public GameObject panel;
+	}
+
 	private static MainMenuViewController _instance;
 	private static bool _openStoreOnStart;
 
 	public GameObject logo;
+	public List<TabEntry> tabs;
 
 	private NavTab _currentTab = NavTab.NT_Games;
 
@@ -29,6 +38,7 @@ public class MainMenuViewController : MonoBehaviour
 			_openStoreOnStart = false;
 			_currentTab = NavTab.NT_Unlocks;
 		}
+		ShowTab(_currentTab);
 	}
 
 	void OnDestroy()
@@ -41,7 +51,16 @@ public class MainMenuViewController : MonoBehaviour
 
 	public void BackToGamesTab()
 	{
-		_currentTab = NavTab.NT_Games;
+		ShowTab(NavTab.NT_Games);
+	}
+
+	public void ShowTab(NavTab tab)
+	{
+		_currentTab = tab;
+		foreach (TabEntry entry in tabs)
+		{
+			entry.panel.SetActive(entry.tab == tab);
+		}
 	}
 
 	public void showLogo()
@@ -59,7 +78,7 @@ public class MainMenuViewController : MonoBehaviour
 	{
 		if (_instance != null)
 		{
-			_instance._currentTab = NavTab.NT_Unlocks;
+			_instance.ShowTab(NavTab.NT_Unlocks);
 		}
 		else
 		{

@@ -167,10 +167,10 @@ namespace UnityEngine
 		internal static void Awaken(Component c)
 		{
 			MonoBehaviour m = c as MonoBehaviour;
-			if (m == null || m.awoken || BuildingAsset) return;
+			if (m == null || m.awoken || BuildingAsset || !m.gameObject.activeInHierarchy) return;
 			m.awoken = true;
 			Call(m, "Awake");
-			if (!m.destroyed && m.enabled && m.gameObject.activeInHierarchy) Call(m, "OnEnable");
+			if (!m.destroyed && m.enabled) Call(m, "OnEnable");
 		}
 
 		internal static void ActiveChanged(GameObject go, bool nowActive)

@@ -31,6 +31,29 @@ public class StartTests : Fresh
 	}
 
 	[Fact]
+	public void TheStartOpensTheNavigationScreenOnTheGamesTabAndItsTabsSwitchPanels()
+	{
+		FirstScene.Load();
+		Engine.RunFrames(5);
+
+		MainMenuViewController menu = Object.FindObjectOfType<MainMenuViewController>();
+		System.Func<NavTab, GameObject> panel = tab => menu.tabs.Find(t => t.tab == tab).panel;
+		Assert.Same(menu.gameObject, ScreenManager.instance.TopScreenObject);
+		Assert.Equal(NavTab.NT_Games, menu.CurrentTab);
+		Assert.True(panel(NavTab.NT_Games).activeSelf);
+		Assert.False(panel(NavTab.NT_Unlocks).activeSelf);
+
+		MainMenuViewController.GoToStoreDirectly();
+		Assert.Equal(NavTab.NT_Unlocks, menu.CurrentTab);
+		Assert.True(panel(NavTab.NT_Unlocks).activeSelf);
+		Assert.False(panel(NavTab.NT_Games).activeSelf);
+
+		menu.BackToGamesTab();
+		Assert.True(panel(NavTab.NT_Games).activeSelf);
+		Assert.False(panel(NavTab.NT_Unlocks).activeSelf);
+	}
+
+	[Fact]
 	public void NextLaunchReadsThePreferencesBackAndAppliesTheirVolumes()
 	{
 		FirstScene.Load();
