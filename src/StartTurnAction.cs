@@ -3,10 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Starts the current player's turn: every unit may act again, damaged units heal
-/// kHPForPassiveHeal up to their maximum, the spawn points open, and the player gets wits: kPointsPerStartTurn, kPointsPerCaptureTile for each capture point the player
-/// holds, and on the first turn of a later seat its head-start points. The turn banner names the
-/// player.
+/// Starts the current player's turn: every unit may act again, the player's damaged units heal
+/// kHPForPassiveHeal up to their maximum, the spawn points open, and the player gets wits:
+/// kPointsPerStartTurn, kPointsPerCaptureTile for each capture point the player holds, and on the
+/// first turn of a later seat its head-start points. The turn banner names the player.
 /// </summary>
 public class StartTurnAction : IAction
 {

@@ -31,7 +31,6 @@ public static class FirstScene
 		services.AddComponent<ServiceBootStrap>();
 
 		new GameObject("SYVEVOWebService").AddComponent<SYVEVOWebService>();
-
 	}
 
 	/// <summary>What each level holds that the code looks up, made when the level has loaded.</summary>
