@@ -7,6 +7,11 @@ using UnityEngine.SocialPlatforms;
 public class GameCenterService : IService {
 	private string _name;
 
+	/// <summary>
+	/// Raised with the player's name when the player signs in.
+	/// </summary>
+	public event System.Action<string> OnSignInEvent;
+
 	public GameCenterService() {}
 
 	public static GameCenterService instance { get; set; }

@@ -33,6 +33,20 @@ public enum GestureState
 	Ended
 }
 
+/// <summary>
+/// The game setup screens that GameSetupController pushes over the games list.
+/// </summary>
+public enum GSSubScreen
+{
+	GameTypeSelect,
+	PassNPlay,
+	FriendlyCreate,
+	FriendlyRandom,
+	League,
+	MapSelect,
+	InviteSetup
+}
+
 public enum NavTab
 {
 	NT_Games,

@@ -160,4 +160,39 @@ public class OutwittersOnlineService : IService {
 		request.RequestData["message"] = messageJSON;
 		request.Send(callback);
 	}
+
+	/// <summary>
+	/// Matchmaking: {"findResponse":{"foundRoom", "reason", "roomKey", and for a room opened for
+	/// this player its "gameState" and "mapName"}}.
+	/// </summary>
+	public void findGame(string gameType, string race, bool is2v2Random, string partnerID, bool isLeagueGame, Action<bool, SYVEVOWebResponse> callback) {
+		SYVEVOWebRequest request = new SYVEVOWebRequest("/findGame", "GET");
+		request.RequestData["gcID"] = GameCenterService.GetLocalPlayerGCID();
+		request.RequestData["name"] = GameCenterService.GetLocalPlayerGCAlias();
+		request.RequestData["gameType"] = gameType;
+		request.RequestData["race"] = race;
+		request.RequestData["is2v2Random"] = is2v2Random;
+		request.RequestData["partnerID"] = partnerID;
+		request.RequestData["isLeagueGame"] = isLeagueGame;
+		request.Send(callback);
+	}
+
+	public void declineGameInvite(string roomKey, Action<bool, SYVEVOWebResponse> callback) {
+		SYVEVOWebRequest request = new SYVEVOWebRequest("/declineInvite", "POST");
+		request.RequestData["roomKey"] = roomKey;
+		request.RequestData["gcID"] = GameCenterService.GetLocalPlayerGCID();
+		request.Send(callback);
+	}
+
+	/// <summary>
+	/// The player's league and rank for a game type: {"leagueName", "leagueRank"}.
+	/// </summary>
+	public void getLeagueRank(string gcID, string partnerGCID, string gameType, bool is2v2Random, Action<bool, SYVEVOWebResponse> callback) {
+		SYVEVOWebRequest request = new SYVEVOWebRequest("/leagueRank", "GET");
+		request.RequestData["gcID"] = gcID;
+		request.RequestData["partnerGCID"] = partnerGCID;
+		request.RequestData["gameType"] = gameType;
+		request.RequestData["is2v2Random"] = is2v2Random;
+		request.Send(callback);
+	}
 }

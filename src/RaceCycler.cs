@@ -3,7 +3,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Picks a player's race: a tap moves to the next race, and only the current race's entry is
-/// shown, tinted in the player's colour.
+/// shown, tinted in the player's colour. The pick goes into the setup data of the slot's index,
+/// and the screen's start buttons are told whether a race is picked.
 /// </summary>
 public class RaceCycler : MonoBehaviour
 {
@@ -14,6 +15,8 @@ public class RaceCycler : MonoBehaviour
 		public GameObject target;
 	}
 
+	[Tooltip("index slot in UI so game setup data can attribute this data to correct player")]
+	public int index;
 	public List<RaceEntry> entries = new List<RaceEntry>();
 
 	private TeamRace _currentRace = TeamRace.TR_NULL;
@@ -57,7 +60,14 @@ public class RaceCycler : MonoBehaviour
 		{
 			return;
 		}
-		int index = entries.FindIndex(x => x.race == _currentRace);
-		CurrentRace = entries[(index + 1) % entries.Count].race;
+		int current = entries.FindIndex(x => x.race == _currentRace);
+		CurrentRace = entries[(current + 1) % entries.Count].race;
+
+		GameSetupDataHolder gameSetup = NGUITools.FindInParents<GameSetupDataHolder>(gameObject);
+		if (gameSetup != null)
+		{
+			gameSetup.GetPlayer(index).race = _currentRace;
+		}
+		Messenger<bool>.Invoke("ToggleStartViaRaceSelect", IsValidRace());
 	}
 }

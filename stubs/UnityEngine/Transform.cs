@@ -33,10 +33,13 @@ namespace UnityEngine
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
+		/// <summary>A child by name, or a descendant by a path such as "Child/Grandchild".</summary>
 		public Transform Find(string childName)
 		{
-			foreach (Transform c in children) if (c.name == childName) return c;
-			return null;
+			Transform at = this;
+			foreach (string part in childName.Split('/'))
+				at = at == null ? null : at.children.Find(c => c.name == part);
+			return at;
 		}
 
 

@@ -73,12 +73,15 @@ public class EventDelegate
 	}
 }
 
-/// <summary>A toggle: setting value runs the onChange delegates when it changes.</summary>
+/// <summary>A toggle: setting value runs the onChange delegates when it changes; startsActive turns it on at Start.</summary>
 public class UIToggle : MonoBehaviour
 {
 	public static UIToggle current;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
+	public bool startsActive;
 	bool state;
+
+	void Start() { if (startsActive) value = true; }
 
 	public bool value
 	{
@@ -92,6 +95,21 @@ public class UIToggle : MonoBehaviour
 			EventDelegate.Execute(onChange);
 			current = previous;
 		}
+	}
+}
+
+/// <summary>Shows the activate objects while its toggle is on and the deactivate objects while it is off.</summary>
+public class UIToggledObjects : MonoBehaviour
+{
+	public List<GameObject> activate = new List<GameObject>();
+	public List<GameObject> deactivate = new List<GameObject>();
+
+	void Awake() { GetComponent<UIToggle>().onChange.Add(new EventDelegate(Toggle)); }
+
+	void Toggle()
+	{
+		foreach (GameObject go in activate) go.SetActive(UIToggle.current.value);
+		foreach (GameObject go in deactivate) go.SetActive(!UIToggle.current.value);
 	}
 }
 

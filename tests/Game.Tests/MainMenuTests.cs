@@ -1,0 +1,156 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The main menu from the Player's start: setting up a match and the games list.</summary>
+public class MainMenuTests : Fresh
+{
+	GameSetupController setup;
+
+	/// <summary>The Player's start up to the navigation screen on the games tab.</summary>
+	void StartMenu()
+	{
+		FirstScene.Load();
+		Engine.RunFrames(5);
+		setup = Object.FindObjectOfType<GameSetupController>();
+	}
+
+	static T Find<T>(GameObject screen, string path) where T : Component
+	{
+		return screen.transform.Find(path).GetComponent<T>();
+	}
+
+	static void Tap(Component c)
+	{
+		c.gameObject.SendMessage("OnClick");
+	}
+
+	static T Screen<T>() where T : Component
+	{
+		return ScreenManager.instance.AllScreens.Select(s => s.GetComponent<T>()).LastOrDefault(c => c != null);
+	}
+
+	/// <summary>The pass-and-play screen with a race picked in each shown slot (feedback, adorables, ...).</summary>
+	GameObject PassAndPlay(bool twoVsTwo)
+	{
+		GameObject pnp = setup.PushScreen(GSSubScreen.PassNPlay);
+		Engine.RunFrames(2);
+		if (twoVsTwo)
+		{
+			Find<UIToggle>(pnp, "Toggle1v1").value = false;
+			Engine.RunFrames(2);
+		}
+		for (int slot = 0; slot < (twoVsTwo ? 4 : 2); slot++)
+		{
+			for (int taps = 0; taps <= slot; taps++) Tap(Find<RaceCycler>(pnp, "Slot" + slot + "/Race"));
+		}
+		return pnp;
+	}
+
+	MapSelectController MapSelect(GameObject pnp)
+	{
+		Find<GoToMapSelectButton>(pnp, "Next").OnTapNextButton();
+		Engine.RunFrames(2);
+		return Object.FindObjectOfType<MapSelectController>();
+	}
+
+	[Fact]
+	public void APassAndPlayMatchSetUpOnTheMenuStartsWithItsPlayersAndGameOverReturnsToTheMenu()
+	{
+		StartMenu();
+		GameObject pnp = PassAndPlay(false);
+		Find<CyclePlayerColorButton>(pnp, "Slot0/Color").CycleColor();
+		Find<EditPlayerNameButton>(pnp, "Slot1/Name").EditPlayerName();
+		PlayerNameEditorController editor = Screen<PlayerNameEditorController>();
+		editor.nameInput.value = "Rowan";
+		editor.OnDoneTap();
+		MapSelectController maps = MapSelect(pnp);
+		maps.SelectMap(0);
+		UnityEngine.Random.InitState(1);
+		maps.OnStartTap();
+		Engine.RunFrames(60);
+
+		GameState gs = GameStateService.GetCurrentGameState();
+		Assert.Equal("crossing.bytes", System.IO.Path.GetFileName(gs.getMapName()));
+		Assert.Equal(2, gs.getPlayerCount());
+		Player first = gs.getPlayer(0), second = gs.getPlayer(1);
+		Assert.Equal(("Player 1", TeamColor.TC_GREEN, TeamRace.TR_FEEDBACK), (first.name, first.color, first.race));
+		Assert.Equal(("Rowan", TeamColor.TC_RED, TeamRace.TR_ADORABLES), (second.name, second.color, second.race));
+		GameObject navScreen = setup.transform.parent.gameObject;
+		Assert.False(navScreen.activeSelf);
+
+		TopMenuController.instance.onGiveUpButton();
+		Engine.RunFrames(2);
+		Screen<UIPopUpController>().ConfirmPopUp();
+		Engine.RunFrames((int)((GameConstants.baseExplosionDuration + 2f) * 60));
+		Screen<GameOverController>().backToGames();
+		Engine.RunFrames(60);
+
+		Assert.True(navScreen.activeSelf);
+		Assert.Same(navScreen, ScreenManager.instance.TopScreenObject);
+		Assert.Null(GameObject.FindGameObjectWithTag("MainNavScreenRefHolder"));
+	}
+
+	[Fact]
+	public void ATwoVersusTwoSetupSeatsFourPlayersInTeamTurns()
+	{
+		StartMenu();
+		MapSelectController maps = MapSelect(PassAndPlay(true));
+		maps.SelectMap(0);
+		maps.OnStartTap();
+		Engine.RunFrames(60);
+
+		GameState gs = GameStateService.GetCurrentGameState();
+		Assert.Equal("fourcorners.bytes", System.IO.Path.GetFileName(gs.getMapName()));
+		Assert.Equal(4, gs.getPlayerCount());
+		Assert.Equal(new[] { "Player 1", "Player 2", "Player 3", "Player 4" }, Enumerable.Range(0, 4).Select(i => gs.getPlayer(i).name));
+		Assert.Equal(gs.getPlayer(0).team, gs.getPlayer(2).team);
+		Assert.NotEqual(gs.getPlayer(0).team, gs.getPlayer(1).team);
+	}
+
+	[Fact]
+	public void TheStartWaitsForEveryRaceAndAMapOfALockedPackCannotBeStarted()
+	{
+		StartMenu();
+		GameObject pnp = setup.PushScreen(GSSubScreen.PassNPlay);
+		Engine.RunFrames(2);
+		UIButton next = Find<UIButton>(pnp, "Next");
+		Tap(Find<RaceCycler>(pnp, "Slot0/Race"));
+		Assert.False(next.isEnabled);
+		Tap(Find<RaceCycler>(pnp, "Slot1/Race"));
+		Assert.True(next.isEnabled);
+
+		MapSelectController maps = MapSelect(pnp);
+		maps.SelectMap(1);
+		Assert.Equal("Open Field", maps.mapLabel.text);
+		Assert.False(maps.startButton.isEnabled);
+		maps.OnStartTap();
+		Engine.RunFrames(30);
+		Assert.Null(GameStateService.GetCurrentGameState());
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void ASavedLocalMatchIsListedAndATapResumesIt()
+	{
+		StartMenu();
+		MapSelectController maps = MapSelect(PassAndPlay(false));
+		maps.SelectMap(0);
+		maps.OnStartTap();
+		Engine.RunFrames(60);
+		string key = GameStateService.GetCurrentGameState().getLocalKey();
+		GameStateUtil.FinalizeGameStateToDisk();
+
+		Relaunch();
+		StartMenu();
+		Assert.Null(GameStateService.GetCurrentGameState());
+		ActiveGameCell cell = Object.FindObjectOfType<ActiveGameCell>();
+		Assert.Equal(GameStatus.GS_PassNPlay, cell.status);
+		Assert.Equal(new[] { "Player 1", "Player 2" }, cell.playerNames);
+		cell.OnTappedRow();
+		Engine.RunFrames(60);
+
+		Assert.Equal(key, GameStateService.GetCurrentGameState().getLocalKey());
+		Assert.NotNull(TopMenuController.instance);
+	}
+}
