@@ -6,6 +6,7 @@ using UnityEngine.SocialPlatforms;
 /// </summary>
 public class GameCenterService : IService {
 	private string _name;
+	private bool _authenticating;
 
 	/// <summary>
 	/// Raised with the player's name when the player signs in.
@@ -16,7 +17,30 @@ public class GameCenterService : IService {
 
 	public static GameCenterService instance { get; set; }
 
+	/// <summary>
+	/// The game's own social platform becomes the active one and the player is signed in, if they
+	/// have signed in on this device before.
+	/// </summary>
 	public void init() {
+		Social.Active = new OutwittersSocialPlatform();
+		authenticate();
+	}
+
+	public bool Authenticating {
+		get { return _authenticating; }
+	}
+
+	/// <summary>
+	/// Signs the local player in; OnSignInEvent is raised with their name when it succeeds.
+	/// </summary>
+	public void authenticate() {
+		_authenticating = true;
+		Social.localUser.Authenticate((bool success) => {
+			_authenticating = false;
+			if (success && OnSignInEvent != null) {
+				OnSignInEvent(Social.localUser.userName);
+			}
+		});
 	}
 
 	public void onRemove() {

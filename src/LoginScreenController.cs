@@ -42,6 +42,7 @@ public class LoginScreenController : MonoBehaviour
 		if( _loginSuccess )
 		{
 			_loginSuccess = false;
+			GameCenterService.instance.authenticate();
 			UIPlayTween[] tweens = GetComponents<UIPlayTween>();
 			foreach( UIPlayTween tween in tweens )
 			{

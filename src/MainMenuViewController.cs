@@ -17,6 +17,8 @@ public class MainMenuViewController : MonoBehaviour
 	private static bool _openStoreOnStart;
 
 	public GameObject logo;
+	[Tooltip("the login screen, shown until the player has registered a name on this device")]
+	public GameObject login;
 	public List<TabEntry> tabs;
 
 	private NavTab _currentTab = NavTab.NT_Games;
@@ -39,6 +41,7 @@ public class MainMenuViewController : MonoBehaviour
 			_currentTab = NavTab.NT_Unlocks;
 		}
 		ShowTab(_currentTab);
+		login.SetActive(!PlayerPrefs.HasKey(OutwittersLocalUser.kRegNameKey));
 	}
 
 	void OnDestroy()

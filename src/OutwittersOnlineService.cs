@@ -46,6 +46,42 @@ public class OutwittersOnlineService : IService {
 	}
 
 	/// <summary>
+	/// Whether the server answers at all.
+	/// </summary>
+	public void canReachOutwittersOnline(Action<bool> callback) {
+		SYVEVOWebRequest request = new SYVEVOWebRequest("/reach", "GET");
+		request.Send((bool success, SYVEVOWebResponse response) => {
+			callback(success);
+		});
+	}
+
+	/// <summary>
+	/// Asks the server whether a user name is free, and takes it if it is. The callback gets
+	/// false and the message to show when it is taken or the server cannot be reached.
+	/// </summary>
+	public void IsUsernameValid(string name, Action<bool, string> callback) {
+		SYVEVOWebRequest request = new SYVEVOWebRequest("/usernameValid", "GET");
+		request.RequestData["name"] = name;
+		request.Send((bool success, SYVEVOWebResponse response) => {
+			if (!success) {
+				callback(false, response.Response);
+				return;
+			}
+			Variant answer = response.Response.ToJSONValue();
+			callback((bool)answer["isUnique"], (string)answer["error"]);
+		});
+	}
+
+	/// <summary>
+	/// A player's profile: {"playerName"} once the server knows the player.
+	/// </summary>
+	public void getProfile(string playerId, Action<bool, SYVEVOWebResponse> callback) {
+		SYVEVOWebRequest request = new SYVEVOWebRequest("/profile", "GET");
+		request.RequestData["playerID"] = playerId;
+		request.Send(callback);
+	}
+
+	/// <summary>
 	/// Asks for the purchases to be unlocked again at the next sign-in.
 	/// </summary>
 	public void setToUnlockOnSignIn(bool unlock) {

@@ -156,7 +156,8 @@ public class TurnListCacheService : IService, IUpdateableService {
 
     /// <summary>
     /// Returns true when a list is or will be delivered, that is when signed in or when local saves
-    /// exist. When fetching, the callback runs after the server replies and never runs on failure.
+    /// exist. When fetching, the callback runs after the server replies, with the local saves only
+    /// when the request fails.
     /// </summary>
     public bool fetchList(System.Action<bool, TinyJSON.ProxyArray> callback) {
         bool ret = false;
@@ -187,6 +188,12 @@ public class TurnListCacheService : IService, IUpdateableService {
                         }
                     } else {
                         UnityEngine.Debug.Log("error getting turns: " + response.Response);
+                        // The list still arrives, with the local saves only; the cache stays
+                        // expired so the next call asks the server again.
+                        buildTurnList(true, "{\"rooms\":[]}");
+                        if (callback != null) {
+                            callback(_isOutdated, _roomList.Copy());
+                        }
                     }
                 });
 

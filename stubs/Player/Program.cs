@@ -1,4 +1,5 @@
-// Stand-in for the Unity player: builds what the game's first scene holds and runs the frame loop.
+// Stand-in for the Unity player: starts the game server stand-in, builds what the game's first
+// scene holds and runs the frame loop.
 //   dotnet run --project stubs/Player -- --frames 120 --data <dir>
 using System;
 using System.Diagnostics;
@@ -73,6 +74,8 @@ public static class Program
 			if (args[i] == "--data") UnityEngine.Application.persistentDataPath = args[i + 1];
 		}
 
+		GameServer server = GameServer.Start();
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
 		FirstScene.Load();
 		Stopwatch clock = Stopwatch.StartNew();
 		for (int frame = 1; frame <= frames && !UnityEngine.Application.quitRequested; frame++)
@@ -83,6 +86,7 @@ public static class Program
 			if (wait > 0) Thread.Sleep(wait);
 		}
 		Console.WriteLine("Ran " + frames + " frames; level " + UnityEngine.Application.loadedLevelName);
+		server.Dispose();
 		return 0;
 	}
 }

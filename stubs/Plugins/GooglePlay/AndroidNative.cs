@@ -85,6 +85,22 @@ public class GooglePlayManager
 	public static GooglePlayManager instance { get { return _instance ?? (_instance = new GooglePlayManager()); } }
 
 	public readonly List<string> unlockedAchievements = new List<string>();
+	public static Action<GooglePlayResult> ActionFriendsListLoaded;
+	/// <summary>The signed-in player, set when the connection is made.</summary>
+	public GooglePlayerTemplate player;
+	/// <summary>The player's Google+ circle: nobody on this machine.</summary>
+	public readonly List<string> friendsList = new List<string>();
+
+	public void LoadConnectedPlayers()
+	{
+		if (ActionFriendsListLoaded != null) ActionFriendsListLoaded(new GooglePlayResult { isSuccess = true });
+	}
+
+	/// <summary>The players loaded so far: the signed-in player.</summary>
+	public GooglePlayerTemplate GetPlayerById(string playerId)
+	{
+		return player != null && player.playerId == playerId ? player : null;
+	}
 
 	public void UnlockAchievementById(string achievementId)
 	{

@@ -1,0 +1,103 @@
+using System;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Sign-in and login on the main menu, against the game server stand-in.</summary>
+public class SignInTests : Fresh, IDisposable
+{
+	readonly GameServer server = GameServer.Start();
+	LoginScreenController login;
+
+	public SignInTests()
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+		Environment.SetEnvironmentVariable("GAME_PLAYER_ID", "g-rowan");
+		Environment.SetEnvironmentVariable("GAME_PLAYER_NAME", "Rowan G.");
+	}
+
+	void IDisposable.Dispose()
+	{
+		foreach (string setting in new[] { "GAME_SERVER_URL", "GAME_PLAYER_ID", "GAME_PLAYER_NAME" }) Environment.SetEnvironmentVariable(setting, null);
+		server.Dispose();
+		Dispose();
+	}
+
+	/// <summary>Frames run until the condition holds, while the server answers (10 s at most).</summary>
+	static void Until(Func<bool> condition)
+	{
+		for (var clock = System.Diagnostics.Stopwatch.StartNew(); clock.ElapsedMilliseconds < 10000 && !condition();)
+		{
+			Engine.RunFrame();
+			Thread.Sleep(2);
+		}
+		Assert.True(condition());
+	}
+
+	void StartMenu()
+	{
+		FirstScene.Load();
+		Engine.RunFrames(5);
+		login = UnityEngine.Object.FindObjectOfType<LoginScreenController>();
+	}
+
+	[Fact]
+	public void LoggingInWithANewNameSignsThePlayerInAndTheGamesListAsksTheServer()
+	{
+		StartMenu();
+		Assert.False(GameCenterService.instance.isSignedIn());
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<LogoutButton>());
+		string signedIn = null;
+		GameCenterService.instance.OnSignInEvent += name => signedIn = name;
+
+		login.usernameInput.value = "Rowan";
+		login.Login();
+		Until(() => signedIn != null);
+
+		Assert.Equal("Rowan", signedIn);
+		Assert.Equal("g-rowan", GameCenterService.GetLocalPlayerGCID());
+		Assert.Equal("Rowan", PlayerPrefs.GetString(OutwittersLocalUser.kRegNameKey));
+		Until(() => UnityEngine.Object.FindObjectOfType<VersionMismatchCell>() != null);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<LogoutButton>());
+		Assert.False(UnityEngine.Object.FindObjectOfType<VersionMismatchCell>().isVersionMisMatch);
+	}
+
+	[Fact]
+	public void LoggingInWithNoNameOrATakenNameShowsWhy()
+	{
+		StartMenu();
+		login.usernameInput.value = "";
+		login.Login();
+		Assert.Equal("Please Enter Your Username.", login.errorLabel.text);
+
+		bool taken = false;
+		OutwittersOnlineService.instance.IsUsernameValid("Rowan", (unique, message) => taken = unique);
+		Until(() => taken);
+		login.usernameInput.value = "Rowan";
+		login.Login();
+		Until(() => login.errorContainer.activeSelf);
+
+		Assert.Equal("The name Rowan is already taken.", login.errorLabel.text);
+		Assert.True(login.loginButton.isEnabled);
+		Assert.False(PlayerPrefs.HasKey(OutwittersLocalUser.kRegNameKey));
+		Assert.False(GameCenterService.instance.isSignedIn());
+	}
+
+	[Fact]
+	public void WhenTheServerCannotBeReachedTheGamesListStillComesBack()
+	{
+		StartMenu();
+		login.usernameInput.value = "Rowan";
+		login.Login();
+		Until(() => UnityEngine.Object.FindObjectOfType<VersionMismatchCell>() != null);
+		GamesListViewController list = UnityEngine.Object.FindObjectOfType<GamesListViewController>();
+
+		server.Dispose();
+		TurnListCacheService.instance.forceRefresh();
+		Messenger.Invoke("RefreshGamesList");
+		Assert.True(list.listProgressIcon.activeSelf);
+		Until(() => !list.listProgressIcon.activeSelf);
+
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<VersionMismatchCell>());
+	}
+}
