@@ -140,7 +140,8 @@ public class GameSetupController : MonoBehaviour
 
 	/// <summary>
 	/// The navigation screen is kept through the level load, hidden, and an object tagged
-	/// MainNavScreenRefHolder points at it, so the game can bring it back when the match ends.
+	/// MainNavScreenRefHolder points at it, so the game can bring it back when the match ends. The
+	/// list's tap lock is released, as the game is now in the loading screen's hands.
 	/// </summary>
 	LoadingScreenController OpenLoadingScreen()
 	{
@@ -152,6 +153,7 @@ public class GameSetupController : MonoBehaviour
 		holder.tag = "MainNavScreenRefHolder";
 		holder.AddComponent<GameObjectReferenceHolder>().reference = navScreen;
 		DontDestroyOnLoad(holder);
+		GetComponent<GamesListViewController>().cancelledLoadingGame();
 
 		return ScreenManager.instance.AddScreen("UI_LoadingScreen").GetComponent<LoadingScreenController>();
 	}

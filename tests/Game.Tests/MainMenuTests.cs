@@ -152,5 +152,11 @@ public class MainMenuTests : Fresh
 
 		Assert.Equal(key, GameStateService.GetCurrentGameState().getLocalKey());
 		Assert.NotNull(TopMenuController.instance);
+
+		TopMenuController.instance.onGamesButton();
+		Engine.RunFrames(60);
+		ActiveGameCell relisted = Object.FindObjectOfType<ActiveGameCell>();
+		Assert.NotNull(relisted);
+		Assert.NotSame(cell, relisted);
 	}
 }

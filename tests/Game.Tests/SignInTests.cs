@@ -89,15 +89,14 @@ public class SignInTests : Fresh, IDisposable
 		StartMenu();
 		login.usernameInput.value = "Rowan";
 		login.Login();
-		Until(() => UnityEngine.Object.FindObjectOfType<VersionMismatchCell>() != null);
 		GamesListViewController list = UnityEngine.Object.FindObjectOfType<GamesListViewController>();
+		Func<bool> listed = () => !list.listProgressIcon.activeSelf && UnityEngine.Object.FindObjectOfType<VersionMismatchCell>() != null;
+		Until(listed);
 
 		server.Dispose();
 		TurnListCacheService.instance.forceRefresh();
 		Messenger.Invoke("RefreshGamesList");
 		Assert.True(list.listProgressIcon.activeSelf);
-		Until(() => !list.listProgressIcon.activeSelf);
-
-		Assert.NotNull(UnityEngine.Object.FindObjectOfType<VersionMismatchCell>());
+		Until(listed);
 	}
 }
