@@ -1,6 +1,7 @@
 using UnityEngine;
 using TinyJSON;
 using System.Collections.Generic;
+using System.IO;
 
 /// <summary>
 /// The game setup screens, from which games are created and joined. It sits on the games list's
@@ -88,6 +89,7 @@ public class GameSetupController : MonoBehaviour
 		LoadingScreenController loading = OpenLoadingScreen();
 		loading.Initialize(invite.RoomKey, this);
 		loading.setJoiningByInvite(true, invite.Race);
+		loading.enableFixRaces(true);
 	}
 
 	public void onInviteTap(string gameType, string partnerName, string partnerRace, string roomKey, bool isLeague)
@@ -97,8 +99,9 @@ public class GameSetupController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Matchmaking: the server seats the player in a waiting room, which is joined, or opens a new
-	/// room with this player's state, which is loaded with the races fixed to the players' picks.
+	/// Matchmaking: the server seats the player in a waiting room of the same kind, which is joined
+	/// with the races fixed to the players' picks, or else a new room on a random map is opened for
+	/// others to join.
 	/// </summary>
 	public void findGame(string gameType, string race, bool is2v2Random, string partnerID, bool isLeagueGame, UIButton finderButton)
 	{
@@ -112,29 +115,84 @@ public class GameSetupController : MonoBehaviour
 				return;
 			}
 			ProxyObject found = response.Response.ToJSONValue()["findResponse"] as ProxyObject;
-			if (!(bool)found["foundRoom"])
-			{
-				GameUtil.GetGameLimitErrorMessage((string)found["reason"]);
-			}
-			else if (found.ContainsKey("gameState"))
+			if ((bool)found["foundRoom"])
 			{
 				LoadingScreenController loading = OpenLoadingScreen();
 				loading.Initialize((string)found["roomKey"], this);
-				loading.setOnlineSettings((string)found["roomKey"], (string)found["gameState"], (string)found["mapName"]);
 				loading.enableFixRaces(true);
+				return;
+			}
+			GameSetupData data = new GameSetupData();
+			data.gameType = gameType;
+			data.is2v2Random = is2v2Random;
+			data.isLeagueGame = isLeagueGame;
+			data.Players.Add(new PlayerEntryData());
+			data.Players[0].race = GameDataFunctions.GetRaceFromString(race);
+			if (gameType == "2v2")
+			{
+				data.Players.AddRange(new PlayerEntryData[] { new PlayerEntryData(), new PlayerEntryData(), new PlayerEntryData() });
+				data.Players[2].gcID = partnerID;
 			}
 			else
 			{
-				joinGame((string)found["roomKey"]);
+				data.Players.Add(new PlayerEntryData());
 			}
+			createOnlineGame(data, MapUtility.GetRandomMapFileForGameType(gameType));
 		});
 	}
 
 	/// <summary>
-	/// A game could not be joined: the player is told why and stays on the setup screen.
+	/// A new online room: the local player in the first seat, the players picked for the other
+	/// seats invited and the rest left open, all in the seats' colours and, until they pick, the
+	/// local player's race. The server keeps the room and the local player plays its first turn.
+	/// </summary>
+	public void createOnlineGame(GameSetupData data, string mapFilename)
+	{
+		for (int i = 0; i < data.PlayerCount; i++)
+		{
+			PlayerEntryData p = data.Players[i];
+			p.color = (TeamColor)(i + 1);
+			p.race = data.Players[0].race;
+			p.isInvited = i > 0 && !string.IsNullOrEmpty(p.gcID);
+			p.isPlaceHolder = i > 0 && !p.isInvited;
+		}
+		data.Players[0].name = GameCenterService.GetLocalPlayerGCAlias();
+		data.Players[0].gcID = GameCenterService.GetLocalPlayerGCID();
+
+		BoardData board = new BoardData(GameConstants.kMapsDirectory + Path.DirectorySeparatorChar + mapFilename, data.ToGameSettings());
+		GameState gs = new GameState(board.getGameSettings());
+		gs.initializeFromBoardData(board, false);
+		gs.setOnlineRoomKey(string.Empty);
+		gs.setStartingPlayerIndexOfPlayerWithID(data.Players[0].gcID);
+		string state = GameStateUtil.SerializeGameStateToJSON(gs, true);
+
+		OutwittersOnlineService.instance.createGame(data.gameType, mapFilename, data.isLeagueGame, data.is2v2Random, state, (bool success, SYVEVOWebResponse response) =>
+		{
+			if (!success)
+			{
+				onFailedToJoinGame(response.Response);
+				return;
+			}
+			string roomKey = (string)response.Response.ToJSONValue()["roomKey"];
+			LoadingScreenController loading = OpenLoadingScreen();
+			loading.Initialize(roomKey, this);
+			loading.setOnlineSettings(roomKey, state, mapFilename);
+		});
+	}
+
+	/// <summary>
+	/// A game could not be joined: the player is told why and is back on the navigation screen.
 	/// </summary>
 	public void onFailedToJoinGame(string message)
 	{
+		GameObject holder = GameObject.FindGameObjectWithTag("MainNavScreenRefHolder");
+		if (holder != null)
+		{
+			GameObject navScreen = holder.GetComponent<GameObjectReferenceHolder>().reference;
+			navScreen.SetActive(true);
+			ScreenManager.instance.AddScreen(navScreen);
+			Destroy(holder);
+		}
 		GameUtil.ShowServerError("Error Joining Game", message);
 	}
 

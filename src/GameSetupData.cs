@@ -8,6 +8,10 @@ public class PlayerEntryData
 	public string name = string.Empty;
 	public TeamColor color = TeamColor.TC_NULL;
 	public TeamRace race = TeamRace.TR_NULL;
+	// online seats: the player's id, an invited friend's or none for a seat left open
+	public string gcID = string.Empty;
+	public bool isInvited;
+	public bool isPlaceHolder;
 }
 
 /// <summary>
@@ -37,7 +41,9 @@ public class GameSetupData
 		for (int i = 0; i < PlayerCount; i++)
 		{
 			PlayerEntryData p = Players[i];
-			settings.AddPlayer(p.name, i % 2 == 0 ? TeamSide.TS_TEAM0 : TeamSide.TS_TEAM1, p.color, p.race, false);
+			settings.AddPlayer(p.name, i % 2 == 0 ? TeamSide.TS_TEAM0 : TeamSide.TS_TEAM1, p.color, p.race, p.isPlaceHolder);
+			settings.setGCIDOfUnorderedPlayerAtIndex(i, p.gcID);
+			settings.setInvitedUnorderedPlayerAtIndex(i, p.isInvited);
 		}
 		settings.arrangePlayers();
 		return settings;

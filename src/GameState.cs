@@ -1318,6 +1318,14 @@ public class GameState
 		return _endStats;
 	}
 
+	/// <summary>
+	/// The server's end-of-game stats of an online game, with the players' league changes.
+	/// </summary>
+	public void setEndGameStats(EndGameStats stats)
+	{
+		_endStats = stats;
+	}
+
 	public void setOnlineRoomKey(String key)
 	{
 		// Setting a room key also marks the game as online.

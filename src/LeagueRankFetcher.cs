@@ -103,6 +103,28 @@ public class LeagueRankFetcher : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Opens the board of the player's league for the game type shown.
+	/// </summary>
+	public void ShowLeagueBoard()
+	{
+		LeagueBoardController board = ScreenManager.instance.AddScreen ("UI_LeagueBoard").GetComponent<LeagueBoardController> ();
+		board.InitializeWithGameType (GetGameType () == "2v2");
+		board.setTargetGCID (GameCenterService.GetLocalPlayerGCID ());
+		OutwittersOnlineService.instance.getLeagueBoard (GameCenterService.GetLocalPlayerGCID (), GetGameType (), is2v2Random (), (bool success, SYVEVOWebResponse response) =>
+		{
+			if( success )
+			{
+				board.onLeaderboardFetch (response.Response);
+			}
+			else
+			{
+				board.Exit ();
+				GameUtil.ShowServerError ("Connection Error", response.Response);
+			}
+		});
+	}
+
+	/// <summary>
 	/// An empty string stands for "no fixed partner", used while the slot is auto-matching.
 	/// </summary>
 	private string GetPartnerGCID()

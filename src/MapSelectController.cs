@@ -72,6 +72,13 @@ public class MapSelectController : MonoBehaviour
 		}
 		string mapFilename = _selected < 0 ? MapUtility.GetRandomMapFileForGameType(_gameMode) : (string)_maps[_selected]["filename"];
 		GameSetupController setup = NGUITools.FindInParents<GameSetupController>(gameObject);
-		setup.createLocalGame(_data.ToGameSettings(), mapFilename);
+		if (_isOnline)
+		{
+			setup.createOnlineGame(_data, mapFilename);
+		}
+		else
+		{
+			setup.createLocalGame(_data.ToGameSettings(), mapFilename);
+		}
 	}
 }

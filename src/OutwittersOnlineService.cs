@@ -183,11 +183,11 @@ public class OutwittersOnlineService : IService {
 	}
 
 	/// <summary>
-	/// Posts a message to a room's channel; it is also added to the open room's chat at once.
+	/// Posts a message to a room's channel.
 	/// </summary>
 	public void sendChatMessage(string roomKey, int channel, string messageJSON, Action<bool, SYVEVOWebResponse> callback) {
+		// The chat screen has added the message to the open room's chat, so it counts as seen.
 		if (roomKey == _chatRoomKey) {
-			_chatData.Add(messageJSON.ToJSONValue());
 			Preferences.SetChatLogCount(roomKey, _chatData.Count);
 		}
 		SYVEVOWebRequest request = new SYVEVOWebRequest("/sendChat", "POST");
@@ -227,6 +227,44 @@ public class OutwittersOnlineService : IService {
 		SYVEVOWebRequest request = new SYVEVOWebRequest("/leagueRank", "GET");
 		request.RequestData["gcID"] = gcID;
 		request.RequestData["partnerGCID"] = partnerGCID;
+		request.RequestData["gameType"] = gameType;
+		request.RequestData["is2v2Random"] = is2v2Random;
+		request.Send(callback);
+	}
+
+	/// <summary>
+	/// A new room with its first state; the reply holds its "roomKey".
+	/// </summary>
+	public void createGame(string gameType, string mapFilename, bool isLeagueGame, bool is2v2Random, string state, Action<bool, SYVEVOWebResponse> callback) {
+		SYVEVOWebRequest request = new SYVEVOWebRequest("/createGame", "POST");
+		request.RequestData["gcID"] = GameCenterService.GetLocalPlayerGCID();
+		request.RequestData["gameType"] = gameType;
+		request.RequestData["mapName"] = mapFilename;
+		request.RequestData["isLeagueGame"] = isLeagueGame;
+		request.RequestData["is2v2Random"] = is2v2Random;
+		request.RequestData["state"] = state;
+		request.Send(callback);
+	}
+
+	/// <summary>
+	/// Hands the turn on with the room's state; after the last turn the reply holds the
+	/// "gameOverData" with the players' league changes.
+	/// </summary>
+	public void sendTurn(string roomKey, string state, Action<bool, SYVEVOWebResponse> callback) {
+		SYVEVOWebRequest request = new SYVEVOWebRequest("/sendTurn", "POST");
+		request.RequestData["roomKey"] = roomKey;
+		request.RequestData["gcID"] = GameCenterService.GetLocalPlayerGCID();
+		request.RequestData["state"] = state;
+		request.Send(callback);
+	}
+
+	/// <summary>
+	/// The standings of the player's league: divisionName, league, gameType, isRandom and the
+	/// users with their points and players.
+	/// </summary>
+	public void getLeagueBoard(string gcID, string gameType, bool is2v2Random, Action<bool, SYVEVOWebResponse> callback) {
+		SYVEVOWebRequest request = new SYVEVOWebRequest("/leagueBoard", "GET");
+		request.RequestData["gcID"] = gcID;
 		request.RequestData["gameType"] = gameType;
 		request.RequestData["is2v2Random"] = is2v2Random;
 		request.Send(callback);

@@ -7,10 +7,25 @@ using UnityEngine;
 public class PlayerSlotData : MonoBehaviour
 {
 	private string _playerID = string.Empty;
+	private string _playerName = string.Empty;
 
 	public string PlayerID
 	{
 		get { return _playerID; }
+	}
+
+	public string PlayerName
+	{
+		get { return _playerName; }
+	}
+
+	/// <summary>
+	/// The player picked for the slot.
+	/// </summary>
+	public void SetPlayer(string playerID, string playerName)
+	{
+		_playerID = playerID;
+		_playerName = playerName;
 	}
 
 	public bool IsAutoMatching
@@ -21,5 +36,6 @@ public class PlayerSlotData : MonoBehaviour
 	public void ClearSlot()
 	{
 		_playerID = string.Empty;
+		_playerName = string.Empty;
 	}
 }

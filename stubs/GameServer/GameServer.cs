@@ -1,5 +1,5 @@
-// Stand-in for the game's server: an HttpListener on 127.0.0.1 that keeps players, names and rooms
-// in memory and answers each request the client sends from what earlier requests stored.
+// Stand-in for the game's server: an HttpListener on 127.0.0.1 that keeps players, names, rooms and
+// league standings in memory and answers each request the client sends from what earlier requests stored.
 // Requests are GET "?&k=v" or POST "&k=v" bodies; answers are JSON (the paths are the ones
 // OutwittersOnlineService sends).
 using System;
@@ -107,7 +107,10 @@ public partial class GameServer : IDisposable
 			}
 			case "/viewTurns":
 				return new Dictionary<string, object> { { "rooms", RoomsOf(gcID) } };
+			case "/leagueRank":
+			case "/leagueBoard":
+				return League(path.EndsWith("Board"), gcID, Arg(args, "gameType"), Arg(args, "is2v2Random") == "True");
 		}
-		return null;
+		return AnswerRoom(path.Substring(path.LastIndexOf('/')), gcID, args);
 	}
 }

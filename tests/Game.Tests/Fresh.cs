@@ -28,6 +28,17 @@ public abstract class Fresh : IDisposable
 		Preferences.g_tutorialProgress = null;
 	}
 
+	/// <summary>Frames run until the condition holds, while the server answers (10 s at most).</summary>
+	protected static void Until(Func<bool> condition)
+	{
+		for (var clock = System.Diagnostics.Stopwatch.StartNew(); clock.ElapsedMilliseconds < 10000 && !condition();)
+		{
+			Engine.RunFrame();
+			System.Threading.Thread.Sleep(2);
+		}
+		Assert.True(condition());
+	}
+
 	public void Dispose()
 	{
 		Engine.Reset();

@@ -1,5 +1,4 @@
 using System;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -21,17 +20,6 @@ public class SignInTests : Fresh, IDisposable
 		foreach (string setting in new[] { "GAME_SERVER_URL", "GAME_PLAYER_ID", "GAME_PLAYER_NAME" }) Environment.SetEnvironmentVariable(setting, null);
 		server.Dispose();
 		Dispose();
-	}
-
-	/// <summary>Frames run until the condition holds, while the server answers (10 s at most).</summary>
-	static void Until(Func<bool> condition)
-	{
-		for (var clock = System.Diagnostics.Stopwatch.StartNew(); clock.ElapsedMilliseconds < 10000 && !condition();)
-		{
-			Engine.RunFrame();
-			Thread.Sleep(2);
-		}
-		Assert.True(condition());
 	}
 
 	void StartMenu()

@@ -62,14 +62,22 @@ public class UIButton : MonoBehaviour
 	}
 }
 
+/// <summary>A callback, or as a prefab sets it, a method called by name on a target object.</summary>
 public class EventDelegate
 {
 	public Action callback;
+	public GameObject target;
+	public string methodName;
+	EventDelegate() { }
 	public EventDelegate(Action callback) { this.callback = callback; }
 	public static void Execute(List<EventDelegate> list)
 	{
 		if (list == null) return;
-		foreach (EventDelegate d in list.ToArray()) if (d.callback != null) d.callback();
+		foreach (EventDelegate d in list.ToArray())
+		{
+			if (d.callback != null) d.callback();
+			else if (d.target != null) d.target.SendMessage(d.methodName);
+		}
 	}
 }
 
