@@ -193,6 +193,7 @@ public class OutwittersOnlineService : IService {
 		SYVEVOWebRequest request = new SYVEVOWebRequest("/sendChat", "POST");
 		request.RequestData["roomKey"] = roomKey;
 		request.RequestData["channel"] = channel;
+		request.RequestData["gcID"] = GameCenterService.GetLocalPlayerGCID();
 		request.RequestData["message"] = messageJSON;
 		request.Send(callback);
 	}

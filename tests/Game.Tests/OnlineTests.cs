@@ -43,16 +43,23 @@ public class OnlineTests : Fresh, IDisposable
 		Until(() => !spinner.activeSelf && (UnityEngine.Object.FindObjectOfType<ActiveGameCell>() != null || UnityEngine.Object.FindObjectOfType<VersionMismatchCell>() != null));
 	}
 
+	/// <summary>Frames for a while, as the requests sent with no answer awaited reach the server.</summary>
+	static void Settle()
+	{
+		for (int frame = 0; frame < 30; frame++) { Engine.RunFrame(); System.Threading.Thread.Sleep(10); }
+	}
+
 	static T Screen<T>() where T : Component
 	{
 		return ScreenManager.instance.AllScreens.Select(s => s.GetComponent<T>()).LastOrDefault(c => c != null);
 	}
 
-	static GameState Match()
+	static GameState Loaded()
 	{
 		Until(() => TopMenuController.instance != null && UnityEngine.Object.FindObjectOfType<LoadingScreenController>() == null);
 		Engine.RunFrames(30);
-		return GameStateService.GetCurrentNonReplayGameState();
+		GameStateService.instance.exitReplay();
+		return GameStateService.GetCurrentGameState();
 	}
 
 	ActiveGameCell Cell()
@@ -76,7 +83,7 @@ public class OnlineTests : Fresh, IDisposable
 		Engine.RunFrames(2);
 		search.transform.Find("Race").SendMessage("OnClick");
 		search.SendMessage("OnFindMatch");
-		return Match();
+		return Loaded();
 	}
 
 	/// <summary>Ann opens a random 1v1 and plays her first turn; Ben's search seats him in her room.</summary>
@@ -102,7 +109,7 @@ public class OnlineTests : Fresh, IDisposable
 		MapSelectController maps = UnityEngine.Object.FindObjectOfType<MapSelectController>();
 		maps.SelectMap(0);
 		maps.OnStartTap();
-		Match();
+		Loaded();
 		EndTurn();
 		As("Ben");
 	}
@@ -119,7 +126,7 @@ public class OnlineTests : Fresh, IDisposable
 		InviteSetupController invite = UnityEngine.Object.FindObjectOfType<InviteSetupController>();
 		for (int taps = 0; taps < 3; taps++) invite.raceChooser1v1.SendMessage("OnClick");
 		invite.JoinGame();
-		GameState gs = Match();
+		GameState gs = Loaded();
 
 		Player ben = gs.getPlayer("g-Ben");
 		Assert.Equal(TeamRace.TR_SCALLYWAGS, ben.race);
@@ -133,7 +140,7 @@ public class OnlineTests : Fresh, IDisposable
 	{
 		Invite();
 		Cell().OnDeclineInvite();
-		for (int frame = 0; frame < 30; frame++) { Engine.RunFrame(); System.Threading.Thread.Sleep(10); }
+		Settle();
 		Assert.Null(UnityEngine.Object.FindObjectOfType<ActiveGameCell>());
 
 		As("Ann");
@@ -151,5 +158,104 @@ public class OnlineTests : Fresh, IDisposable
 		Assert.False(gs.getPlayer(1).isPlaceHolder);
 		Assert.Same(gs.getPlayer(1), gs.getCurrentPlayer());
 		Assert.True(gs.isLocallyControlled());
+	}
+
+	[Fact]
+	public void AMoveSentAsATurnIsTheOtherPlayersTurnWithTheUnitMoved()
+	{
+		GameState gs = Paired();
+		int fromI = 0, fromJ = 0;
+		for (int i = 0; i < GameConstants.kMaxMapWidth; i++)
+			for (int j = 0; j < GameConstants.kMaxMapHeight; j++)
+				if (gs.getPawnAtPosition(i, j) != null && gs.getPawnAtPosition(i, j).owner == PlayerIdentifier.PI_1 && gs.getPawnAtPosition(i, j).role == PawnClass.PC_SOLDIER) { fromI = i; fromJ = j; }
+		int id = gs.getPawnAtPosition(fromI, fromJ).identifier;
+		global::Match.Select(gs, gs.getPawnAtPosition(fromI, fromJ));
+		IAction move = global::Match.Action(gs, "MoveUnitAction", global::Match.At(id, fromI - 1, fromJ) + ",\"cancelled\":false");
+		Assert.True(ActionManager.instance.isValid(move, gs));
+		ActionManager.instance.doAction(move, gs);
+		EndTurn();
+
+		As("Ann");
+		ActiveGameCell cell = Cell();
+		Assert.Equal(GameStatus.GS_MyTurn, cell.status);
+		cell.OnTappedRow();
+		GameState ann = Loaded();
+		Assert.Equal(id, ann.getPawnAtPosition(fromI - 1, fromJ).identifier);
+		Assert.Null(ann.getPawnAtPosition(fromI, fromJ));
+		Assert.Same(ann.getPlayer("g-Ann"), ann.getCurrentPlayer());
+	}
+
+	[Fact]
+	public void AChatMessageReachesTheOtherPlayerOnceTeamMessagesStayInTheTeamAndViewingClearsTheCount()
+	{
+		Paired();
+		TopMenuController.instance.onViewChat();
+		ChatViewController chat = Screen<ChatViewController>();
+		chat.chatInputField.value = "hello";
+		chat.sendChatMessage();
+		chat.OnChannelButtonTap();
+		chat.chatInputField.value = "our plan";
+		chat.sendChatMessage();
+		Assert.Equal(2, OutwittersOnlineService.instance.getChatData().Count);
+		Settle();
+
+		As("Ann");
+		ActiveGameCell cell = Cell();
+		Assert.Equal(1, cell.chatCount);
+		cell.OnTappedRow();
+		Loaded();
+		TinyJSON.ProxyArray history = OutwittersOnlineService.instance.getChatData();
+		Assert.Equal(new[] { "hello" }, history.Select(m => (string)m["message"]));
+		TopMenuController.instance.onViewChat();
+		Engine.RunFrames(2);
+		TopMenuController.instance.onGamesButton();
+		Until(() => UnityEngine.Object.FindObjectOfType<MainMenuViewController>() != null);
+		Assert.Equal(0, Cell().chatCount);
+	}
+
+	[Fact]
+	public void ALeagueGameWonMovesTheWinnersPointsAndRankAndTheLeagueScreensShowThem()
+	{
+		As("Ann");
+		Search(GSSubScreen.League);
+		EndTurn();
+		As("Ben");
+		Search(GSSubScreen.League);
+		TopMenuController.instance.onGiveUpButton();
+		Engine.RunFrames(2);
+		Screen<UIPopUpController>().ConfirmPopUp();
+		Until(() => GameStateService.GetCurrentNonReplayGameState().getEndGameStats().isLeagueMatch());
+
+		EndGameStats stats = GameStateService.GetCurrentNonReplayGameState().getEndGameStats();
+		PlayerStats ann = stats.getWinners()[0], ben = stats.getLosers()[0];
+		Assert.Equal(("g-Ann", 25, 1, 1), (ann.gcID, ann.leaguePointsDelta, ann.oldLeagueRank, ann.newLeagueRank));
+		Assert.Equal(("g-Ben", -25, 2, -1), (ben.gcID, ben.leaguePointsDelta, ben.newLeagueRank, ben.rankDirection));
+		Assert.Equal("Fluffy", ben.newLeague);
+
+		As("Ann");
+		GameObject league = setup.PushScreen(GSSubScreen.League);
+		LeagueFetchData rank = league.transform.Find("Rank/Fluffy").GetComponent<LeagueFetchData>();
+		Until(() => rank.gameObject.activeSelf);
+		Assert.Equal("1", rank.rankLabel.text);
+		league.GetComponent<LeagueRankFetcher>().ShowLeagueBoard();
+		Until(() => Screen<LeagueBoardController>() != null && Screen<LeagueBoardController>().tableView.GetChildList().Count == 2);
+		LeaderboardCell first = Screen<LeagueBoardController>().tableView.GetChildList()[0].GetComponent<LeaderboardCell>();
+		Assert.Equal(("[b]Ann[/b]", "[b]25[/b]"), (first.player1Label.text, first.pointsLabel.text));
+	}
+
+	[Fact]
+	public void ASearchWithTheServerOutOfReachShowsTheCodesMessage()
+	{
+		As("Ann");
+		server.Dispose();
+		GameObject search = setup.PushScreen(GSSubScreen.FriendlyRandom);
+		Engine.RunFrames(2);
+		search.transform.Find("Race").SendMessage("OnClick");
+		search.SendMessage("OnFindMatch");
+		Until(() => Screen<UIPopUpController>() != null);
+		Engine.RunFrames(2);
+
+		Assert.Equal("Could not contact server. Please check network connection.", Screen<UIPopUpController>().messageLabel.text);
+		Assert.True(search.transform.Find("Find").GetComponent<UIButton>().isEnabled);
 	}
 }

@@ -63,6 +63,7 @@ public class UIButton : MonoBehaviour
 }
 
 /// <summary>A callback, or as a prefab sets it, a method called by name on a target object.</summary>
+[Serializable]
 public class EventDelegate
 {
 	public Action callback;
