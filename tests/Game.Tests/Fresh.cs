@@ -49,3 +49,21 @@ public abstract class Fresh : IDisposable
 		catch (IOException) { }
 	}
 }
+
+/// <summary>A fresh start with the game server stand-in running and the game pointed at it.</summary>
+public abstract class Served : Fresh, IDisposable
+{
+	protected readonly GameServer server = GameServer.Start();
+
+	protected Served()
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+	}
+
+	void IDisposable.Dispose()
+	{
+		foreach (string setting in new[] { "GAME_SERVER_URL", "GAME_PLAYER_ID", "GAME_PLAYER_NAME" }) Environment.SetEnvironmentVariable(setting, null);
+		server.Dispose();
+		Dispose();
+	}
+}

@@ -5,22 +5,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Two players, each on their own device, playing online against the game server stand-in.</summary>
-public class OnlineTests : Fresh, IDisposable
+public class OnlineTests : Served
 {
-	readonly GameServer server = GameServer.Start();
 	GameSetupController setup;
-
-	public OnlineTests()
-	{
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
-	}
-
-	void IDisposable.Dispose()
-	{
-		foreach (string setting in new[] { "GAME_SERVER_URL", "GAME_PLAYER_ID", "GAME_PLAYER_NAME" }) Environment.SetEnvironmentVariable(setting, null);
-		server.Dispose();
-		Dispose();
-	}
 
 	/// <summary>The player's own phone started up to the games list, signed in (a first start logs in with the name).</summary>
 	void As(string name)

@@ -3,23 +3,14 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Sign-in and login on the main menu, against the game server stand-in.</summary>
-public class SignInTests : Fresh, IDisposable
+public class SignInTests : Served
 {
-	readonly GameServer server = GameServer.Start();
 	LoginScreenController login;
 
 	public SignInTests()
 	{
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
 		Environment.SetEnvironmentVariable("GAME_PLAYER_ID", "g-rowan");
 		Environment.SetEnvironmentVariable("GAME_PLAYER_NAME", "Rowan G.");
-	}
-
-	void IDisposable.Dispose()
-	{
-		foreach (string setting in new[] { "GAME_SERVER_URL", "GAME_PLAYER_ID", "GAME_PLAYER_NAME" }) Environment.SetEnvironmentVariable(setting, null);
-		server.Dispose();
-		Dispose();
 	}
 
 	void StartMenu()
