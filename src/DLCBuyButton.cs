@@ -81,7 +81,7 @@ public class DLCBuyButton : MonoBehaviour
             {
                 // The loader is closed first, whatever the purchase result.
                 popup.ExitScreen();
-                if (state == IAPPurchaseState.Success)
+                if (state == IAPPurchaseState.Completed)
                 {
                     GameUtil.ShowAlert("Thank you!", string.Format("{0} Purchased!", item.localizedTitle));
                     AddSlots(item.Id);

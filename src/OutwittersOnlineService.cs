@@ -270,4 +270,15 @@ public class OutwittersOnlineService : IService {
 		request.RequestData["is2v2Random"] = is2v2Random;
 		request.Send(callback);
 	}
+
+	/// <summary>
+	/// Tells the server the player bought more game slots (false) or another item that comes with
+	/// them (true).
+	/// </summary>
+	public void addGameSlots(bool fromOtherItem, Action<bool, SYVEVOWebResponse> callback) {
+		SYVEVOWebRequest request = new SYVEVOWebRequest("/addGameSlots", "POST");
+		request.RequestData["gcID"] = GameCenterService.GetLocalPlayerGCID();
+		request.RequestData["fromOtherItem"] = fromOtherItem;
+		request.Send(callback);
+	}
 }

@@ -19,6 +19,8 @@ public partial class GameServer : IDisposable
 	readonly Dictionary<string, string> players = new Dictionary<string, string>();
 	// names registered at login, by any player
 	readonly HashSet<string> takenNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+	// players who bought game slots, and whether they came with another item
+	readonly Dictionary<string, bool> gameSlots = new Dictionary<string, bool>();
 
 	public string Url { get; private set; }
 
@@ -105,6 +107,9 @@ public partial class GameServer : IDisposable
 				if (players.TryGetValue(Arg(args, "playerID"), out name)) profile["playerName"] = name;
 				return profile;
 			}
+			case "/addGameSlots":
+				gameSlots[gcID] = Arg(args, "fromOtherItem") == "True";
+				return new Dictionary<string, object>();
 			case "/viewTurns":
 				return new Dictionary<string, object> { { "rooms", RoomsOf(gcID) } };
 			case "/leagueRank":

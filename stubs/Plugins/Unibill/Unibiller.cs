@@ -1,25 +1,66 @@
-// Stand-in for the Unibill billing plug-in: no store is reached and nothing is ever paid for.
-// Only a test's own call records a purchase.
+// Stand-in for the Unibill billing plug-in: no store is reached and nothing is ever paid for. The
+// store account's purchases are kept for the running program; only a test's own call records one
+// (as if paid), which completes on the device at once. A purchase of anything else fails unpaid;
+// a restore brings the account's purchases to this device, whose receipts live in its PlayerPrefs.
+using System;
 using System.Collections.Generic;
+using UnityEngine;
+
+public class PurchasableItem
+{
+	public string Id;
+	// the store's own title and price: none without a store
+	public string localizedTitle;
+	public string localizedPriceString = string.Empty;
+}
 
 public static class Unibiller
 {
-	static readonly Dictionary<string, int> purchases = new Dictionary<string, int>();
+	static readonly HashSet<string> owned = new HashSet<string>();
 
-	public static int GetPurchaseCount(string itemId)
+	public static event Action<PurchasableItem> onPurchaseComplete;
+	public static event Action<PurchasableItem> onPurchaseFailed;
+	public static event Action<bool> onTransactionsRestored;
+
+	public static PurchasableItem GetPurchasableItemById(string itemId)
 	{
-		int count;
-		return purchases.TryGetValue(itemId, out count) ? count : 0;
+		return new PurchasableItem { Id = itemId, localizedTitle = itemId };
 	}
 
-	/// <summary>For tests only: records a purchase the store would have confirmed.</summary>
+	/// <summary>Purchases of the item on this device.</summary>
+	public static int GetPurchaseCount(string itemId)
+	{
+		return PlayerPrefs.GetInt("unibill.receipts." + itemId, 0);
+	}
+
+	public static void initiatePurchase(string itemId)
+	{
+		if (owned.Contains(itemId)) Complete(itemId);
+		else if (onPurchaseFailed != null) onPurchaseFailed(GetPurchasableItemById(itemId));
+	}
+
+	public static void restoreTransactions()
+	{
+		foreach (string itemId in owned)
+			if (GetPurchaseCount(itemId) == 0) PlayerPrefs.SetInt("unibill.receipts." + itemId, 1);
+		if (onTransactionsRestored != null) onTransactionsRestored(true);
+	}
+
+	static void Complete(string itemId)
+	{
+		PlayerPrefs.SetInt("unibill.receipts." + itemId, GetPurchaseCount(itemId) + 1);
+		if (onPurchaseComplete != null) onPurchaseComplete(GetPurchasableItemById(itemId));
+	}
+
+	/// <summary>For tests only: the player paid for the item on this device.</summary>
 	public static void RecordPurchaseForTest(string itemId)
 	{
-		purchases[itemId] = GetPurchaseCount(itemId) + 1;
+		owned.Add(itemId);
+		Complete(itemId);
 	}
 
 	public static void ClearPurchasesForTest()
 	{
-		purchases.Clear();
+		owned.Clear();
 	}
 }
