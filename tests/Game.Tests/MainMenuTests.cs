@@ -159,4 +159,42 @@ public class MainMenuTests : Fresh
 		Assert.NotNull(relisted);
 		Assert.NotSame(cell, relisted);
 	}
+
+	[Fact]
+	public void AccountCreationChecksEachFieldSignsUpAndRefusesATakenName()
+	{
+		StartMenu();
+		MainMenuViewController menu = Object.FindObjectOfType<MainMenuViewController>();
+		menu.ShowTab(NavTab.NT_Options);
+		Engine.RunFrames(2);
+		AccountCreationController account = Object.FindObjectOfType<AccountCreationController>();
+		string name = "rowan" + System.Guid.NewGuid().ToString("N").Substring(0, 8);
+		System.Action<string, string, string, string> fill = (user, pw, pw2, email) =>
+		{
+			account.usernameInput.value = user;
+			account.pw1Input.value = pw;
+			account.pw2Input.value = pw2;
+			account.emailInput.value = email;
+			account.CreateAccount();
+		};
+		foreach (var (user, pw, pw2, email, message) in new[] {
+			("", "password1", "password1", "r@example.org", "Please enter a username."),
+			(new string('r', 26), "password1", "password1", "r@example.org", "Username too long: Max length is 25."),
+			(name, "password1", "password2", "r@example.org", "Passwords do not match."),
+			(name, "short", "short", "r@example.org", "Password must be at least be 8 characters."),
+			(name, "password1", "password1", "", "Please enter an email address for password recovery."),
+			(name, "password1", "password1", "r@example", "Invalid Email Address.") })
+		{
+			fill(user, pw, pw2, email);
+			Assert.Equal(message, account.errorLabel.text);
+		}
+
+		fill(name, "password1", "password1", "r@example.org");
+		Until(() => account.createButton.isEnabled);
+		Assert.Equal(name, Parse.ParseUser.CurrentUser.Username);
+
+		fill(name, "password1", "password1", "r@example.org");
+		Until(() => account.createButton.isEnabled);
+		Assert.Equal("Username " + name + " already taken.", account.errorLabel.text);
+	}
 }
