@@ -220,6 +220,12 @@ public class OnlineTests : Served
 		Assert.Equal("Fluffy", ben.newLeague);
 
 		As("Ann");
+		Assert.Contains(AwardService.AWARD_WIN, GooglePlayManager.instance.unlockedAchievements);
+		MainMenuViewController menu = UnityEngine.Object.FindObjectOfType<MainMenuViewController>();
+		menu.ShowTab(NavTab.NT_Profile);
+		Engine.RunFrames(2);
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<AchievementsButton>());
+		menu.BackToGamesTab();
 		GameObject league = setup.PushScreen(GSSubScreen.League);
 		LeagueFetchData rank = league.transform.Find("Rank/Fluffy").GetComponent<LeagueFetchData>();
 		Until(() => rank.gameObject.activeSelf);

@@ -51,6 +51,10 @@ public class StartTests : Fresh
 		menu.BackToGamesTab();
 		Assert.True(panel(NavTab.NT_Games).activeSelf);
 		Assert.False(panel(NavTab.NT_Unlocks).activeSelf);
+
+		menu.ShowTab(NavTab.NT_Profile);
+		Engine.RunFrames(2);
+		Assert.Null(Object.FindObjectOfType<AchievementsButton>());
 	}
 
 	[Fact]
