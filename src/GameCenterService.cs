@@ -1,5 +1,7 @@
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
+using System.Collections.Generic;
+using TinyJSON;
 
 /// <summary>
 /// The signed-in local player of the social platform.
@@ -7,6 +9,8 @@ using UnityEngine.SocialPlatforms;
 public class GameCenterService : IService {
 	private string _name;
 	private bool _authenticating;
+	// friends' leagues as the server last gave them
+	private Dictionary<string, string> _friendLeagues = new Dictionary<string, string>();
 
 	/// <summary>
 	/// Raised with the player's name when the player signs in.
@@ -37,6 +41,9 @@ public class GameCenterService : IService {
 		_authenticating = true;
 		Social.localUser.Authenticate((bool success) => {
 			_authenticating = false;
+			if (success) {
+				Social.localUser.LoadFriends(null);
+			}
 			if (success && OnSignInEvent != null) {
 				OnSignInEvent(Social.localUser.userName);
 			}
@@ -96,5 +103,43 @@ public class GameCenterService : IService {
 			}
 		}
 		return false;
+	}
+
+	/// <summary>
+	/// The social platform's friends and the friends added on this device.
+	/// </summary>
+	public List<IUserProfile> getFriendsList() {
+		List<IUserProfile> friends = new List<IUserProfile>();
+		if (isSignedIn()) {
+			friends.AddRange(Social.localUser.friends);
+		}
+		ProxyObject local = LocalFriendsList.instance.Friends();
+		foreach (string id in local.AllKeys()) {
+			if (!friends.Exists(f => f.id == id)) {
+				friends.Add(new OutwittersUser(id, (string)local[id], true));
+			}
+		}
+		return friends;
+	}
+
+	/// <summary>
+	/// A friend's 1v1 league, empty until the server has answered; the answer is sent as
+	/// "FriendLeagueLoaded" with the friend's id and league.
+	/// </summary>
+	public string LeagueForFriendID(string gcID) {
+		string league;
+		if (_friendLeagues.TryGetValue(gcID, out league)) {
+			return league;
+		}
+		_friendLeagues[gcID] = string.Empty;
+		OutwittersOnlineService.instance.getLeagueRank(gcID, string.Empty, "1v1", false, (bool success, SYVEVOWebResponse response) => {
+			if (success) {
+				_friendLeagues[gcID] = (string)response.Response.ToJSONValue()["leagueName"];
+				Messenger<string, string>.Invoke("FriendLeagueLoaded", gcID, _friendLeagues[gcID]);
+			} else {
+				_friendLeagues.Remove(gcID);
+			}
+		});
+		return string.Empty;
 	}
 }

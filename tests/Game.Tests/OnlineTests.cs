@@ -251,4 +251,33 @@ public class OnlineTests : Served
 		Assert.Equal("Could not contact server. Please check network connection.", Screen<UIPopUpController>().messageLabel.text);
 		Assert.True(search.transform.Find("Find").GetComponent<UIButton>().isEnabled);
 	}
+
+	[Fact]
+	public void AFriendAddedFromAProfileIsListedWithTheirLeagueAndCanBePickedAsPartner()
+	{
+		Paired();
+		TopMenuController.instance.onViewChat();
+		Screen<ChatViewController>().onTapPlayer0();
+		Engine.RunFrames(2);
+		AddFriendButton add = Screen<ProfileViewController>().GetComponentInChildren<AddFriendButton>();
+		Assert.Equal("g-Ann", add.playerID);
+		add.AddFriend();
+
+		As("Ben");
+		MainMenuViewController menu = UnityEngine.Object.FindObjectOfType<MainMenuViewController>();
+		menu.ShowTab(NavTab.NT_Profile);
+		Engine.RunFrames(2);
+		FriendCell friend = UnityEngine.Object.FindObjectOfType<FriendCell>();
+		Assert.Equal("Ann", friend.nameLabel.text);
+		Until(() => friend.transform.Find("League/Fluffy").gameObject.activeSelf);
+
+		menu.BackToGamesTab();
+		GameObject league = setup.PushScreen(GSSubScreen.League);
+		Engine.RunFrames(2);
+		league.transform.Find("ChoosePartner").GetComponent<UIToggle>().value = true;
+		Engine.RunFrames(2);
+		league.transform.Find("PickPartner").GetComponentInChildren<FriendCell>().OnSelectFriend();
+		Until(() => league.transform.Find("Partner").GetComponent<PlayerSlotData>().PlayerID == "g-Ann");
+		Assert.Equal("g-Ann", league.GetComponent<GameSetupDataHolder>().Data.PartnerID);
+	}
 }
