@@ -22,6 +22,18 @@ public class GameSetupController : MonoBehaviour
 
 	private List<GameObject> _stack = new List<GameObject>();
 
+	/// <summary>
+	/// A public replay fetched from a link is shown as soon as the menu is up.
+	/// </summary>
+	void Start()
+	{
+		ProxyObject replay = OutwittersOnlineService.instance.getFetchedPublicReplay();
+		if (replay != null)
+		{
+			OpenLoadingScreen().Initialize((string)replay["roomKey"], (string)replay["gameState"], (string)replay["mapName"], this);
+		}
+	}
+
 	public GameObject PushScreen(GSSubScreen screen)
 	{
 		GameObject target = subScreens.Find(x => x.screen == screen).target;

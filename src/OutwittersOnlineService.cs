@@ -129,6 +129,14 @@ public class OutwittersOnlineService : IService {
 		_fetchedReplay = viewResponse;
 	}
 
+	/// <summary>
+	/// The public replay fetched from a link, with its roomKey, gameState and mapName; null when
+	/// none is waiting.
+	/// </summary>
+	public ProxyObject getFetchedPublicReplay() {
+		return _fetchedReplay;
+	}
+
 	public void clearFetchedReplay() {
 		_isFetchingReplay = false;
 		_fetchedReplay = null;

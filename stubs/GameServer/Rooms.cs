@@ -1,6 +1,6 @@
 // The game server stand-in's rooms: each keeps its game state as the client sent it
 // ({"gameState":{...}} as GameStateUtil writes it), its chat by channel, and is listed to its
-// players in the form TurnListCacheService reads. Matchmaking seats a player in the first open
+// players in the form TurnListCacheService reads; a finished room is shown to anyone by its key. Matchmaking seats a player in the first open
 // seat of a waiting room of the same kind; a turn stores the state and passes the room on.
 using System;
 using System.Collections.Generic;
@@ -102,6 +102,14 @@ public partial class GameServer
 				seat["isPlaceHolder"] = 0;
 				Learn(room);
 				return Found(true, room.key);
+			}
+			case "/viewGame":
+			{
+				room = rooms.Find(r => r.key == Arg(args, "id"));
+				Dictionary<string, object> view = new Dictionary<string, object> { { "foundRoom", room != null && room.IsOver } };
+				if (room == null || !room.IsOver) view["reason"] = room == null ? "This game no longer exists." : "This game is still being played.";
+				else { view["roomKey"] = room.key; view["gameState"] = room.state.ToJsonString(); view["mapName"] = room.mapFile; }
+				return new Dictionary<string, object> { { "viewResponse", view } };
 			}
 			case "/joinGame":
 			{

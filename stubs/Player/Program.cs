@@ -32,6 +32,7 @@ public static class FirstScene
 		services.AddComponent<ServiceBootStrap>();
 
 		new GameObject("SYVEVOWebService").AddComponent<SYVEVOWebService>();
+		new GameObject("URLSchemeLauncherListener").AddComponent<URLSchemeLauncherListener>();
 	}
 
 	/// <summary>What each level holds that the code looks up, made when the level has loaded.</summary>

@@ -62,7 +62,7 @@ public abstract class Served : Fresh, IDisposable
 
 	void IDisposable.Dispose()
 	{
-		foreach (string setting in new[] { "GAME_SERVER_URL", "GAME_PLAYER_ID", "GAME_PLAYER_NAME" }) Environment.SetEnvironmentVariable(setting, null);
+		foreach (string setting in new[] { "GAME_SERVER_URL", "GAME_PLAYER_ID", "GAME_PLAYER_NAME", "GAME_LAUNCH_URL" }) Environment.SetEnvironmentVariable(setting, null);
 		server.Dispose();
 		Dispose();
 	}

@@ -25,6 +25,7 @@ public class OnlineTests : Served
 			login.Login();
 		}
 		Until(() => GameCenterService.instance.isSignedIn() && !GameCenterService.instance.Authenticating);
+		Settle();
 		setup = UnityEngine.Object.FindObjectOfType<GameSetupController>();
 		GameObject spinner = setup.GetComponent<GamesListViewController>().listProgressIcon;
 		Until(() => !spinner.activeSelf && (UnityEngine.Object.FindObjectOfType<ActiveGameCell>() != null || UnityEngine.Object.FindObjectOfType<VersionMismatchCell>() != null));
@@ -279,5 +280,38 @@ public class OnlineTests : Served
 		league.transform.Find("PickPartner").GetComponentInChildren<FriendCell>().OnSelectFriend();
 		Until(() => league.transform.Find("Partner").GetComponent<PlayerSlotData>().PlayerID == "g-Ann");
 		Assert.Equal("g-Ann", league.GetComponent<GameSetupDataHolder>().Data.PartnerID);
+	}
+
+	[Fact]
+	public void AFinishedGamesLinkIsCopiedByALongPressAndOpensItAsAReplayWithNoLocalControl()
+	{
+		Paired();
+		TopMenuController.instance.onGiveUpButton();
+		Engine.RunFrames(2);
+		Screen<UIPopUpController>().ConfirmPopUp();
+		Settle();
+		As("Ann");
+		ActiveGameCell cell = Cell();
+		Assert.Equal(GameStatus.GS_YouWin, cell.status);
+		cell.OnPressedRow();
+		Engine.RunFrames(70);
+		Assert.Equal("outwitters://viewgame?id=" + cell.roomKey, UniPasteBoard.text);
+		Assert.NotNull(Screen<UILinkCopiedController>());
+
+		Relaunch();
+		Application.persistentDataPath = Path.Combine(DataDir, "Cat");
+		Environment.SetEnvironmentVariable("GAME_PLAYER_ID", null);
+		Environment.SetEnvironmentVariable("GAME_LAUNCH_URL", UniPasteBoard.text);
+		FirstScene.Load();
+		Until(() => TopMenuController.instance != null);
+		Engine.RunFrames(30);
+
+		GameState replay = GameStateService.GetCurrentNonReplayGameState();
+		Assert.True(replay.isPublicReplay());
+		Assert.False(replay.isLocallyControlled());
+		Assert.Equal(cell.roomKey, replay.getOnlineRoomKey());
+		Assert.NotEqual(GameOutcome.GO_None, replay.getOutcome());
+		TopMenuController.instance.onGamesButton();
+		Assert.False(OutwittersOnlineService.IsFetchingReplay());
 	}
 }
