@@ -207,8 +207,8 @@ public class OutwittersOnlineService : IService {
 	}
 
 	/// <summary>
-	/// Matchmaking: {"findResponse":{"foundRoom", "reason", "roomKey", and for a room opened for
-	/// this player its "gameState" and "mapName"}}.
+	/// Matchmaking: {"findResponse":{"foundRoom", and the "roomKey" of the waiting room the player
+	/// was seated in, or the "reason" the player may not start another game}}.
 	/// </summary>
 	public void findGame(string gameType, string race, bool is2v2Random, string partnerID, bool isLeagueGame, Action<bool, SYVEVOWebResponse> callback) {
 		SYVEVOWebRequest request = new SYVEVOWebRequest("/findGame", "GET");
