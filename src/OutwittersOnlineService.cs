@@ -25,6 +25,17 @@ public class OutwittersOnlineService : IService {
 	}
 
 	public void init() {
+		GameCenterService.instance.OnSignInEvent += onSignIn;
+	}
+
+	/// <summary>
+	/// After a first run of a version, the purchases are restored once the player has signed in.
+	/// </summary>
+	void onSignIn(string playerName) {
+		if (_unlockOnSignIn) {
+			_unlockOnSignIn = false;
+			DLCService.instance.RestoreTransactions(null);
+		}
 	}
 
 	public void onRemove() {

@@ -78,4 +78,28 @@ public class SignInTests : Served
 		Assert.True(list.listProgressIcon.activeSelf);
 		Until(listed);
 	}
+
+	[Fact]
+	public void AFirstRunRestoresThePurchasesOnceThePlayerSignsIn()
+	{
+		FirstScene.Load();
+		Engine.RunFrames(5);
+		Unibiller.RecordPurchaseForTest(GameConstants.kIAPMapPack1);
+		try
+		{
+			Relaunch();
+			Application.persistentDataPath = System.IO.Path.Combine(DataDir, "new-phone");
+			StartMenu();
+			Assert.False(Preferences.IsItemUnlocked(GameConstants.kIAPMapPack1));
+			login.usernameInput.value = "Rowan";
+			login.Login();
+			Until(() => GameCenterService.instance.isSignedIn() && !GameCenterService.instance.Authenticating);
+
+			Assert.True(Preferences.IsItemUnlocked(GameConstants.kIAPMapPack1));
+		}
+		finally
+		{
+			Unibiller.ClearPurchasesForTest();
+		}
+	}
 }
