@@ -34,7 +34,7 @@ public class OnlineTests : Served
 	/// <summary>Frames for a while, as the requests sent with no answer awaited reach the server.</summary>
 	static void Settle()
 	{
-		for (int frame = 0; frame < 30; frame++) { Engine.RunFrame(); System.Threading.Thread.Sleep(10); }
+		for (int frame = 0; frame < 30; frame++) { Engine.RunFrame(); System.Threading.Thread.Sleep(20); }
 	}
 
 	static T Screen<T>() where T : Component
