@@ -56,7 +56,9 @@ public partial class GameServer : IDisposable
 			Dictionary<string, string> args = Parse(query, true);
 			foreach (KeyValuePair<string, string> kv in Parse(body, false)) args[kv.Key] = kv.Value;
 			object answer;
-			lock (gate) answer = Answer(context.Request.Url.AbsolutePath, args);
+			// a request the server cannot read is refused, as a real server would
+			try { lock (gate) answer = Answer(context.Request.Url.AbsolutePath, args); }
+			catch (Exception) { answer = null; }
 			byte[] bytes = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(answer));
 			context.Response.StatusCode = answer == null ? 404 : 200;
 			context.Response.ContentType = "application/json";
