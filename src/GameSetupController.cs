@@ -200,10 +200,7 @@ public class GameSetupController : MonoBehaviour
 		GameObject holder = GameObject.FindGameObjectWithTag("MainNavScreenRefHolder");
 		if (holder != null)
 		{
-			GameObject navScreen = holder.GetComponent<GameObjectReferenceHolder>().reference;
-			navScreen.SetActive(true);
-			ScreenManager.instance.AddScreen(navScreen);
-			Destroy(holder);
+			GameUtil.ShowMainNavScreen(holder);
 		}
 		GameUtil.ShowServerError("Error Joining Game", message);
 	}

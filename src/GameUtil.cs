@@ -149,12 +149,20 @@ public static class GameUtil
 			// The holder object is destroyed after its reference is used, so this tagged object is
 			// only found on the first return.
 			GameObject shellHolder = GameObject.FindGameObjectWithTag("MainNavScreenRefHolder");
-			GameObjectReferenceHolder refHolder = shellHolder.GetComponent<GameObjectReferenceHolder>();
-			GameObject navScreen = refHolder.reference;
-			navScreen.SetActive(true);
-			ScreenManager.instance.AddScreen(navScreen);
-			GameObject.Destroy(shellHolder);
+			ShowMainNavScreen(shellHolder);
 		});
 
+	}
+
+	/// <summary>
+	/// Shows the navigation screen the holder points at again, and drops the holder.
+	/// </summary>
+	public static void ShowMainNavScreen(GameObject shellHolder)
+	{
+		GameObjectReferenceHolder refHolder = shellHolder.GetComponent<GameObjectReferenceHolder>();
+		GameObject navScreen = refHolder.reference;
+		navScreen.SetActive(true);
+		ScreenManager.instance.AddScreen(navScreen);
+		GameObject.Destroy(shellHolder);
 	}
 }

@@ -65,12 +65,18 @@ public class OnlineTests : Served
 	}
 
 	/// <summary>A search from the random-opponent or league screen, with the first race picked.</summary>
-	GameState Search(GSSubScreen screen)
+	GameObject StartSearch(GSSubScreen screen)
 	{
 		GameObject search = setup.PushScreen(screen);
 		Engine.RunFrames(2);
 		search.transform.Find("Race").SendMessage("OnClick");
 		search.SendMessage("OnFindMatch");
+		return search;
+	}
+
+	GameState Search(GSSubScreen screen)
+	{
+		StartSearch(screen);
 		return Loaded();
 	}
 
@@ -242,10 +248,7 @@ public class OnlineTests : Served
 	{
 		As("Ann");
 		server.Dispose();
-		GameObject search = setup.PushScreen(GSSubScreen.FriendlyRandom);
-		Engine.RunFrames(2);
-		search.transform.Find("Race").SendMessage("OnClick");
-		search.SendMessage("OnFindMatch");
+		GameObject search = StartSearch(GSSubScreen.FriendlyRandom);
 		Until(() => Screen<UIPopUpController>() != null);
 		Engine.RunFrames(2);
 
