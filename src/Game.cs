@@ -60,7 +60,6 @@ public class Game
 
 	public static void loadPublicReplay( string url, bool fromLaunch )
 	{
-		OutwittersOnlineService.SetIsFetchingReplayInProgress();
 		if( url.StartsWith("outwitters://viewgame?") )
 		{
 			string id = url.Replace("outwitters://viewgame?","");
@@ -73,6 +72,7 @@ public class Game
 					string gameId = parts[1];
 					if( ! string.IsNullOrEmpty(gameId) )
 					{
+						OutwittersOnlineService.SetIsFetchingReplayInProgress();
 						if( ScreenManager.instance != null )
 						{
 							ScreenManager.instance.AddScreen("UI_ProgressLoader");

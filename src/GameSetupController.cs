@@ -208,10 +208,15 @@ public class GameSetupController : MonoBehaviour
 	/// <summary>
 	/// The navigation screen is kept through the level load, hidden, and an object tagged
 	/// MainNavScreenRefHolder points at it, so the game can bring it back when the match ends. The
-	/// list's tap lock is released, as the game is now in the loading screen's hands.
+	/// setup screens are popped back to the list, and the list's tap lock is released, as the game
+	/// is now in the loading screen's hands.
 	/// </summary>
 	LoadingScreenController OpenLoadingScreen()
 	{
+		while (_stack.Count > 0)
+		{
+			PopScreen();
+		}
 		GameObject navScreen = NGUITools.FindInParents<GameScreen>(gameObject).gameObject;
 		DontDestroyOnLoad(navScreen);
 		navScreen.SetActive(false);

@@ -889,15 +889,19 @@ public static class GameStateUtil
 	}
 
 	/// <summary>
-	/// Drops the local cache file with every cached game in it, and anything staged to be saved.
+	/// Drops the cached online games and anything staged to be saved. The pass-and-play games,
+	/// whose only copy is in the save file, are kept.
 	/// </summary>
 	public static void ClearLocalGameCache()
 	{
 		lock(saveFileLocker)
 		{
-			if(File.Exists(LocalCacheFilename))
+			ProxyObject localGameSaves = GetLocalGameSavesFile() as ProxyObject;
+			if(localGameSaves != null)
 			{
-				File.Delete(LocalCacheFilename);
+				ProxyObject kept = new ProxyObject();
+				kept["localGames_keys_dict"] = localGameSaves["localGames_keys_dict"];
+				EncryptGameSaveFile(kept);
 			}
 		}
 		g_gameStateKey = string.Empty;

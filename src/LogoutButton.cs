@@ -42,6 +42,7 @@ public class LogoutButton : MonoBehaviour
 			if (platform != null)
 			{
 				platform.Logout ();
+				Destroy (NGUITools.FindInParents<GameScreen> (gameObject).gameObject);
 				Application.LoadLevel ("MainMenu");
 			}
 			_logout = false;
@@ -70,6 +71,7 @@ public class LogoutButton : MonoBehaviour
 				else
 				{
 					platform.Logout ();
+					Destroy (NGUITools.FindInParents<GameScreen> (gameObject).gameObject);
 					Application.LoadLevel ("MainMenu");
 				}
 			}

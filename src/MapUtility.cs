@@ -7,13 +7,14 @@ using System.IO;
 public static class MapUtility
 {
 	/// <summary>
-	/// Throws when no map matches the game type, because Random.Range(0, 0) yields index 0 of an
-	/// empty list.
+	/// Draws from the maps of the game type that the player may start (see IsMapUnlocked). Throws
+	/// when none matches, because Random.Range(0, 0) yields index 0 of an empty list.
 	/// </summary>
 	public static string GetRandomMapFileForGameType(string gameType)
 	{
 		string listOfMaps = CoreUtil.LoadText(GameConstants.kMapsDirectory + Path.DirectorySeparatorChar + "mapOrderList.json");
 		Variant mapsList = JSON.Load(listOfMaps);
+		ProxyObject registeredMapData = CoreUtil.LoadText(GameConstants.kGameDataDirectory + Path.DirectorySeparatorChar + "iapmaps.json").ToJSONValue() as ProxyObject;
 
 		List<string> mapsToChooseFrom = new List<string>();
 
@@ -26,7 +27,7 @@ public static class MapUtility
 			Variant mapData = maps[mapFriendlyName];
 			string gametype = (string)mapData["gametype"];
 
-			if (gametype == gameType) {
+			if (gametype == gameType && IsMapUnlocked(mapFriendlyName, registeredMapData)) {
 				string mapFilename = (string)mapData["filename"];
 				mapsToChooseFrom.Add (mapFilename);
 			}

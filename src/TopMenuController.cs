@@ -153,6 +153,9 @@ public class TopMenuController : MonoBehaviour {
 		bool spawning = current != null && current.isInContext("SelectSpawnUnitContext");
 		if (spawnMenu.activeSelf != spawning) {
 			spawnMenu.SetActive(spawning);
+			// The special unit offered is the current player's race's own.
+			foreach (UIRaceToggler toggler in spawnMenu.GetComponentsInChildren<UIRaceToggler>())
+				toggler.SetRace(current.getCurrentPlayer().race);
 			foreach (UICharacterButton button in spawnMenu.GetComponentsInChildren<UICharacterButton>())
 				button.Init();
 		}

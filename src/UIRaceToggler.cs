@@ -28,16 +28,14 @@ public class UIRaceToggler : MonoBehaviour
     }
 
     /// <summary>
-    /// Only activates the matching target; other entries are never switched off here, so a second
-    /// call with another race leaves the earlier one visible.
+    /// Shows the matching target only; the other races' targets are switched off.
     /// </summary>
     public void SetRace(TeamRace newRace)
     {
         race = newRace;
-        RaceToggleEntry foundEntry = entries.Find(x => x.race == race);
-        if (foundEntry != null)
+        foreach (RaceToggleEntry entry in entries)
         {
-            foundEntry.target.SetActive(true);
+            entry.target.SetActive(entry.race == race);
         }
     }
 }

@@ -51,20 +51,27 @@ public partial class GameServer : IDisposable
 			HttpListenerContext context;
 			try { context = listener.GetContext(); }
 			catch (Exception) { return; }
-			string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
-			string query = context.Request.Url.Query.TrimStart('?');
-			Dictionary<string, string> args = Parse(query, true);
-			foreach (KeyValuePair<string, string> kv in Parse(body, false)) args[kv.Key] = kv.Value;
-			object answer;
-			// a request the server cannot read is refused, as a real server would
-			try { lock (gate) answer = Answer(context.Request.Url.AbsolutePath, args); }
-			catch (Exception) { answer = null; }
-			byte[] bytes = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(answer));
-			context.Response.StatusCode = answer == null ? 404 : 200;
-			context.Response.ContentType = "application/json";
-			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-			context.Response.Close();
+			try { Reply(context); }
+			// the listener may close while a request is read or answered; that request is then dropped
+			catch (Exception) { }
 		}
+	}
+
+	void Reply(HttpListenerContext context)
+	{
+		string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
+		string query = context.Request.Url.Query.TrimStart('?');
+		Dictionary<string, string> args = Parse(query, true);
+		foreach (KeyValuePair<string, string> kv in Parse(body, false)) args[kv.Key] = kv.Value;
+		object answer;
+		// a request the server cannot read is refused, as a real server would
+		try { lock (gate) answer = Answer(context.Request.Url.AbsolutePath, args); }
+		catch (Exception) { answer = null; }
+		byte[] bytes = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(answer));
+		context.Response.StatusCode = answer == null ? 404 : 200;
+		context.Response.ContentType = "application/json";
+		context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+		context.Response.Close();
 	}
 
 	/// <summary>"&amp;k=v&amp;k=v"; a GET's values are URL-escaped, a POST body's are sent as they are.</summary>

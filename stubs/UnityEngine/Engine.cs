@@ -343,8 +343,6 @@ namespace UnityEngine
 
 		static bool IsEntry(Type t) { return t.IsClass && t.IsSerializable && t.Assembly != typeof(object).Assembly && !typeof(Object).IsAssignableFrom(t); }
 
-		static bool IsCopied(Type t) { return typeof(Object).IsAssignableFrom(t) || IsEntry(t); }
-
 		static object Remap(object value, Dictionary<Object, Object> map)
 		{
 			if (value is Object o) { Object n; return map.TryGetValue(o, out n) ? n : value; }
@@ -354,7 +352,8 @@ namespace UnityEngine
 				for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), map), i);
 				return copy;
 			}
-			if (value is IList list && value.GetType().IsGenericType && IsCopied(value.GetType().GetGenericArguments()[0]))
+			// Each copy gets its own lists.
+			if (value is IList list && value.GetType().IsGenericType)
 			{
 				IList copy = (IList)Activator.CreateInstance(value.GetType());
 				foreach (object item in list) copy.Add(Remap(item, map));

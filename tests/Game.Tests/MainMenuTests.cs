@@ -87,6 +87,8 @@ public class MainMenuTests : Fresh
 		Engine.RunFrames(60);
 
 		Assert.True(navScreen.activeSelf);
+		Assert.True(setup.listView.activeSelf);
+		Assert.False(maps.gameObject.activeSelf);
 		Assert.Same(navScreen, ScreenManager.instance.TopScreenObject);
 		Assert.Null(GameObject.FindGameObjectWithTag("MainNavScreenRefHolder"));
 	}
@@ -128,6 +130,13 @@ public class MainMenuTests : Fresh
 		Engine.RunFrames(30);
 		Assert.Null(GameStateService.GetCurrentGameState());
 		Assert.Equal("MainMenu", Application.loadedLevelName);
+
+		// Random draws from the maps the player may start: this seed would draw the locked one.
+		maps.SelectMap(-1);
+		UnityEngine.Random.InitState(0);
+		maps.OnStartTap();
+		Engine.RunFrames(60);
+		Assert.Equal("crossing.bytes", System.IO.Path.GetFileName(GameStateService.GetCurrentGameState().getMapName()));
 	}
 
 	[Fact]
@@ -192,6 +201,7 @@ public class MainMenuTests : Fresh
 		fill(name, "password1", "password1", "r@example.org");
 		Until(() => account.createButton.isEnabled);
 		Assert.Equal(name, Parse.ParseUser.CurrentUser.Username);
+		Until(() => !account.errorContainer.activeSelf);
 
 		fill(name, "password1", "password1", "r@example.org");
 		Until(() => account.createButton.isEnabled);

@@ -95,6 +95,24 @@ public class PassAndPlayTests : Fresh
 	}
 
 	[Fact]
+	public void AVeggienautsSpawnMenuOffersTheBrambleAndSpawnsIt()
+	{
+		gs = StartMatch();
+		gs.getCurrentPlayer().actionPoints = GameConstants.kCostOfSpawningSpecial;
+		Tap(1, 1);
+		Engine.RunFrames(30);
+
+		UICharacterButton special = TopMenuController.instance.spawnMenu.transform.Find("Buttons/Special").GetComponentsInChildren<UICharacterButton>().Single();
+		Assert.Equal(PawnClass.PC_BRAMBLE, special.data.role);
+		special.UpdateDescription();
+		Engine.RunFrames(30);
+		special.UpdateDescription();
+		Engine.RunFrames(2);
+		Assert.Equal(PawnClass.PC_BRAMBLE, gs.getPawnAtPosition(1, 1).role);
+		Assert.Equal(0, gs.getCurrentPlayer().actionPoints);
+	}
+
+	[Fact]
 	public void EndingTheTurnPassesItAndTheBannerNamesTheNextPlayer()
 	{
 		gs = StartMatch();

@@ -124,10 +124,12 @@ public class SaveAndReplayTests : Fresh
 	}
 
 	[Fact]
-	public void TheFirstRunOfANewVersionClearsTheCachedGames()
+	public void TheFirstRunOfANewVersionClearsTheCachedOnlineGamesAndKeepsThePassAndPlayOnes()
 	{
-		MatchAfterAMove();
-		Assert.True(File.Exists(SaveFile));
+		string key = MatchAfterAMove().getLocalKey();
+		ProxyObject saves = (ProxyObject)GameStateUtil.GetLocalGameSavesFile();
+		saves["room-1"] = new ProxyString("{}");
+		GameStateUtil.EncryptGameSaveFile(saves);
 		// The preferences as an older build left them.
 		Preferences.SetPreferenceValue(Preferences.kFirstRunVersionKey, "0");
 		Preferences._SavePreferences();
@@ -136,7 +138,7 @@ public class SaveAndReplayTests : Fresh
 		FirstScene.Load();
 		Engine.RunFrames(2);
 
-		Assert.False(File.Exists(SaveFile));
-		Assert.Equal(0, GameStateUtil.CountLocalGameSaves());
+		Assert.False(GameStateUtil.OnlineGameHasBeenSaved("room-1"));
+		Assert.True(GameStateUtil.LocalGameHasBeenSaved(key));
 	}
 }

@@ -36,6 +36,7 @@ public class SignInTests : Served
 		Assert.Equal("Rowan", signedIn);
 		Assert.Equal("g-rowan", GameCenterService.GetLocalPlayerGCID());
 		Assert.Equal("Rowan", PlayerPrefs.GetString(OutwittersLocalUser.kRegNameKey));
+		Until(() => !login.gameObject.activeSelf);
 		Until(() => UnityEngine.Object.FindObjectOfType<VersionMismatchCell>() != null);
 		Assert.Null(UnityEngine.Object.FindObjectOfType<LogoutButton>());
 		Assert.False(UnityEngine.Object.FindObjectOfType<VersionMismatchCell>().isVersionMisMatch);

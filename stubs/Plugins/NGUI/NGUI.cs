@@ -139,22 +139,37 @@ public class UITextList : MonoBehaviour
 	public void Add(string text) { lines.Add(text); }
 }
 
-/// <summary>Runs the tweens of its group on the target's hierarchy.</summary>
+/// <summary>Runs the tweens of its group on the target's hierarchy; once they finish in the direction
+/// its disableWhenFinished names, the target is switched off.</summary>
 public class UIPlayTween : MonoBehaviour
 {
 	public GameObject tweenTarget;
 	public int tweenGroup;
 	public bool resetOnPlay;
+	public AnimationOrTween.DisableCondition disableWhenFinished;
+	List<UITweener> playing = new List<UITweener>();
+	bool playedForward;
+
+	GameObject target { get { return tweenTarget != null ? tweenTarget : gameObject; } }
 
 	public void Play(bool forward)
 	{
-		GameObject target = tweenTarget != null ? tweenTarget : gameObject;
+		playing.Clear();
+		playedForward = forward;
 		foreach (UITweener tw in target.GetComponentsInChildren<UITweener>(true))
 		{
 			if (tw.tweenGroup != tweenGroup) continue;
 			if (resetOnPlay) tw.ResetToBeginning();
 			tw.Play(forward);
+			playing.Add(tw);
 		}
+	}
+
+	void Update()
+	{
+		if (playing.Count == 0 || playing.Exists(tw => tw.enabled)) return;
+		playing.Clear();
+		if ((int)disableWhenFinished == (playedForward ? 1 : -1)) target.SetActive(false);
 	}
 }
 

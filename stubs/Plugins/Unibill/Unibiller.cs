@@ -1,7 +1,8 @@
 // Stand-in for the Unibill billing plug-in: no store is reached and nothing is ever paid for. The
 // store account's purchases are kept for the running program; only a test's own call records one
 // (as if paid), which completes on the device at once. A purchase of anything else fails unpaid;
-// a restore brings the account's purchases to this device, whose receipts live in its PlayerPrefs.
+// a restore brings the account's purchases to this device. Receipts are kept in memory only, each
+// device known by its data folder: nothing read from disk or a setting makes an item paid.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -17,6 +18,7 @@ public class PurchasableItem
 public static class Unibiller
 {
 	static readonly HashSet<string> owned = new HashSet<string>();
+	static readonly Dictionary<string, int> receipts = new Dictionary<string, int>();
 
 	public static event Action<PurchasableItem> onPurchaseComplete;
 	public static event Action<PurchasableItem> onPurchaseFailed;
@@ -30,7 +32,13 @@ public static class Unibiller
 	/// <summary>Purchases of the item on this device.</summary>
 	public static int GetPurchaseCount(string itemId)
 	{
-		return PlayerPrefs.GetInt("unibill.receipts." + itemId, 0);
+		int count;
+		return receipts.TryGetValue(Receipt(itemId), out count) ? count : 0;
+	}
+
+	static string Receipt(string itemId)
+	{
+		return Application.persistentDataPath + "|" + itemId;
 	}
 
 	public static void initiatePurchase(string itemId)
@@ -42,13 +50,13 @@ public static class Unibiller
 	public static void restoreTransactions()
 	{
 		foreach (string itemId in owned)
-			if (GetPurchaseCount(itemId) == 0) PlayerPrefs.SetInt("unibill.receipts." + itemId, 1);
+			if (GetPurchaseCount(itemId) == 0) receipts[Receipt(itemId)] = 1;
 		if (onTransactionsRestored != null) onTransactionsRestored(true);
 	}
 
 	static void Complete(string itemId)
 	{
-		PlayerPrefs.SetInt("unibill.receipts." + itemId, GetPurchaseCount(itemId) + 1);
+		receipts[Receipt(itemId)] = GetPurchaseCount(itemId) + 1;
 		if (onPurchaseComplete != null) onPurchaseComplete(GetPurchasableItemById(itemId));
 	}
 
@@ -62,5 +70,6 @@ public static class Unibiller
 	public static void ClearPurchasesForTest()
 	{
 		owned.Clear();
+		receipts.Clear();
 	}
 }
