@@ -64,6 +64,14 @@ public class MapSelectController : MonoBehaviour
 		startButton.isEnabled = !isLocked;
 	}
 
+	/// <summary>
+	/// Steps from Random through each map of the list in turn, and back to Random.
+	/// </summary>
+	public void SelectNextMap()
+	{
+		SelectMap(_selected + 1 < _maps.Count ? _selected + 1 : -1);
+	}
+
 	public void OnStartTap()
 	{
 		if (!startButton.isEnabled)

@@ -39,6 +39,19 @@ public abstract class Fresh : IDisposable
 		Assert.True(condition());
 	}
 
+	/// <summary>A tap on a control: the object itself, or the one at the path under it.</summary>
+	protected static void Press(Component under, string path = null)
+	{
+		(path == null ? under.transform : under.transform.Find(path)).gameObject.SendMessage("OnClick");
+	}
+
+	/// <summary>The navigation screen's tab of that name, chosen on its tab bar.</summary>
+	protected static void ChooseTab(string tab)
+	{
+		UnityEngine.Object.FindObjectOfType<MainMenuViewController>().transform.Find("Tabs/" + tab).GetComponent<UIToggle>().value = true;
+		Engine.RunFrames(2);
+	}
+
 	public void Dispose()
 	{
 		Engine.Reset();

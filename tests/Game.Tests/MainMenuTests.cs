@@ -20,21 +20,24 @@ public class MainMenuTests : Fresh
 		return screen.transform.Find(path).GetComponent<T>();
 	}
 
-	static void Tap(Component c)
-	{
-		c.gameObject.SendMessage("OnClick");
-	}
-
 	static T Screen<T>() where T : Component
 	{
 		return ScreenManager.instance.AllScreens.Select(s => s.GetComponent<T>()).LastOrDefault(c => c != null);
 	}
 
+	/// <summary>New Game, then Pass and Play.</summary>
+	GameObject OpenPassAndPlay()
+	{
+		Press(setup, "List/NewGame");
+		Press(setup, "GameTypeSelect/PassNPlay");
+		Engine.RunFrames(2);
+		return setup.transform.Find("PassNPlay").gameObject;
+	}
+
 	/// <summary>The pass-and-play screen with a race picked in each shown slot (feedback, adorables, ...).</summary>
 	GameObject PassAndPlay(bool twoVsTwo)
 	{
-		GameObject pnp = setup.PushScreen(GSSubScreen.PassNPlay);
-		Engine.RunFrames(2);
+		GameObject pnp = OpenPassAndPlay();
 		if (twoVsTwo)
 		{
 			Find<UIToggle>(pnp, "Toggle1v1").value = false;
@@ -42,14 +45,14 @@ public class MainMenuTests : Fresh
 		}
 		for (int slot = 0; slot < (twoVsTwo ? 4 : 2); slot++)
 		{
-			for (int taps = 0; taps <= slot; taps++) Tap(Find<RaceCycler>(pnp, "Slot" + slot + "/Race"));
+			for (int taps = 0; taps <= slot; taps++) Press(pnp.transform, "Slot" + slot + "/Race");
 		}
 		return pnp;
 	}
 
 	MapSelectController MapSelect(GameObject pnp)
 	{
-		Find<GoToMapSelectButton>(pnp, "Next").OnTapNextButton();
+		Press(pnp.transform, "Next");
 		Engine.RunFrames(2);
 		return Object.FindObjectOfType<MapSelectController>();
 	}
@@ -58,16 +61,18 @@ public class MainMenuTests : Fresh
 	public void APassAndPlayMatchSetUpOnTheMenuStartsWithItsPlayersAndGameOverReturnsToTheMenu()
 	{
 		StartMenu();
+		ChooseTab("Profile");
+		ChooseTab("Games");
 		GameObject pnp = PassAndPlay(false);
-		Find<CyclePlayerColorButton>(pnp, "Slot0/Color").CycleColor();
-		Find<EditPlayerNameButton>(pnp, "Slot1/Name").EditPlayerName();
+		Press(pnp.transform, "Slot0/Color");
+		Press(pnp.transform, "Slot1/Name");
 		PlayerNameEditorController editor = Screen<PlayerNameEditorController>();
 		editor.nameInput.value = "Rowan";
-		editor.OnDoneTap();
+		Press(editor, "Done");
 		MapSelectController maps = MapSelect(pnp);
-		maps.SelectMap(0);
+		Press(maps, "NextMap");
 		UnityEngine.Random.InitState(1);
-		maps.OnStartTap();
+		Press(maps, "Start");
 		Engine.RunFrames(60);
 
 		GameState gs = GameStateService.GetCurrentGameState();
@@ -98,8 +103,8 @@ public class MainMenuTests : Fresh
 	{
 		StartMenu();
 		MapSelectController maps = MapSelect(PassAndPlay(true));
-		maps.SelectMap(0);
-		maps.OnStartTap();
+		Press(maps, "NextMap");
+		Press(maps, "Start");
 		Engine.RunFrames(60);
 
 		GameState gs = GameStateService.GetCurrentGameState();
@@ -114,27 +119,36 @@ public class MainMenuTests : Fresh
 	public void TheStartWaitsForEveryRaceAndAMapOfALockedPackCannotBeStarted()
 	{
 		StartMenu();
-		GameObject pnp = setup.PushScreen(GSSubScreen.PassNPlay);
-		Engine.RunFrames(2);
+		GameObject pnp = OpenPassAndPlay();
 		UIButton next = Find<UIButton>(pnp, "Next");
-		Tap(Find<RaceCycler>(pnp, "Slot0/Race"));
 		Assert.False(next.isEnabled);
-		Tap(Find<RaceCycler>(pnp, "Slot1/Race"));
+		Press(next);
+		Assert.False(setup.transform.Find("MapSelect").gameObject.activeSelf);
+		Press(pnp.transform, "Slot0/Race");
+		Assert.False(next.isEnabled);
+		Press(pnp.transform, "Slot1/Race");
+		Assert.True(next.isEnabled);
+		// 2v2 shows two more slots, with no race picked yet
+		Find<UIToggle>(pnp, "Toggle1v1").value = false;
+		Assert.False(next.isEnabled);
+		Find<UIToggle>(pnp, "Toggle1v1").value = true;
 		Assert.True(next.isEnabled);
 
 		MapSelectController maps = MapSelect(pnp);
-		maps.SelectMap(1);
+		Press(maps, "NextMap");
+		Press(maps, "NextMap");
 		Assert.Equal("Open Field", maps.mapLabel.text);
 		Assert.False(maps.startButton.isEnabled);
-		maps.OnStartTap();
+		Press(maps, "Start");
 		Engine.RunFrames(30);
 		Assert.Null(GameStateService.GetCurrentGameState());
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 
 		// Random draws from the maps the player may start: this seed would draw the locked one.
-		maps.SelectMap(-1);
+		Press(maps, "NextMap");
+		Assert.Equal("Random", maps.mapLabel.text);
 		UnityEngine.Random.InitState(0);
-		maps.OnStartTap();
+		Press(maps, "Start");
 		Engine.RunFrames(60);
 		Assert.Equal("crossing.bytes", System.IO.Path.GetFileName(GameStateService.GetCurrentGameState().getMapName()));
 	}
@@ -144,8 +158,8 @@ public class MainMenuTests : Fresh
 	{
 		StartMenu();
 		MapSelectController maps = MapSelect(PassAndPlay(false));
-		maps.SelectMap(0);
-		maps.OnStartTap();
+		Press(maps, "NextMap");
+		Press(maps, "Start");
 		Engine.RunFrames(60);
 		string key = GameStateService.GetCurrentGameState().getLocalKey();
 		GameStateUtil.FinalizeGameStateToDisk();
@@ -156,7 +170,7 @@ public class MainMenuTests : Fresh
 		ActiveGameCell cell = Object.FindObjectOfType<ActiveGameCell>();
 		Assert.Equal(GameStatus.GS_PassNPlay, cell.status);
 		Assert.Equal(new[] { "Player 1", "Player 2" }, cell.playerNames);
-		cell.OnTappedRow();
+		Press(cell, "BG");
 		Engine.RunFrames(60);
 
 		Assert.Equal(key, GameStateService.GetCurrentGameState().getLocalKey());
@@ -173,9 +187,7 @@ public class MainMenuTests : Fresh
 	public void AccountCreationChecksEachFieldSignsUpAndRefusesATakenName()
 	{
 		StartMenu();
-		MainMenuViewController menu = Object.FindObjectOfType<MainMenuViewController>();
-		menu.ShowTab(NavTab.NT_Options);
-		Engine.RunFrames(2);
+		ChooseTab("Options");
 		AccountCreationController account = Object.FindObjectOfType<AccountCreationController>();
 		string name = "rowan" + System.Guid.NewGuid().ToString("N").Substring(0, 8);
 		System.Action<string, string, string, string> fill = (user, pw, pw2, email) =>
@@ -184,7 +196,7 @@ public class MainMenuTests : Fresh
 			account.pw1Input.value = pw;
 			account.pw2Input.value = pw2;
 			account.emailInput.value = email;
-			account.CreateAccount();
+			Press(account, "Create");
 		};
 		foreach (var (user, pw, pw2, email, message) in new[] {
 			("", "password1", "password1", "r@example.org", "Please enter a username."),

@@ -22,7 +22,7 @@ public class OnlineTests : Served
 		if (login != null)
 		{
 			login.usernameInput.value = name;
-			login.Login();
+			Press(login, "LoginButton");
 		}
 		Until(() => GameCenterService.instance.isSignedIn() && !GameCenterService.instance.Authenticating);
 		Settle();
@@ -64,19 +64,28 @@ public class OnlineTests : Served
 		Engine.RunFrames(30);
 	}
 
-	/// <summary>A search from the random-opponent or league screen, with the first race picked.</summary>
-	GameObject StartSearch(GSSubScreen screen)
+	/// <summary>New Game, then the setup screen of that game type.</summary>
+	GameObject NewGame(string gameType, string screen)
 	{
-		GameObject search = setup.PushScreen(screen);
+		Press(setup, "List/NewGame");
+		Press(setup, "GameTypeSelect/" + gameType);
 		Engine.RunFrames(2);
-		search.transform.Find("Race").SendMessage("OnClick");
-		search.SendMessage("OnFindMatch");
+		return setup.transform.Find(screen).gameObject;
+	}
+
+	/// <summary>A search from the random-opponent or league screen, with the first race picked.</summary>
+	GameObject StartSearch(string gameType)
+	{
+		GameObject search = NewGame(gameType, gameType == "Random" ? "FriendlyRandom" : gameType);
+		Assert.False(search.transform.Find("Find").GetComponent<UIButton>().isEnabled);
+		Press(search.transform, "Race");
+		Press(search.transform, "Find");
 		return search;
 	}
 
-	GameState Search(GSSubScreen screen)
+	GameState Search(string gameType)
 	{
-		StartSearch(screen);
+		StartSearch(gameType);
 		return Loaded();
 	}
 
@@ -84,10 +93,10 @@ public class OnlineTests : Served
 	GameState Paired()
 	{
 		As("Ann");
-		Search(GSSubScreen.FriendlyRandom);
+		Search("Random");
 		EndTurn();
 		As("Ben");
-		return Search(GSSubScreen.FriendlyRandom);
+		return Search("Random");
 	}
 
 	/// <summary>Ann invites Ben to a friendly 1v1 on the first map and plays her first turn.</summary>
@@ -95,14 +104,13 @@ public class OnlineTests : Served
 	{
 		As("Ben");
 		As("Ann");
-		GameObject friendly = setup.PushScreen(GSSubScreen.FriendlyCreate);
-		Engine.RunFrames(2);
-		friendly.transform.Find("Race").SendMessage("OnClick");
+		GameObject friendly = NewGame("Friendly", "FriendlyCreate");
+		Press(friendly.transform, "Race");
 		friendly.transform.Find("Opponent").GetComponent<PlayerSlotData>().SetPlayer("g-Ben", "Ben");
-		friendly.transform.Find("Next").GetComponent<GoToMapSelectButton>().OnTapNextButton();
+		Press(friendly.transform, "Next");
 		MapSelectController maps = UnityEngine.Object.FindObjectOfType<MapSelectController>();
-		maps.SelectMap(0);
-		maps.OnStartTap();
+		Press(maps, "NextMap");
+		Press(maps, "Start");
 		Loaded();
 		EndTurn();
 		As("Ben");
@@ -116,10 +124,10 @@ public class OnlineTests : Served
 		Assert.Equal(GameStatus.GS_Invited, cell.status);
 		Assert.Equal(new[] { "Ann", "Ben" }, cell.playerNames);
 
-		cell.OnTappedRow();
+		Press(cell, "BG");
 		InviteSetupController invite = UnityEngine.Object.FindObjectOfType<InviteSetupController>();
 		for (int taps = 0; taps < 3; taps++) invite.raceChooser1v1.SendMessage("OnClick");
-		invite.JoinGame();
+		Press(invite, "Join");
 		GameState gs = Loaded();
 
 		Player ben = gs.getPlayer("g-Ben");
@@ -133,7 +141,7 @@ public class OnlineTests : Served
 	public void ADeclinedInviteLeavesTheList()
 	{
 		Invite();
-		Cell().OnDeclineInvite();
+		Press(Cell(), "Status/GS_Invited/Decline");
 		Settle();
 		Assert.Null(UnityEngine.Object.FindObjectOfType<ActiveGameCell>());
 
@@ -172,7 +180,7 @@ public class OnlineTests : Served
 		As("Ann");
 		ActiveGameCell cell = Cell();
 		Assert.Equal(GameStatus.GS_MyTurn, cell.status);
-		cell.OnTappedRow();
+		Press(cell, "BG");
 		GameState ann = Loaded();
 		Assert.Equal(id, ann.getPawnAtPosition(fromI - 1, fromJ).identifier);
 		Assert.Null(ann.getPawnAtPosition(fromI, fromJ));
@@ -196,7 +204,7 @@ public class OnlineTests : Served
 		As("Ann");
 		ActiveGameCell cell = Cell();
 		Assert.Equal(1, cell.chatCount);
-		cell.OnTappedRow();
+		Press(cell, "BG");
 		Loaded();
 		TinyJSON.ProxyArray history = OutwittersOnlineService.instance.getChatData();
 		Assert.Equal(new[] { "hello" }, history.Select(m => (string)m["message"]));
@@ -211,10 +219,10 @@ public class OnlineTests : Served
 	public void ALeagueGameWonMovesTheWinnersPointsAndRankAndTheLeagueScreensShowThem()
 	{
 		As("Ann");
-		Search(GSSubScreen.League);
+		Search("League");
 		EndTurn();
 		As("Ben");
-		Search(GSSubScreen.League);
+		Search("League");
 		TopMenuController.instance.onGiveUpButton();
 		Engine.RunFrames(2);
 		Screen<UIPopUpController>().ConfirmPopUp();
@@ -228,16 +236,14 @@ public class OnlineTests : Served
 
 		As("Ann");
 		Assert.Contains(AwardService.AWARD_WIN, GooglePlayManager.instance.unlockedAchievements);
-		MainMenuViewController menu = UnityEngine.Object.FindObjectOfType<MainMenuViewController>();
-		menu.ShowTab(NavTab.NT_Profile);
-		Engine.RunFrames(2);
+		ChooseTab("Profile");
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<AchievementsButton>());
-		menu.BackToGamesTab();
-		GameObject league = setup.PushScreen(GSSubScreen.League);
+		ChooseTab("Games");
+		GameObject league = NewGame("League", "League");
 		LeagueFetchData rank = league.transform.Find("Rank/Fluffy").GetComponent<LeagueFetchData>();
 		Until(() => rank.gameObject.activeSelf);
 		Assert.Equal("1", rank.rankLabel.text);
-		league.GetComponent<LeagueRankFetcher>().ShowLeagueBoard();
+		Press(league.transform, "Board");
 		Until(() => Screen<LeagueBoardController>() != null && Screen<LeagueBoardController>().tableView.GetChildList().Count == 2);
 		LeaderboardCell first = Screen<LeagueBoardController>().tableView.GetChildList()[0].GetComponent<LeaderboardCell>();
 		Assert.Equal(("[b]Ann[/b]", "[b]25[/b]"), (first.player1Label.text, first.pointsLabel.text));
@@ -248,7 +254,7 @@ public class OnlineTests : Served
 	{
 		As("Ann");
 		server.Dispose();
-		GameObject search = StartSearch(GSSubScreen.FriendlyRandom);
+		GameObject search = StartSearch("Random");
 		Until(() => Screen<UIPopUpController>() != null);
 		Engine.RunFrames(2);
 
@@ -268,19 +274,16 @@ public class OnlineTests : Served
 		add.AddFriend();
 
 		As("Ben");
-		MainMenuViewController menu = UnityEngine.Object.FindObjectOfType<MainMenuViewController>();
-		menu.ShowTab(NavTab.NT_Profile);
-		Engine.RunFrames(2);
+		ChooseTab("Profile");
 		FriendCell friend = UnityEngine.Object.FindObjectOfType<FriendCell>();
 		Assert.Equal("Ann", friend.nameLabel.text);
 		Until(() => friend.transform.Find("League/Fluffy").gameObject.activeSelf);
 
-		menu.BackToGamesTab();
-		GameObject league = setup.PushScreen(GSSubScreen.League);
-		Engine.RunFrames(2);
+		ChooseTab("Games");
+		GameObject league = NewGame("League", "League");
 		league.transform.Find("ChoosePartner").GetComponent<UIToggle>().value = true;
 		Engine.RunFrames(2);
-		league.transform.Find("PickPartner").GetComponentInChildren<FriendCell>().OnSelectFriend();
+		Press(league.transform.Find("PickPartner").GetComponentInChildren<FriendCell>(), "BG");
 		Until(() => league.transform.Find("Partner").GetComponent<PlayerSlotData>().PlayerID == "g-Ann");
 		Assert.Equal("g-Ann", league.GetComponent<GameSetupDataHolder>().Data.PartnerID);
 	}

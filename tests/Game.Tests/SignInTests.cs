@@ -30,7 +30,7 @@ public class SignInTests : Served
 		GameCenterService.instance.OnSignInEvent += name => signedIn = name;
 
 		login.usernameInput.value = "Rowan";
-		login.Login();
+		Press(login, "LoginButton");
 		Until(() => signedIn != null);
 
 		Assert.Equal("Rowan", signedIn);
@@ -47,14 +47,14 @@ public class SignInTests : Served
 	{
 		StartMenu();
 		login.usernameInput.value = "";
-		login.Login();
+		Press(login, "LoginButton");
 		Assert.Equal("Please Enter Your Username.", login.errorLabel.text);
 
 		bool taken = false;
 		OutwittersOnlineService.instance.IsUsernameValid("Rowan", (unique, message) => taken = unique);
 		Until(() => taken);
 		login.usernameInput.value = "Rowan";
-		login.Login();
+		Press(login, "LoginButton");
 		Until(() => login.errorContainer.activeSelf);
 
 		Assert.Equal("The name Rowan is already taken.", login.errorLabel.text);
@@ -68,7 +68,7 @@ public class SignInTests : Served
 	{
 		StartMenu();
 		login.usernameInput.value = "Rowan";
-		login.Login();
+		Press(login, "LoginButton");
 		GamesListViewController list = UnityEngine.Object.FindObjectOfType<GamesListViewController>();
 		Func<bool> listed = () => !list.listProgressIcon.activeSelf && UnityEngine.Object.FindObjectOfType<VersionMismatchCell>() != null;
 		Until(listed);
@@ -93,7 +93,7 @@ public class SignInTests : Served
 			StartMenu();
 			Assert.False(Preferences.IsItemUnlocked(GameConstants.kIAPMapPack1));
 			login.usernameInput.value = "Rowan";
-			login.Login();
+			Press(login, "LoginButton");
 			Until(() => GameCenterService.instance.isSignedIn() && !GameCenterService.instance.Authenticating);
 
 			Assert.True(Preferences.IsItemUnlocked(GameConstants.kIAPMapPack1));

@@ -48,12 +48,13 @@ public class StartTests : Fresh
 		Assert.True(panel(NavTab.NT_Unlocks).activeSelf);
 		Assert.False(panel(NavTab.NT_Games).activeSelf);
 
-		menu.BackToGamesTab();
+		ChooseTab("Games");
 		Assert.True(panel(NavTab.NT_Games).activeSelf);
 		Assert.False(panel(NavTab.NT_Unlocks).activeSelf);
 
-		menu.ShowTab(NavTab.NT_Profile);
-		Engine.RunFrames(2);
+		ChooseTab("Profile");
+		Assert.True(panel(NavTab.NT_Profile).activeSelf);
+		Assert.False(panel(NavTab.NT_Games).activeSelf);
 		Assert.Null(Object.FindObjectOfType<AchievementsButton>());
 	}
 

@@ -18,8 +18,7 @@ public class StoreTests : Fresh, System.IDisposable
 	{
 		FirstScene.Load();
 		Engine.RunFrames(5);
-		MainMenuViewController.GoToStoreDirectly();
-		Engine.RunFrames(2);
+		ChooseTab("Unlocks");
 		return Object.FindObjectOfType<MainMenuViewController>().transform.Find("Unlocks/" + name).GetComponent<DLCBuyButton>();
 	}
 
@@ -34,7 +33,7 @@ public class StoreTests : Fresh, System.IDisposable
 	{
 		DLCBuyButton buy = StoreButton("MapPack1");
 		Assert.True(DLCService.IAPEnabled);
-		buy.Buy();
+		Press(buy);
 		Assert.Equal("Purchase Failed", Popup().titleLabel.text);
 		Assert.False(Preferences.IsItemUnlocked(mapPack));
 		Assert.True(buy.GetComponent<UIButton>().isEnabled);
@@ -57,7 +56,7 @@ public class StoreTests : Fresh, System.IDisposable
 		Application.persistentDataPath = Path.Combine(DataDir, "second-phone");
 		DLCBuyButton buy = StoreButton("MapPack1");
 		Assert.False(Preferences.IsItemUnlocked(mapPack));
-		Object.FindObjectOfType<MainMenuViewController>().transform.Find("Unlocks/Restore").GetComponent<DLCBuyButton>().RestorePurchases();
+		Press(Object.FindObjectOfType<MainMenuViewController>(), "Unlocks/Restore");
 
 		Assert.Equal("Purchases Restored!", Popup().titleLabel.text);
 		Assert.True(Preferences.IsItemUnlocked(mapPack));

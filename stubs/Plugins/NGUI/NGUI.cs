@@ -3,6 +3,8 @@
 // notification, tweens sampled over frames).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
@@ -36,9 +38,11 @@ public class UIPanel : MonoBehaviour
 	public GameObject cachedGameObject { get { return gameObject; } }
 }
 
-/// <summary>A button: disabled buttons show the disabled colour and sprite.</summary>
+/// <summary>A button: a click runs its onClick delegates while it is enabled; disabled buttons show
+/// the disabled colour and sprite. A prefab starts it disabled with "buttonEnabled": false.</summary>
 public class UIButton : MonoBehaviour
 {
+	public List<EventDelegate> onClick = new List<EventDelegate>();
 	public GameObject tweenTarget;
 	public Color defaultColor = Color.white;
 	public Color hover = Color.white;
@@ -53,6 +57,11 @@ public class UIButton : MonoBehaviour
 		set { buttonEnabled = value; UpdateColor(false); }
 	}
 
+	void OnClick()
+	{
+		if (isEnabled) EventDelegate.Execute(onClick);
+	}
+
 	public void UpdateColor(bool instant)
 	{
 		UIWidget w = (tweenTarget != null ? tweenTarget : gameObject).GetComponent<UIWidget>();
@@ -62,13 +71,15 @@ public class UIButton : MonoBehaviour
 	}
 }
 
-/// <summary>A callback, or as a prefab sets it, a method called by name on a target object.</summary>
+/// <summary>A callback, or as a prefab sets it, a method called by name on a target object, with at
+/// most one parameter given as text and converted to the method's parameter type (an enum by name).</summary>
 [Serializable]
 public class EventDelegate
 {
 	public Action callback;
 	public GameObject target;
 	public string methodName;
+	public string parameter;
 	EventDelegate() { }
 	public EventDelegate(Action callback) { this.callback = callback; }
 	public static void Execute(List<EventDelegate> list)
@@ -77,17 +88,32 @@ public class EventDelegate
 		foreach (EventDelegate d in list.ToArray())
 		{
 			if (d.callback != null) d.callback();
-			else if (d.target != null) d.target.SendMessage(d.methodName);
+			else if (d.target != null && d.parameter == null) d.target.SendMessage(d.methodName);
+			else if (d.target != null) d.Call();
+		}
+	}
+
+	void Call()
+	{
+		foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>())
+		{
+			MethodInfo m = mb.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (m == null || m.GetParameters().Length != 1) continue;
+			Type type = m.GetParameters()[0].ParameterType;
+			m.Invoke(mb, new object[] { type.IsEnum ? Enum.Parse(type, parameter) : Convert.ChangeType(parameter, type, CultureInfo.InvariantCulture) });
 		}
 	}
 }
 
-/// <summary>A toggle: setting value runs the onChange delegates when it changes; startsActive turns it on at Start.</summary>
+/// <summary>A toggle: setting value runs the onChange delegates when it changes; startsActive turns it
+/// on at Start. Turning on a toggle of a group (not 0) first turns off the others of its group
+/// under the same parent.</summary>
 public class UIToggle : MonoBehaviour
 {
 	public static UIToggle current;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	public bool startsActive;
+	public int group;
 	bool state;
 
 	void Start() { if (startsActive) value = true; }
@@ -98,6 +124,12 @@ public class UIToggle : MonoBehaviour
 		set
 		{
 			if (state == value) return;
+			if (value && group != 0 && transform.parent != null)
+				foreach (Transform sibling in transform.parent)
+				{
+					UIToggle other = sibling.GetComponent<UIToggle>();
+					if (other != null && other != this && other.group == group) other.value = false;
+				}
 			state = value;
 			UIToggle previous = current;
 			current = this;
@@ -107,13 +139,14 @@ public class UIToggle : MonoBehaviour
 	}
 }
 
-/// <summary>Shows the activate objects while its toggle is on and the deactivate objects while it is off.</summary>
+/// <summary>Shows the activate objects while its toggle is on and the deactivate objects while it is
+/// off, before the toggle's other delegates run.</summary>
 public class UIToggledObjects : MonoBehaviour
 {
 	public List<GameObject> activate = new List<GameObject>();
 	public List<GameObject> deactivate = new List<GameObject>();
 
-	void Awake() { GetComponent<UIToggle>().onChange.Add(new EventDelegate(Toggle)); }
+	void Awake() { GetComponent<UIToggle>().onChange.Insert(0, new EventDelegate(Toggle)); }
 
 	void Toggle()
 	{
