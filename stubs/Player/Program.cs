@@ -54,6 +54,7 @@ public static class FirstScene
 			GameObject ui = new GameObject("UI Camera");
 			ui.tag = "UICamera";
 			ui.AddComponent<Camera>();
+			ui.AddComponent<UICamera>();
 		}
 		else if (level.StartsWith("bg_"))
 		{

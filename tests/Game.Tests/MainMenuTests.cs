@@ -84,11 +84,23 @@ public class MainMenuTests : Fresh
 		GameObject navScreen = setup.transform.parent.gameObject;
 		Assert.False(navScreen.activeSelf);
 
-		TopMenuController.instance.onGiveUpButton();
+		// A turn: the banner's tap starts it, the tutorial a new player is shown is skipped, and End Turn passes it on.
+		int starting = gs.getCurrentPlayerIndex();
+		Press(Screen<TurnStartController>());
+		Engine.RunFrames(60);
+		Press(Screen<TutorialController>(), "Skip");
+		Engine.RunFrames(30);
+		Press(TopMenuController.instance, "DoneButton");
+		Engine.RunFrames(5);
+		Assert.NotEqual(starting, gs.getCurrentPlayerIndex());
+		Player quitter = gs.getCurrentPlayer();
+
+		Press(TopMenuController.instance, "GiveUp");
 		Engine.RunFrames(2);
-		Screen<UIPopUpController>().ConfirmPopUp();
+		Press(Screen<UIPopUpController>(), "Multi/Yes");
+		Assert.Equal(quitter == first ? GameOutcome.GO_Player2Wins : GameOutcome.GO_Player1Wins, gs.getOutcome());
 		Engine.RunFrames((int)((GameConstants.baseExplosionDuration + 2f) * 60));
-		Screen<GameOverController>().backToGames();
+		Press(Screen<GameOverController>(), "Back");
 		Engine.RunFrames(60);
 
 		Assert.True(navScreen.activeSelf);
@@ -176,7 +188,7 @@ public class MainMenuTests : Fresh
 		Assert.Equal(key, GameStateService.GetCurrentGameState().getLocalKey());
 		Assert.NotNull(TopMenuController.instance);
 
-		TopMenuController.instance.onGamesButton();
+		Press(TopMenuController.instance, "Games");
 		Engine.RunFrames(60);
 		ActiveGameCell relisted = Object.FindObjectOfType<ActiveGameCell>();
 		Assert.NotNull(relisted);

@@ -46,7 +46,9 @@ public class OnlineTests : Served
 	{
 		Until(() => TopMenuController.instance != null && UnityEngine.Object.FindObjectOfType<LoadingScreenController>() == null);
 		Engine.RunFrames(30);
-		GameStateService.instance.exitReplay();
+		// The replay of the turns since the player's last is skipped with whichever Skip it shows.
+		Transform skip = new[] { "Replay/HUD/Buttons/Skip", "Replay/HUD/Skip/Skip" }.Select(path => TopMenuController.instance.transform.Find(path)).FirstOrDefault(t => t.gameObject.activeInHierarchy);
+		if (skip != null) Press(skip);
 		return GameStateService.GetCurrentGameState();
 	}
 
@@ -59,7 +61,7 @@ public class OnlineTests : Served
 	/// <summary>The turn is handed on and the player is back on the games list.</summary>
 	static void EndTurn()
 	{
-		TopMenuController.instance.onEndTurn();
+		Press(TopMenuController.instance, "DoneButton");
 		Until(() => UnityEngine.Object.FindObjectOfType<MainMenuViewController>() != null);
 		Engine.RunFrames(30);
 	}
@@ -191,13 +193,13 @@ public class OnlineTests : Served
 	public void AChatMessageReachesTheOtherPlayerOnceTeamMessagesStayInTheTeamAndViewingClearsTheCount()
 	{
 		Paired();
-		TopMenuController.instance.onViewChat();
+		Press(TopMenuController.instance, "ChatButton");
 		ChatViewController chat = Screen<ChatViewController>();
 		chat.chatInputField.value = "hello";
-		chat.sendChatMessage();
-		chat.OnChannelButtonTap();
+		Press(chat, "Send");
+		Press(chat, "Scope");
 		chat.chatInputField.value = "our plan";
-		chat.sendChatMessage();
+		Press(chat, "Send");
 		Assert.Equal(2, OutwittersOnlineService.instance.getChatData().Count);
 		Settle();
 
@@ -208,9 +210,9 @@ public class OnlineTests : Served
 		Loaded();
 		TinyJSON.ProxyArray history = OutwittersOnlineService.instance.getChatData();
 		Assert.Equal(new[] { "hello" }, history.Select(m => (string)m["message"]));
-		TopMenuController.instance.onViewChat();
+		Press(TopMenuController.instance, "ChatButton");
 		Engine.RunFrames(2);
-		TopMenuController.instance.onGamesButton();
+		Press(TopMenuController.instance, "Games");
 		Until(() => UnityEngine.Object.FindObjectOfType<MainMenuViewController>() != null);
 		Assert.Equal(0, Cell().chatCount);
 	}
@@ -223,9 +225,9 @@ public class OnlineTests : Served
 		EndTurn();
 		As("Ben");
 		Search("League");
-		TopMenuController.instance.onGiveUpButton();
+		Press(TopMenuController.instance, "GiveUp");
 		Engine.RunFrames(2);
-		Screen<UIPopUpController>().ConfirmPopUp();
+		Press(Screen<UIPopUpController>(), "Multi/Yes");
 		Until(() => GameStateService.GetCurrentNonReplayGameState().getEndGameStats().isLeagueMatch());
 
 		EndGameStats stats = GameStateService.GetCurrentNonReplayGameState().getEndGameStats();
@@ -266,12 +268,12 @@ public class OnlineTests : Served
 	public void AFriendAddedFromAProfileIsListedWithTheirLeagueAndCanBePickedAsPartner()
 	{
 		Paired();
-		TopMenuController.instance.onViewChat();
-		Screen<ChatViewController>().onTapPlayer0();
+		Press(TopMenuController.instance, "ChatButton");
+		Press(Screen<ChatViewController>(), "Players/Player0");
 		Engine.RunFrames(2);
 		AddFriendButton add = Screen<ProfileViewController>().GetComponentInChildren<AddFriendButton>();
 		Assert.Equal("g-Ann", add.playerID);
-		add.AddFriend();
+		Press(add);
 
 		As("Ben");
 		ChooseTab("Profile");
@@ -292,9 +294,9 @@ public class OnlineTests : Served
 	public void AFinishedGamesLinkIsCopiedByALongPressAndOpensItAsAReplayWithNoLocalControl()
 	{
 		Paired();
-		TopMenuController.instance.onGiveUpButton();
+		Press(TopMenuController.instance, "GiveUp");
 		Engine.RunFrames(2);
-		Screen<UIPopUpController>().ConfirmPopUp();
+		Press(Screen<UIPopUpController>(), "Multi/Yes");
 		Settle();
 		As("Ann");
 		ActiveGameCell cell = Cell();
@@ -317,7 +319,7 @@ public class OnlineTests : Served
 		Assert.False(replay.isLocallyControlled());
 		Assert.Equal(cell.roomKey, replay.getOnlineRoomKey());
 		Assert.NotEqual(GameOutcome.GO_None, replay.getOutcome());
-		TopMenuController.instance.onGamesButton();
+		Press(TopMenuController.instance, "Games");
 		Assert.False(OutwittersOnlineService.IsFetchingReplay());
 	}
 }

@@ -57,7 +57,7 @@ public class PassAndPlayTests : Fresh
 		Tap(3, 4);
 		Assert.True(TopMenuController.instance.moveHandler.gameObject.activeSelf);
 		Assert.Same(soldier, gs.getPawnAtPosition(2, 3));
-		TopMenuController.instance.onConfirmMove();
+		Press(TopMenuController.instance, "MoveConfirm/OK");
 		Engine.RunFrames(30);
 
 		Assert.Same(soldier, gs.getPawnAtPosition(3, 4));
@@ -81,13 +81,13 @@ public class PassAndPlayTests : Fresh
 		Assert.Equal("x 1", cost.witLabel.text);
 
 		UICharacterButton soldier = menu.GetComponentsInChildren<UICharacterButton>().Single(b => b.data.role == PawnClass.PC_SOLDIER);
-		soldier.UpdateDescription();
+		Press(soldier);
 		Engine.RunFrames(30);
 		Assert.Equal("Soldier", description.roleLabel.text);
 		Assert.Equal("3 Spaces", description.moveLabel.text);
 		Assert.Null(gs.getPawnAtPosition(1, 1));
 
-		soldier.UpdateDescription();
+		Press(soldier);
 		Engine.RunFrames(2);
 		Assert.Equal(PawnClass.PC_SOLDIER, gs.getPawnAtPosition(1, 1).role);
 		Assert.Equal(3, gs.getCurrentPlayer().actionPoints);
@@ -104,9 +104,9 @@ public class PassAndPlayTests : Fresh
 
 		UICharacterButton special = TopMenuController.instance.spawnMenu.transform.Find("Buttons/Special").GetComponentsInChildren<UICharacterButton>().Single();
 		Assert.Equal(PawnClass.PC_BRAMBLE, special.data.role);
-		special.UpdateDescription();
+		Press(special);
 		Engine.RunFrames(30);
-		special.UpdateDescription();
+		Press(special);
 		Engine.RunFrames(2);
 		Assert.Equal(PawnClass.PC_BRAMBLE, gs.getPawnAtPosition(1, 1).role);
 		Assert.Equal(0, gs.getCurrentPlayer().actionPoints);
@@ -118,7 +118,7 @@ public class PassAndPlayTests : Fresh
 		gs = StartMatch();
 		Player next = gs.getPlayer((gs.getCurrentPlayerIndex() + 1) % 2);
 
-		TopMenuController.instance.onEndTurn();
+		Press(TopMenuController.instance, "DoneButton");
 		Engine.RunFrames(5);
 
 		Assert.Same(next, gs.getCurrentPlayer());
@@ -127,16 +127,27 @@ public class PassAndPlayTests : Fresh
 	}
 
 	[Fact]
-	public void GivingUpEndsTheGameForTheOtherSide()
+	public void ANewPlayersTutorialShowsItsSlidesAndRingsTheTileOfEachStep()
 	{
 		gs = StartMatch();
+		Press(Screen<TurnStartController>());
+		Engine.RunFrames(60);
+		TutorialController tutorial = Screen<TutorialController>();
+		Assert.True(tutorial.slides[0].activeSelf);
 
-		TopMenuController.instance.onGiveUpButton();
-		Engine.RunFrames(2);
-		Screen<UIPopUpController>().ConfirmPopUp();
+		Press(tutorial, "Next");
+		Engine.RunFrames(60);
+		Assert.False(tutorial.slides[0].activeSelf);
+		Assert.True(tutorial.slides[1].activeSelf);
+		Assert.NotNull(tutorial.transform.Find("TutorialHighlight(Clone)"));
 
-		Assert.Equal(GameOutcome.GO_Player2Wins, gs.getOutcome());
-		Assert.NotNull(Screen<WhiteOutController>());
+		for (int slide = 2; slide <= tutorial.slides.Count; slide++)
+		{
+			Press(tutorial, "Next");
+			Engine.RunFrames(30);
+		}
+		Assert.True(Preferences.IsTutorialComplete(Preferences.kMainTutorial));
+		Assert.Null(Screen<TutorialController>());
 	}
 
 	[Fact]

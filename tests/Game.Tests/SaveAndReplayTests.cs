@@ -86,13 +86,16 @@ public class SaveAndReplayTests : Fresh
 		Pawn red = live.getPawnAtPosition(6, 3);
 		Match.Select(live, blue);
 		Match.Do(live, "MoveUnitAction", Match.At(blue.identifier, 3, 4) + ",\"cancelled\":false");
-		TopMenuController.instance.onEndTurn();
+		Press(TopMenuController.instance, "DoneButton");
 		Match.Select(live, red);
 		Match.Do(live, "MoveUnitAction", Match.At(red.identifier, 5, 4) + ",\"cancelled\":false");
-		TopMenuController.instance.onEndTurn();
+		Press(TopMenuController.instance, "DoneButton");
 		Assert.True(GameStateService.instance.canPlayReplay());
 
-		GameStateService.instance.playReplay();
+		// The replay opens paused; the HUD's Play toggle runs it.
+		Press(TopMenuController.instance, "ReplayButton");
+		Engine.RunFrames(2);
+		UIToggle play = TopMenuController.instance.transform.Find("Replay/HUD/Buttons/Play").GetComponent<UIToggle>();
 		GameState replay = GameStateService.GetCurrentGameState();
 		Assert.NotSame(live, replay);
 		Assert.True(replay.isInReplay());
@@ -101,8 +104,9 @@ public class SaveAndReplayTests : Fresh
 		Assert.NotNull(replay.getPawnAtPosition(6, 3));
 		Assert.NotNull(replay.getPawnAtPosition(3, 4));
 
-		GameStateService.instance.gotoPreviousTurn();
+		Press(TopMenuController.instance, "Replay/HUD/Buttons/Previous");
 		replay = GameStateService.GetCurrentGameState();
+		play.value = true;
 		Assert.NotNull(replay.getPawnAtPosition(2, 3));
 		Assert.NotNull(replay.getPawnAtPosition(6, 3));
 
@@ -113,12 +117,14 @@ public class SaveAndReplayTests : Fresh
 		Engine.RunFrames(120);
 		Assert.NotNull(replay.getPawnAtPosition(5, 4));
 
-		GameStateService.instance.gotoNextTurn();
+		Press(TopMenuController.instance, "Replay/HUD/Buttons/Next");
 		Assert.NotSame(replay, GameStateService.GetCurrentGameState());
-		GameStateService.instance.gotoNextTurn();
+		Press(TopMenuController.instance, "Replay/HUD/Buttons/Next");
 		Assert.Same(live, GameStateService.GetCurrentGameState());
 
-		GameStateService.instance.playReplay();
+		Press(TopMenuController.instance, "ReplayButton");
+		Engine.RunFrames(2);
+		play.value = true;
 		Engine.RunFrames(600);
 		Assert.Same(live, GameStateService.GetCurrentGameState());
 	}

@@ -172,10 +172,11 @@ public class UITextList : MonoBehaviour
 	public void Add(string text) { lines.Add(text); }
 }
 
-/// <summary>Runs the tweens of its group on the target's hierarchy; once they finish in the direction
-/// its disableWhenFinished names, the target is switched off.</summary>
+/// <summary>Runs the tweens of its group on the target's hierarchy; once they finish, its onFinished
+/// delegates run, and in the direction its disableWhenFinished names the target is switched off.</summary>
 public class UIPlayTween : MonoBehaviour
 {
+	public List<EventDelegate> onFinished = new List<EventDelegate>();
 	public GameObject tweenTarget;
 	public int tweenGroup;
 	public bool resetOnPlay;
@@ -202,6 +203,7 @@ public class UIPlayTween : MonoBehaviour
 	{
 		if (playing.Count == 0 || playing.Exists(tw => tw.enabled)) return;
 		playing.Clear();
+		EventDelegate.Execute(onFinished);
 		if ((int)disableWhenFinished == (playedForward ? 1 : -1)) target.SetActive(false);
 	}
 }
@@ -284,9 +286,13 @@ public class UIFont : MonoBehaviour
 	public UIFont replacement;
 }
 
+/// <summary>The UI camera's event system: its camera is the one NGUI's events come through.</summary>
 public class UICamera : MonoBehaviour
 {
 	public static Camera currentCamera;
+
+	void Awake() { currentCamera = GetComponent<Camera>(); }
+
 	public static GameObject hoveredObject;
 	public static bool IsHighlighted(GameObject go) { return hoveredObject == go; }
 }
