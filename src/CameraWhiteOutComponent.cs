@@ -11,11 +11,6 @@ public class CameraWhiteOutComponent : MonoBehaviour
 	private float _elapsed;
 	private Action _onDone;
 
-	/// <summary>
-	/// The level of black, from 0 (clear) to 1.
-	/// </summary>
-	public float Fade { get; private set; }
-
 	public static void FadeOutToBlack(float duration, float delay, Action onDone)
 	{
 		GameObject go = new GameObject("CameraWhiteOut");
@@ -28,7 +23,6 @@ public class CameraWhiteOutComponent : MonoBehaviour
 	void Update()
 	{
 		_elapsed += RealTime.deltaTime;
-		Fade = _duration <= 0f ? 1f : Mathf.Clamp01((_elapsed - _delay) / _duration);
 		if (_elapsed >= _delay + _duration)
 		{
 			enabled = false;

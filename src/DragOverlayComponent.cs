@@ -5,8 +5,6 @@ using UnityEngine;
 /// </summary>
 public class DragOverlayComponent : MonoBehaviour
 {
-	public TeamColor color;
-
 	/// <summary>
 	/// Tagged "DragOverlay", so Actions.ClearOverlays shrinks and invalidates it.
 	/// </summary>
@@ -15,7 +13,7 @@ public class DragOverlayComponent : MonoBehaviour
 		GameObject go = new GameObject("DragOverlay");
 		go.tag = "DragOverlay";
 		go.transform.position = worldPos;
-		go.AddComponent<DragOverlayComponent>().color = color;
+		go.AddComponent<DragOverlayComponent>();
 		return go;
 	}
 

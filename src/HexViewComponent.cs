@@ -6,7 +6,6 @@ using UnityEngine;
 /// </summary>
 public class HexViewComponent : MonoBehaviour
 {
-	public static float kColumnWidth = 0.75f;
 	public static float kRowHeight = 0.866f;
 
 	public static HexViewComponent instance;
@@ -73,7 +72,7 @@ public class HexViewComponent : MonoBehaviour
 		{
 			y += kRowHeight / 2f;
 		}
-		return transform.position + new Vector3(i * kColumnWidth, -y, 0f);
+		return transform.position + new Vector3(i * GameConstants.kHexViewComponentWidthGenerator, -y, 0f);
 	}
 
 	/// <summary>

@@ -7,13 +7,10 @@ public class PromotionController : MonoBehaviour
 {
 	public UILabel leagueLabel;
 
-	private string _league;
-
 	public string League
 	{
 		set
 		{
-			_league = value;
 			if (leagueLabel != null)
 			{
 				leagueLabel.text = value;

@@ -5,10 +5,6 @@ using UnityEngine;
 /// </summary>
 public class RangeViewComponent : MonoBehaviour
 {
-	public TeamColor color;
-	public int ix;
-	public int iy;
-
 	/// <summary>
 	/// Tagged "RangeView", so Actions.ClearOverlays removes it.
 	/// </summary>
@@ -16,10 +12,7 @@ public class RangeViewComponent : MonoBehaviour
 	{
 		GameObject go = new GameObject("RangeView");
 		go.tag = "RangeView";
-		RangeViewComponent view = go.AddComponent<RangeViewComponent>();
-		view.color = color;
-		view.ix = ix;
-		view.iy = iy;
+		go.AddComponent<RangeViewComponent>();
 		if (HexViewComponent.instance != null)
 		{
 			go.transform.position = HexViewComponent.instance.getWorldPositionOfTileIndex(ix, iy);

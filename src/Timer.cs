@@ -6,19 +6,17 @@ public class Timer
 {
 	private double _duration;
 	private double _elapsed;
-	private bool _repeat;
 	private bool _running;
 	private bool _expired;
 	private bool _markedForDelete;
 	private bool _includeBackgroundTime;
 
 	/// <summary>
-	/// A repeating timer starts over when it expires and stays expired until the next check.
+	/// The timer stops once it expires; no caller asks for a repeating one.
 	/// </summary>
 	public Timer(int seconds, bool repeat)
 	{
 		_duration = seconds;
-		_repeat = repeat;
 	}
 
 	public void start()
@@ -40,10 +38,7 @@ public class Timer
 		if (_elapsed >= _duration)
 		{
 			_expired = true;
-			if (_repeat)
-				_elapsed -= _duration;
-			else
-				_running = false;
+			_running = false;
 		}
 	}
 

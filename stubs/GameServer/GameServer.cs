@@ -19,8 +19,8 @@ public partial class GameServer : IDisposable
 	readonly Dictionary<string, string> players = new Dictionary<string, string>();
 	// names registered at login, by any player
 	readonly HashSet<string> takenNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-	// players who bought game slots, and whether they came with another item
-	readonly Dictionary<string, bool> gameSlots = new Dictionary<string, bool>();
+	// the path of each request answered, in order
+	readonly List<string> answered = new List<string>();
 
 	public string Url { get; private set; }
 
@@ -37,6 +37,12 @@ public partial class GameServer : IDisposable
 		server.listener.Start();
 		new Thread(server.Serve) { IsBackground = true, Name = "GameServer" }.Start();
 		return server;
+	}
+
+	/// <summary>How many requests to the path (such as "/sendChat") have been answered.</summary>
+	public int Answered(string path)
+	{
+		lock (gate) return answered.FindAll(p => p.EndsWith(path)).Count;
 	}
 
 	public void Dispose()
@@ -65,7 +71,7 @@ public partial class GameServer : IDisposable
 		foreach (KeyValuePair<string, string> kv in Parse(body, false)) args[kv.Key] = kv.Value;
 		object answer;
 		// a request the server cannot read is refused, as a real server would
-		try { lock (gate) answer = Answer(context.Request.Url.AbsolutePath, args); }
+		try { lock (gate) { answer = Answer(context.Request.Url.AbsolutePath, args); answered.Add(context.Request.Url.AbsolutePath); } }
 		catch (Exception) { answer = null; }
 		byte[] bytes = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(answer));
 		context.Response.StatusCode = answer == null ? 404 : 200;
@@ -117,7 +123,6 @@ public partial class GameServer : IDisposable
 				return profile;
 			}
 			case "/addGameSlots":
-				gameSlots[gcID] = Arg(args, "fromOtherItem") == "True";
 				return new Dictionary<string, object>();
 			case "/viewTurns":
 				return new Dictionary<string, object> { { "rooms", RoomsOf(gcID) } };

@@ -11,7 +11,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5f;
-		public bool orthographic = true;
 		public Rect rect = new Rect(0, 0, 1, 1);
 
 		public static Camera main
@@ -57,7 +56,6 @@ namespace UnityEngine
 	public class BoxCollider : Collider
 	{
 		public Vector3 size = Vector3.one;
-		public Vector3 center = Vector3.zero;
 	}
 
 	public class Texture : Object { public FilterMode filterMode; public int width; public int height; }
@@ -101,11 +99,7 @@ namespace UnityEngine
 	/// <summary>Plays clips by name; nothing is animated.</summary>
 	public class Animation : Behaviour
 	{
-		public AnimationClip clip;
-		public readonly List<AnimationClip> clips = new List<AnimationClip>();
-		public bool isPlaying;
-		public bool Play() { return Play(clip != null ? clip.name : null); }
-		public bool Play(string name) { isPlaying = name != null; return isPlaying; }
+		public bool Play(string name) { return name != null; }
 	}
 
 	public class TextMesh : Component { public string text; public Color color = Color.white; }
@@ -117,10 +111,7 @@ namespace UnityEngine
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 	}
 
-	public class ScriptableObject : Object
-	{
-		public static T CreateInstance<T>() where T : ScriptableObject, new() { return new T(); }
-	}
+	public class ScriptableObject : Object { }
 
 	public struct LayerMask
 	{

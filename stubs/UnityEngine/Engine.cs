@@ -60,7 +60,7 @@ namespace UnityEngine
 				if (b.started || !IsLive(b)) continue;
 				b.started = true;
 				object r = Call(b, "Start");
-				if (r is IEnumerator e) StartCoroutine(b, e, "Start");
+				if (r is IEnumerator e) StartCoroutine(b, e);
 			}
 			foreach (MonoBehaviour b in live) if (b.started && IsLive(b)) Call(b, "Update");
 			foreach (Coroutine co in new List<Coroutine>(coroutines))
@@ -159,7 +159,7 @@ namespace UnityEngine
 				if (m == null) continue;
 				received = true;
 				object r = Call(c, method, value);
-				if (r is IEnumerator e) StartCoroutine((MonoBehaviour)c, e, method);
+				if (r is IEnumerator e) StartCoroutine((MonoBehaviour)c, e);
 			}
 			return received;
 		}
@@ -229,17 +229,11 @@ namespace UnityEngine
 
 		// ---- coroutines and Invoke ----
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			Coroutine co = new Coroutine(owner, routine, name);
+			Coroutine co = new Coroutine(owner, routine);
 			if (Advance(co)) coroutines.Add(co);
 			return co;
-		}
-
-		internal static void StopCoroutines(MonoBehaviour owner, string name)
-		{
-			foreach (Coroutine co in coroutines)
-				if (co.owner == owner && (name == null || co.methodName == name)) co.done = true;
 		}
 
 		static bool Ready(Coroutine co)
@@ -284,11 +278,6 @@ namespace UnityEngine
 		internal static void CancelInvoke(MonoBehaviour owner, string method)
 		{
 			invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return invokes.Exists(i => i.owner == owner && i.method == method);
 		}
 
 		// ---- Instantiate ----

@@ -52,14 +52,6 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) { return Engine.Copy(original); }
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object copy = Engine.Copy(original);
-			GameObject go = copy as GameObject ?? (copy as Component)?.gameObject;
-			if (go != null) { go.transform.position = position; go.transform.rotation = rotation; }
-			return copy;
-		}
-
 		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Copy(original); }
 
 		public static T FindObjectOfType<T>() where T : Object
@@ -117,7 +109,6 @@ namespace UnityEngine
 			if (was != activeInHierarchy) Engine.ActiveChanged(this, !was);
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
 
 		internal Component AddComponentNoAwake(Type type)
 		{
@@ -143,12 +134,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components) if (!c.destroyed && c.GetType().Name == type) return c;
-			return null;
-		}
 
 		public T[] GetComponents<T>()
 		{
@@ -181,7 +166,6 @@ namespace UnityEngine
 
 		public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string method, SendMessageOptions options) { SendMessage(method, null, options); }
 
 		public void SendMessage(string method, object value, SendMessageOptions options)
 		{
@@ -236,12 +220,10 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
-		public Component GetComponent(string type) { return owner.GetComponent(type); }
 		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
-		public bool CompareTag(string t) { return owner.tag == t; }
 		public void SendMessage(string method) { owner.SendMessage(method); }
 		public void SendMessage(string method, object value) { owner.SendMessage(method, value); }
 		public void SendMessage(string method, object value, SendMessageOptions options) { owner.SendMessage(method, value, options); }
@@ -281,15 +263,13 @@ namespace UnityEngine
 	{
 		internal readonly Stack<IEnumerator> routines = new Stack<IEnumerator>();
 		internal readonly MonoBehaviour owner;
-		internal readonly string methodName;
 		internal object waitingOn;
 		internal float resumeAt;
 		internal bool done;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			this.owner = owner;
-			this.methodName = methodName;
 			routines.Push(routine);
 		}
 	}
@@ -299,7 +279,7 @@ namespace UnityEngine
 		internal bool started;
 		internal bool awoken;
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 
@@ -307,15 +287,12 @@ namespace UnityEngine
 		{
 			MethodInfo m = Engine.FindMethod(GetType(), methodName);
 			object[] args = m.GetParameters().Length == 1 ? new object[] { value } : null;
-			return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, args), methodName);
+			return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, args));
 		}
 
-		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
 		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
 	}
 }

@@ -16,16 +16,14 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get { return FrameStep; } }
 		public static float time { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
-		public static int frameCount { get; private set; }
 
 		internal static void Advance()
 		{
-			frameCount++;
 			time += deltaTime;
 			realtimeSinceStartup += FrameStep;
 		}
 
-		internal static void Reset() { time = 0; realtimeSinceStartup = 0; frameCount = 0; timeScale = 1f; }
+		internal static void Reset() { time = 0; realtimeSinceStartup = 0; timeScale = 1f; }
 	}
 
 	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }

@@ -75,6 +75,11 @@ public abstract class Served : Fresh, IDisposable
 
 	void IDisposable.Dispose()
 	{
+		Close();
+	}
+
+	protected virtual void Close()
+	{
 		foreach (string setting in new[] { "GAME_SERVER_URL", "GAME_PLAYER_ID", "GAME_PLAYER_NAME", "GAME_LAUNCH_URL" }) Environment.SetEnvironmentVariable(setting, null);
 		server.Dispose();
 		Dispose();

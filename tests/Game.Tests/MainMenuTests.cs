@@ -174,6 +174,7 @@ public class MainMenuTests : Fresh
 		Press(maps, "Start");
 		Engine.RunFrames(60);
 		string key = GameStateService.GetCurrentGameState().getLocalKey();
+		int wits = GameStateService.GetCurrentGameState().getCurrentPlayer().actionPoints;
 		GameStateUtil.FinalizeGameStateToDisk();
 
 		Relaunch();
@@ -186,6 +187,8 @@ public class MainMenuTests : Fresh
 		Engine.RunFrames(60);
 
 		Assert.Equal(key, GameStateService.GetCurrentGameState().getLocalKey());
+		// The turn had started before the save, so no wits are given twice.
+		Assert.Equal(wits, GameStateService.GetCurrentGameState().getCurrentPlayer().actionPoints);
 		Assert.NotNull(TopMenuController.instance);
 
 		Press(TopMenuController.instance, "Games");

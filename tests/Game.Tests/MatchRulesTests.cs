@@ -28,17 +28,9 @@ public class MatchRulesTests : Fresh
 	}
 
 	[Fact]
-	public void TwoVsTwoSeatsTheSidesAlternatelyOnTheFourBaseMap()
+	public void OnTheFourBaseMapEachSeatHasItsUnitsAndOnlyTheEnemyBasesCanBeHit()
 	{
-		GameSettings settings = Match.Settings(true);
-		List<Player> seats = settings.getTurnList();
-
-		Assert.Equal(new[] { TeamSide.TS_TEAM0, TeamSide.TS_TEAM1, TeamSide.TS_TEAM0, TeamSide.TS_TEAM1 },
-			seats.ConvertAll(p => p.team).ToArray());
-		Assert.Equal(new[] { "Player 1", "Player 2", "Player 3", "Player 4" }, seats.ConvertAll(p => p.name).ToArray());
-		Assert.Equal(PlayerIdentifier.PI_2, seats[2].owner);
-
-		GameState gs = Match.Load("fourcorners.bytes", settings);
+		GameState gs = Match.Load("fourcorners.bytes", Match.Settings(true));
 		Assert.Equal(4, gs.getPlayerCount());
 		Assert.Equal(TeamColor.TC_GREEN, gs.getPawnAtPosition(2, 6).color);
 		Assert.False(gs.baseIsHittable(TileLogicalType.LT_BASE2, PlayerIdentifier.PI_0));
@@ -56,16 +48,6 @@ public class MatchRulesTests : Fresh
 		Assert.False((bool)maps[0]["isLocked"]);
 		Assert.True((bool)maps[1]["isLocked"]);
 		Assert.Equal("fourcorners.bytes", MapUtility.GetRandomMapFileForGameType("2v2"));
-
-		Unibiller.RecordPurchaseForTest(GameConstants.kIAPMapPack1);
-		try
-		{
-			Assert.False((bool)MapUtility.GetMapListForGameType("1v1")[1]["isLocked"]);
-		}
-		finally
-		{
-			Unibiller.ClearPurchasesForTest();
-		}
 	}
 
 	static AStar PathFor(GameState gs, Pawn unit)

@@ -25,16 +25,15 @@ public class OnlineTests : Served
 			Press(login, "LoginButton");
 		}
 		Until(() => GameCenterService.instance.isSignedIn() && !GameCenterService.instance.Authenticating);
-		Settle();
 		setup = UnityEngine.Object.FindObjectOfType<GameSetupController>();
 		GameObject spinner = setup.GetComponent<GamesListViewController>().listProgressIcon;
 		Until(() => !spinner.activeSelf && (UnityEngine.Object.FindObjectOfType<ActiveGameCell>() != null || UnityEngine.Object.FindObjectOfType<VersionMismatchCell>() != null));
 	}
 
-	/// <summary>Frames for a while, as the requests sent with no answer awaited reach the server.</summary>
-	static void Settle()
+	/// <summary>Frames run until the server has answered that many requests to the path, which the game sends with no answer awaited.</summary>
+	void Settle(string path, int count)
 	{
-		for (int frame = 0; frame < 30; frame++) { Engine.RunFrame(); System.Threading.Thread.Sleep(20); }
+		Until(() => server.Answered(path) >= count);
 	}
 
 	static T Screen<T>() where T : Component
@@ -144,7 +143,7 @@ public class OnlineTests : Served
 	{
 		Invite();
 		Press(Cell(), "Status/GS_Invited/Decline");
-		Settle();
+		Settle("/declineInvite", 1);
 		Assert.Null(UnityEngine.Object.FindObjectOfType<ActiveGameCell>());
 
 		As("Ann");
@@ -201,7 +200,7 @@ public class OnlineTests : Served
 		chat.chatInputField.value = "our plan";
 		Press(chat, "Send");
 		Assert.Equal(2, OutwittersOnlineService.instance.getChatData().Count);
-		Settle();
+		Settle("/sendChat", 2);
 
 		As("Ann");
 		ActiveGameCell cell = Cell();
@@ -297,7 +296,7 @@ public class OnlineTests : Served
 		Press(TopMenuController.instance, "GiveUp");
 		Engine.RunFrames(2);
 		Press(Screen<UIPopUpController>(), "Multi/Yes");
-		Settle();
+		Settle("/sendTurn", 2);
 		As("Ann");
 		ActiveGameCell cell = Cell();
 		Assert.Equal(GameStatus.GS_YouWin, cell.status);

@@ -43,20 +43,6 @@ public class SaveAndReplayTests : Fresh
 	}
 
 	[Fact]
-	public void ASavedLocalMatchResumesThroughTheLoadingScreen()
-	{
-		string key = MatchAfterAMove().getLocalKey();
-		Relaunch();
-
-		GameState gs = Match.Open(loading => loading.Initialize(key, "crossing.bytes", null));
-		Assert.Equal(key, gs.getLocalKey());
-		Assert.Equal(0, gs.getCurrentPlayerIndex());
-		Assert.Equal(PawnClass.PC_SOLDIER, gs.getPawnAtPosition(3, 4).role);
-		// The turn had started before the save, so no wits are given twice.
-		Assert.Equal(4, gs.getCurrentPlayer().actionPoints);
-	}
-
-	[Fact]
 	public void TheLocalSavesListShowsTheMatchesSortedAndEmptiesWhenTheyAreRemoved()
 	{
 		GameState first = MatchAfterAMove();

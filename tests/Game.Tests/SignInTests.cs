@@ -81,6 +81,24 @@ public class SignInTests : Served
 	}
 
 	[Fact]
+	public void TheGamesListIsKeptForTwoMinutesThenAskedForAgain()
+	{
+		StartMenu();
+		login.usernameInput.value = "Rowan";
+		Press(login, "LoginButton");
+		Until(() => UnityEngine.Object.FindObjectOfType<VersionMismatchCell>() != null);
+		bool listed = false;
+		TurnListCacheService.instance.fetchList((outdated, rooms) => listed = true);
+		Assert.True(listed);
+
+		Engine.RunFrames(121 * 60);
+		listed = false;
+		TurnListCacheService.instance.fetchList((outdated, rooms) => listed = true);
+		Assert.False(listed);
+		Until(() => listed);
+	}
+
+	[Fact]
 	public void AFirstRunRestoresThePurchasesOnceThePlayerSignsIn()
 	{
 		FirstScene.Load();

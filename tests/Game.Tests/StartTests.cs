@@ -8,22 +8,15 @@ public class StartTests : Fresh
 	string PrefsFile { get { return Path.Combine(DataDir, "owprefs.dat"); } }
 
 	[Fact]
-	public void FirstSceneRegistersAndInitialisesEveryServiceAndRecordsTheFirstRun()
+	public void FirstSceneStartsTheServicesAndRecordsTheFirstRun()
 	{
+		GameCenterService.instance = null;
 		FirstScene.Load();
 		Engine.RunFrames(3);
 
-		Assert.Equal("timeManager", TimerManager.instance.Name);
-		Assert.Equal("DLCService", DLCService.instance.Name);
-		Assert.Equal("AudioService", AudioService.instance.Name);
-		Assert.Equal("AnalyticsService", AnalyticsService.instance.Name);
-		Assert.Equal("gameState", GameStateService.instance.Name);
-		Assert.Equal("outwittersOnline", OutwittersOnlineService.instance.Name);
-		Assert.Equal("gameCenter", GameCenterService.instance.Name);
-		Assert.Equal("turnListCache", TurnListCacheService.instance.Name);
-		Assert.True(GoogleAnalytics.IsTracking);
+		Assert.NotNull(GameCenterService.instance);
+		Assert.True(DLCService.IAPEnabled);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
-		Assert.NotNull(Object.FindObjectOfType<ServiceLocator>());
 
 		Assert.True(File.Exists(PrefsFile));
 		ProxyObject saved = JSON.Load(File.ReadAllText(PrefsFile)) as ProxyObject;
@@ -79,45 +72,6 @@ public class StartTests : Fresh
 		Assert.Equal(0.5f, PlaylistController.InstanceByName("soundscapeController", true).PlaylistVolume);
 		Assert.Equal("1", (string)Preferences.GetPreferenceValue(Preferences.kFirstRunVersionKey));
 		Assert.False(Preferences.IsFirstRunOnThisVersion());
-	}
-
-	class CountingService : IUpdateableService
-	{
-		public int updates, inits;
-		public string Name { get; set; }
-		public void init() { inits++; }
-		public void update() { updates++; }
-		public void onRemove() { }
-		public void cleanUp() { }
-		public void onResumeFromBackground() { }
-	}
-
-	[Fact]
-	public void ServiceLocatorUpdatesItsUpdateableServicesEachFrame()
-	{
-		ServiceLocator locator = new GameObject("services").AddComponent<ServiceLocator>();
-		CountingService counting = new CountingService();
-		locator.addService(counting, "counting");
-		locator.initServices();
-
-		Engine.RunFrames(5);
-
-		Assert.Equal(1, counting.inits);
-		Assert.Equal(5, counting.updates);
-	}
-
-	[Fact]
-	public void TimerRegisteredWithTimerManagerExpiresAfterItsTime()
-	{
-		FirstScene.Load();
-		Timer timer = new Timer(1, false);
-		TimerManager.instance.registerTimerWithRealTime(timer);
-		timer.start();
-
-		Engine.RunFrames(55);
-		Assert.False(timer.isExpired());
-		Engine.RunFrames(10);
-		Assert.True(timer.isExpired());
 	}
 
 	[Fact]

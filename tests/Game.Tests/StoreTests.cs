@@ -4,14 +4,14 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The store tab: buying and restoring over the billing stand-in, which answers unpaid.</summary>
-public class StoreTests : Fresh, System.IDisposable
+public class StoreTests : Served
 {
 	static readonly string mapPack = GameConstants.kIAPMapPack1;
 
-	void System.IDisposable.Dispose()
+	protected override void Close()
 	{
 		Unibiller.ClearPurchasesForTest();
-		Dispose();
+		base.Close();
 	}
 
 	static DLCBuyButton StoreButton(string name)

@@ -8,8 +8,7 @@ using UnityEngine;
 
 public enum GoEaseType
 {
-	Linear, SineIn, SineOut, SineInOut, QuadIn, QuadOut, QuadInOut, CubicIn, CubicOut, CubicInOut,
-	BackIn, BackOut, BackInOut, ElasticIn, ElasticOut, BounceOut
+	Linear, SineIn, SineOut, SineInOut, BackIn, BackOut, ElasticOut
 }
 
 public static class GoEase
@@ -22,22 +21,9 @@ public static class GoEase
 			case GoEaseType.SineIn: return 1f - Mathf.Cos(t * Mathf.PI / 2f);
 			case GoEaseType.SineOut: return Mathf.Sin(t * Mathf.PI / 2f);
 			case GoEaseType.SineInOut: return -0.5f * (Mathf.Cos(Mathf.PI * t) - 1f);
-			case GoEaseType.QuadIn: return t * t;
-			case GoEaseType.QuadOut: return t * (2f - t);
-			case GoEaseType.QuadInOut: return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
-			case GoEaseType.CubicIn: return t * t * t;
-			case GoEaseType.CubicOut: { float u = t - 1f; return u * u * u + 1f; }
-			case GoEaseType.CubicInOut: return t < 0.5f ? 4f * t * t * t : (t - 1f) * (2f * t - 2f) * (2f * t - 2f) + 1f;
 			case GoEaseType.BackIn: return t * t * ((s + 1f) * t - s);
 			case GoEaseType.BackOut: { float u = t - 1f; return u * u * ((s + 1f) * u + s) + 1f; }
-			case GoEaseType.BackInOut: return t < 0.5f ? Apply(GoEaseType.BackIn, t * 2f) / 2f : 0.5f + Apply(GoEaseType.BackOut, t * 2f - 1f) / 2f;
-			case GoEaseType.ElasticIn: return t == 0f || t == 1f ? t : -Mathf.Pow(2f, 10f * (t - 1f)) * Mathf.Sin((t - 1.075f) * 2f * Mathf.PI / 0.3f);
 			case GoEaseType.ElasticOut: return t == 0f || t == 1f ? t : Mathf.Pow(2f, -10f * t) * Mathf.Sin((t - 0.075f) * 2f * Mathf.PI / 0.3f) + 1f;
-			case GoEaseType.BounceOut:
-				if (t < 1f / 2.75f) return 7.5625f * t * t;
-				if (t < 2f / 2.75f) { t -= 1.5f / 2.75f; return 7.5625f * t * t + 0.75f; }
-				if (t < 2.5f / 2.75f) { t -= 2.25f / 2.75f; return 7.5625f * t * t + 0.9375f; }
-				t -= 2.625f / 2.75f; return 7.5625f * t * t + 0.984375f;
 			default: return t;
 		}
 	}

@@ -2,10 +2,9 @@
 
 public static class GoogleAnalytics
 {
-	public static bool IsTracking;
 	public static readonly AnalyticsClient Client = new AnalyticsClient();
 
-	public static void StartTracking() { IsTracking = true; }
+	public static void StartTracking() { }
 
 	public class AnalyticsClient
 	{

@@ -84,6 +84,7 @@ public class GooglePlayManager
 	static GooglePlayManager _instance;
 	public static GooglePlayManager instance { get { return _instance ?? (_instance = new GooglePlayManager()); } }
 
+	/// <summary>The achievements the signed-in player unlocked since the connection was made.</summary>
 	public readonly List<string> unlockedAchievements = new List<string>();
 	public static Action<GooglePlayResult> ActionFriendsListLoaded;
 	/// <summary>The signed-in player, set when the connection is made.</summary>

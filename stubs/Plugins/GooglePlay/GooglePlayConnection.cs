@@ -56,6 +56,7 @@ public class GooglePlayConnection : MonoBehaviour
 		else
 		{
 			GooglePlayManager.instance.player = new GooglePlayerTemplate { playerId = id, name = Environment.GetEnvironmentVariable("GAME_PLAYER_NAME") ?? id };
+			GooglePlayManager.instance.unlockedAchievements.Clear();
 			_state = GPConnectionState.STATE_CONNECTED;
 			result.code = GP_ConnectionResultCode.SUCCESS;
 		}

@@ -12,7 +12,6 @@ public class UIWidget : MonoBehaviour
 	public Color color = Color.white;
 	public int width = 100;
 	public int height = 100;
-	public int depth;
 
 	public virtual float alpha { get { return color.a; } set { color.a = value; } }
 
@@ -28,7 +27,6 @@ public class UISprite : UIWidget
 {
 	public string spriteName = string.Empty;
 	public float fillAmount = 1f;
-	public UIAtlas atlas;
 }
 
 public class UIPanel : MonoBehaviour

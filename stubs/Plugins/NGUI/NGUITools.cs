@@ -4,7 +4,6 @@ using UnityEngine;
 public class RealTime : MonoBehaviour
 {
 	public static float deltaTime { get { return Time.unscaledDeltaTime; } }
-	public static float time { get { return Time.realtimeSinceStartup; } }
 }
 
 public static class NGUITools

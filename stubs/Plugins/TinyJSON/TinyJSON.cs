@@ -11,7 +11,7 @@ using System.Text.Json;
 
 namespace TinyJSON
 {
-	public abstract class Variant : IConvertible
+	public abstract class Variant
 	{
 		protected static readonly IFormatProvider Invariant = CultureInfo.InvariantCulture;
 
@@ -37,23 +37,14 @@ namespace TinyJSON
 
 		public T Make<T>() { return (T)JSON.Make(this, typeof(T)); }
 
-		public TypeCode GetTypeCode() { return TypeCode.Object; }
 		public virtual bool ToBoolean(IFormatProvider p) { return Convert.ToBoolean(Value, p); }
-		public byte ToByte(IFormatProvider p) { return Convert.ToByte(Value, p); }
-		public char ToChar(IFormatProvider p) { return Convert.ToChar(Value, p); }
-		public DateTime ToDateTime(IFormatProvider p) { return Convert.ToDateTime(Value, p); }
-		public decimal ToDecimal(IFormatProvider p) { return Convert.ToDecimal(Value, p); }
 		public double ToDouble(IFormatProvider p) { return Convert.ToDouble(Value, p); }
 		public short ToInt16(IFormatProvider p) { return Convert.ToInt16(Value, p); }
 		public int ToInt32(IFormatProvider p) { return Convert.ToInt32(Value, p); }
 		public long ToInt64(IFormatProvider p) { return Convert.ToInt64(Value, p); }
-		public sbyte ToSByte(IFormatProvider p) { return Convert.ToSByte(Value, p); }
 		public float ToSingle(IFormatProvider p) { return Convert.ToSingle(Value, p); }
 		public virtual string ToString(IFormatProvider p) { return Convert.ToString(Value, p); }
-		public object ToType(Type t, IFormatProvider p) { return Convert.ChangeType(Value, t, p); }
-		public ushort ToUInt16(IFormatProvider p) { return Convert.ToUInt16(Value, p); }
 		public uint ToUInt32(IFormatProvider p) { return Convert.ToUInt32(Value, p); }
-		public ulong ToUInt64(IFormatProvider p) { return Convert.ToUInt64(Value, p); }
 
 		public static implicit operator bool(Variant v) { return v.ToBoolean(Invariant); }
 		public static implicit operator float(Variant v) { return v.ToSingle(Invariant); }
@@ -220,7 +211,7 @@ namespace TinyJSON
 			if (data is ProxyNumber || data is ProxyBoolean) { sb.Append(((Variant)data).ToString()); return; }
 			if (data is bool b) { sb.Append(b ? "true" : "false"); return; }
 			if (data is Enum) { sb.Append(Convert.ToInt64(data, CultureInfo.InvariantCulture)); return; }
-			if (data is IConvertible c && !(data is Variant)) { sb.Append(FormatNumber(c)); return; }
+			if (data is IConvertible c) { sb.Append(FormatNumber(c)); return; }
 			IEnumerable<KeyValuePair<string, object>> pairs = Pairs(data);
 			if (pairs != null)
 			{
@@ -312,36 +303,14 @@ namespace TinyJSON
 		internal static object Make(Variant v, Type type)
 		{
 			if (v == null) return type.IsValueType ? Activator.CreateInstance(type) : null;
-			if (typeof(Variant).IsAssignableFrom(type)) return v;
 			if (type == typeof(string)) return v.ToString();
-			if (type.IsEnum) return Enum.ToObject(type, v.ToInt64(CultureInfo.InvariantCulture));
-			if (type.IsPrimitive || type == typeof(decimal)) return Convert.ChangeType(v, type, CultureInfo.InvariantCulture);
-			if (type.IsArray)
-			{
-				ProxyArray src = (ProxyArray)v;
-				Array arr = Array.CreateInstance(type.GetElementType(), src.Count);
-				for (int i = 0; i < src.Count; i++) arr.SetValue(Make(src[i], type.GetElementType()), i);
-				return arr;
-			}
-			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>))
-			{
-				Type[] args = type.GetGenericArguments();
-				IDictionary dict = (IDictionary)Activator.CreateInstance(type);
-				foreach (KeyValuePair<string, Variant> pair in (ProxyObject)v)
-					dict[Make(new ProxyString(pair.Key), args[0])] = Make(pair.Value, args[1]);
-				return dict;
-			}
-			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-			{
-				IList list = (IList)Activator.CreateInstance(type);
-				foreach (Variant item in (ProxyArray)v) list.Add(Make(item, type.GetGenericArguments()[0]));
-				return list;
-			}
-			object obj = Activator.CreateInstance(type, true);
-			ProxyObject fields = (ProxyObject)v;
-			foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
-				if (fields.ContainsKey(f.Name)) f.SetValue(obj, Make(fields[f.Name], f.FieldType));
-			return obj;
+			if (type.IsPrimitive) return Convert.ChangeType(v.ToString(), type, CultureInfo.InvariantCulture);
+			// a dictionary keyed by the object's keys
+			Type[] args = type.GetGenericArguments();
+			IDictionary dict = (IDictionary)Activator.CreateInstance(type);
+			foreach (KeyValuePair<string, Variant> pair in (ProxyObject)v)
+				dict[Make(new ProxyString(pair.Key), args[0])] = Make(pair.Value, args[1]);
+			return dict;
 		}
 	}
 }

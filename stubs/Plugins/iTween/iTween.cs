@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-	public enum EaseType { linear, easeInCubic, easeOutCubic, easeInOutCubic, easeInQuad, easeOutQuad, easeInOutQuad, easeInSine, easeOutSine, easeInOutSine, easeOutBack, easeInBack, spring }
+	public enum EaseType { linear, easeInCubic, easeOutCubic }
 
 	enum Kind { Value, Move, Scale, RotateAdd }
 
@@ -38,9 +38,8 @@ public class iTween : MonoBehaviour
 		tw.args = args;
 		if (args.ContainsKey("time")) tw.time = Convert.ToSingle(args["time"]);
 		if (args.ContainsKey("delay")) tw.delay = Convert.ToSingle(args["delay"]);
-		if (args.ContainsKey("easetype")) tw.ease = args["easetype"] is EaseType e ? e : (EaseType)Enum.Parse(typeof(EaseType), args["easetype"].ToString());
+		if (args.ContainsKey("easetype")) tw.ease = (EaseType)args["easetype"];
 		if (args.ContainsKey("ignoretimescale")) tw.ignoreTimeScale = (bool)args["ignoretimescale"];
-		if (args.ContainsKey("islocal")) tw.isLocal = (bool)args["islocal"];
 		if (args.ContainsKey("isLocal")) tw.isLocal = (bool)args["isLocal"];
 	}
 
@@ -66,7 +65,7 @@ public class iTween : MonoBehaviour
 	{
 		if (!args.ContainsKey(key)) return;
 		GameObject target = args.ContainsKey(key + "target") ? (GameObject)args[key + "target"] : gameObject;
-		if (target) target.SendMessage((string)args[key], value ?? args[key + "params"], SendMessageOptions.DontRequireReceiver);
+		if (target) target.SendMessage((string)args[key], value, SendMessageOptions.DontRequireReceiver);
 	}
 
 	static float Ease(EaseType e, float t)
@@ -75,15 +74,6 @@ public class iTween : MonoBehaviour
 		{
 			case EaseType.linear: return t;
 			case EaseType.easeInCubic: return t * t * t;
-			case EaseType.easeInQuad: return t * t;
-			case EaseType.easeOutQuad: return t * (2f - t);
-			case EaseType.easeInSine: return 1f - Mathf.Cos(t * Mathf.PI / 2f);
-			case EaseType.easeOutSine: return Mathf.Sin(t * Mathf.PI / 2f);
-			case EaseType.easeInOutSine: return -0.5f * (Mathf.Cos(Mathf.PI * t) - 1f);
-			case EaseType.easeInOutCubic: return t < 0.5f ? 4f * t * t * t : (t - 1f) * (2f * t - 2f) * (2f * t - 2f) + 1f;
-			case EaseType.easeInOutQuad: return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
-			case EaseType.easeInBack: return t * t * (2.70158f * t - 1.70158f);
-			case EaseType.easeOutBack: { float u = t - 1f; return u * u * (2.70158f * u + 1.70158f) + 1f; }
 			default: { float u = t - 1f; return u * u * u + 1f; }
 		}
 	}

@@ -53,13 +53,11 @@ public class tk2dSpriteAnimation : MonoBehaviour
 	public tk2dSpriteAnimationClip[] clips = new tk2dSpriteAnimationClip[0];
 }
 
-/// <summary>Plays clips by name; the playing clip is recorded, no frames are drawn.</summary>
+/// <summary>Plays clips by name; no frames are drawn.</summary>
 public class tk2dSpriteAnimator : MonoBehaviour
 {
 	public tk2dSpriteAnimation Library;
-	public string CurrentClipName;
-	public bool Playing;
-	public void Play() { Playing = true; }
-	public void Play(string clipName) { CurrentClipName = clipName; Playing = true; }
-	public void StopAndResetFrame() { Playing = false; }
+	public void Play() { }
+	public void Play(string clipName) { }
+	public void StopAndResetFrame() { }
 }
