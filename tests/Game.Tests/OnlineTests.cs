@@ -211,6 +211,12 @@ public class OnlineTests : Served
 		Assert.Equal(new[] { "hello" }, history.Select(m => (string)m["message"]));
 		Press(TopMenuController.instance, "ChatButton");
 		Engine.RunFrames(2);
+		int lines = Screen<ChatViewController>().textlist.lines.Count;
+		Press(Screen<ChatViewController>(), "Close");
+		Engine.RunFrames(60);
+		Press(TopMenuController.instance, "ChatButton");
+		Engine.RunFrames(2);
+		Assert.Equal(lines, Screen<ChatViewController>().textlist.lines.Count);
 		Press(TopMenuController.instance, "Games");
 		Until(() => UnityEngine.Object.FindObjectOfType<MainMenuViewController>() != null);
 		Assert.Equal(0, Cell().chatCount);

@@ -81,6 +81,32 @@ public class SignInTests : Served
 	}
 
 	[Fact]
+	public void LoggingOutAfterAMatchShowsTheLoginPanelOfTheOneNavigationScreen()
+	{
+		StartMenu();
+		login.usernameInput.value = "Rowan";
+		Press(login, "LoginButton");
+		Until(() => GameCenterService.instance.isSignedIn() && !GameCenterService.instance.Authenticating);
+		GameSetupController setup = UnityEngine.Object.FindObjectOfType<GameSetupController>();
+		Press(setup, "List/NewGame");
+		Press(setup, "GameTypeSelect/PassNPlay");
+		Engine.RunFrames(2);
+		Press(setup, "PassNPlay/Slot0/Race");
+		Press(setup, "PassNPlay/Slot1/Race");
+		Press(setup, "PassNPlay/Next");
+		Press(setup, "MapSelect/NextMap");
+		Press(setup, "MapSelect/Start");
+		Engine.RunFrames(60);
+		Press(TopMenuController.instance, "Games");
+		Engine.RunFrames(60);
+
+		ChooseTab("Options");
+		Press(UnityEngine.Object.FindObjectOfType<MainMenuViewController>(), "Options/Logout");
+		Engine.RunFrames(5);
+		Assert.True(UnityEngine.Object.FindObjectOfType<MainMenuViewController>().login.activeSelf);
+	}
+
+	[Fact]
 	public void TheGamesListIsKeptForTwoMinutesThenAskedForAgain()
 	{
 		StartMenu();
