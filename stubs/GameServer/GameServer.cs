@@ -39,7 +39,7 @@ public partial class GameServer : IDisposable
 		return server;
 	}
 
-	/// <summary>How many requests to the path (such as "/sendChat") have been answered.</summary>
+	/// <summary>How many requests to the path (such as "/sendChat"; "" for any) have been answered.</summary>
 	public int Answered(string path)
 	{
 		lock (gate) return answered.FindAll(p => p.EndsWith(path)).Count;
@@ -76,6 +76,8 @@ public partial class GameServer : IDisposable
 		byte[] bytes = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(answer));
 		context.Response.StatusCode = answer == null ? 404 : 200;
 		context.Response.ContentType = "application/json";
+		// one write of a known length, so no chunk trailer waits on the network
+		context.Response.ContentLength64 = bytes.Length;
 		context.Response.OutputStream.Write(bytes, 0, bytes.Length);
 		context.Response.Close();
 	}

@@ -27,12 +27,20 @@ public class OnlineTests : Served
 		Until(() => GameCenterService.instance.isSignedIn() && !GameCenterService.instance.Authenticating);
 		setup = UnityEngine.Object.FindObjectOfType<GameSetupController>();
 		GameObject spinner = setup.GetComponent<GamesListViewController>().listProgressIcon;
-		Until(() => !spinner.activeSelf && (UnityEngine.Object.FindObjectOfType<ActiveGameCell>() != null || UnityEngine.Object.FindObjectOfType<VersionMismatchCell>() != null));
+		// The start and the sign-in may each ask for the list: it is taken once the server has had no new request for 20 frames.
+		int asked = -1, quiet = 0;
+		Until(() =>
+		{
+			quiet = server.Answered("") == asked ? quiet + 1 : 0;
+			asked = server.Answered("");
+			return quiet >= 20 && !spinner.activeSelf && (UnityEngine.Object.FindObjectOfType<ActiveGameCell>() != null || UnityEngine.Object.FindObjectOfType<VersionMismatchCell>() != null);
+		});
 	}
 
 	/// <summary>Frames run until the server has answered that many requests to the path, which the game sends with no answer awaited.</summary>
 	void Settle(string path, int count)
 	{
+		Engine.RunFrame();
 		Until(() => server.Answered(path) >= count);
 	}
 
