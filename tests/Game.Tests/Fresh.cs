@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -43,6 +44,21 @@ public abstract class Fresh : IDisposable
 	protected static void Press(Component under, string path = null)
 	{
 		(path == null ? under.transform : under.transform.Find(path)).gameObject.SendMessage("OnClick");
+	}
+
+	/// <summary>The topmost open screen that holds the controller.</summary>
+	protected static T Screen<T>() where T : Component
+	{
+		return ScreenManager.instance.AllScreens.Select(s => s.GetComponent<T>()).LastOrDefault(c => c != null);
+	}
+
+	/// <summary>New Game, then the game type's button; the setup screen it opens.</summary>
+	protected static GameObject NewGame(GameSetupController setup, string gameType, string screen)
+	{
+		Press(setup, "List/NewGame");
+		Press(setup, "GameTypeSelect/" + gameType);
+		Engine.RunFrames(2);
+		return setup.transform.Find(screen).gameObject;
 	}
 
 	/// <summary>The navigation screen's tab of that name, chosen on its tab bar.</summary>

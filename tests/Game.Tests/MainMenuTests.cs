@@ -20,24 +20,10 @@ public class MainMenuTests : Fresh
 		return screen.transform.Find(path).GetComponent<T>();
 	}
 
-	static T Screen<T>() where T : Component
-	{
-		return ScreenManager.instance.AllScreens.Select(s => s.GetComponent<T>()).LastOrDefault(c => c != null);
-	}
-
-	/// <summary>New Game, then Pass and Play.</summary>
-	GameObject OpenPassAndPlay()
-	{
-		Press(setup, "List/NewGame");
-		Press(setup, "GameTypeSelect/PassNPlay");
-		Engine.RunFrames(2);
-		return setup.transform.Find("PassNPlay").gameObject;
-	}
-
 	/// <summary>The pass-and-play screen with a race picked in each shown slot (feedback, adorables, ...).</summary>
 	GameObject PassAndPlay(bool twoVsTwo)
 	{
-		GameObject pnp = OpenPassAndPlay();
+		GameObject pnp = NewGame(setup, "PassNPlay", "PassNPlay");
 		if (twoVsTwo)
 		{
 			Find<UIToggle>(pnp, "Toggle1v1").value = false;
@@ -131,7 +117,7 @@ public class MainMenuTests : Fresh
 	public void TheStartWaitsForEveryRaceAndAMapOfALockedPackCannotBeStarted()
 	{
 		StartMenu();
-		GameObject pnp = OpenPassAndPlay();
+		GameObject pnp = NewGame(setup, "PassNPlay", "PassNPlay");
 		UIButton next = Find<UIButton>(pnp, "Next");
 		Assert.False(next.isEnabled);
 		Press(next);

@@ -31,8 +31,9 @@ public class OnlineTests : Served
 		int asked = -1, quiet = 0;
 		Until(() =>
 		{
-			quiet = server.Answered("") == asked ? quiet + 1 : 0;
-			asked = server.Answered("");
+			int answered = server.Answered("");
+			quiet = answered == asked ? quiet + 1 : 0;
+			asked = answered;
 			return quiet >= 20 && !spinner.activeSelf && (UnityEngine.Object.FindObjectOfType<ActiveGameCell>() != null || UnityEngine.Object.FindObjectOfType<VersionMismatchCell>() != null);
 		});
 	}
@@ -42,11 +43,6 @@ public class OnlineTests : Served
 	{
 		Engine.RunFrame();
 		Until(() => server.Answered(path) >= count);
-	}
-
-	static T Screen<T>() where T : Component
-	{
-		return ScreenManager.instance.AllScreens.Select(s => s.GetComponent<T>()).LastOrDefault(c => c != null);
 	}
 
 	static GameState Loaded()
@@ -73,19 +69,10 @@ public class OnlineTests : Served
 		Engine.RunFrames(30);
 	}
 
-	/// <summary>New Game, then the setup screen of that game type.</summary>
-	GameObject NewGame(string gameType, string screen)
-	{
-		Press(setup, "List/NewGame");
-		Press(setup, "GameTypeSelect/" + gameType);
-		Engine.RunFrames(2);
-		return setup.transform.Find(screen).gameObject;
-	}
-
 	/// <summary>A search from the random-opponent or league screen, with the first race picked.</summary>
 	GameObject StartSearch(string gameType)
 	{
-		GameObject search = NewGame(gameType, gameType == "Random" ? "FriendlyRandom" : gameType);
+		GameObject search = NewGame(setup, gameType, gameType == "Random" ? "FriendlyRandom" : gameType);
 		Assert.False(search.transform.Find("Find").GetComponent<UIButton>().isEnabled);
 		Press(search.transform, "Race");
 		Press(search.transform, "Find");
@@ -113,7 +100,7 @@ public class OnlineTests : Served
 	{
 		As("Ben");
 		As("Ann");
-		GameObject friendly = NewGame("Friendly", "FriendlyCreate");
+		GameObject friendly = NewGame(setup, "Friendly", "FriendlyCreate");
 		Press(friendly.transform, "Race");
 		friendly.transform.Find("Opponent").GetComponent<PlayerSlotData>().SetPlayer("g-Ben", "Ben");
 		Press(friendly.transform, "Next");
@@ -254,7 +241,7 @@ public class OnlineTests : Served
 		ChooseTab("Profile");
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<AchievementsButton>());
 		ChooseTab("Games");
-		GameObject league = NewGame("League", "League");
+		GameObject league = NewGame(setup, "League", "League");
 		LeagueFetchData rank = league.transform.Find("Rank/Fluffy").GetComponent<LeagueFetchData>();
 		Until(() => rank.gameObject.activeSelf);
 		Assert.Equal("1", rank.rankLabel.text);
@@ -295,7 +282,7 @@ public class OnlineTests : Served
 		Until(() => friend.transform.Find("League/Fluffy").gameObject.activeSelf);
 
 		ChooseTab("Games");
-		GameObject league = NewGame("League", "League");
+		GameObject league = NewGame(setup, "League", "League");
 		league.transform.Find("ChoosePartner").GetComponent<UIToggle>().value = true;
 		Engine.RunFrames(2);
 		Press(league.transform.Find("PickPartner").GetComponentInChildren<FriendCell>(), "BG");

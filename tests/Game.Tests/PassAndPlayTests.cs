@@ -22,11 +22,6 @@ public class PassAndPlayTests : Fresh
 		Engine.RunFrames(3);
 	}
 
-	static T Screen<T>() where T : Component
-	{
-		return ScreenManager.instance.AllScreens.Select(s => s.GetComponent<T>()).LastOrDefault(c => c != null);
-	}
-
 	[Fact]
 	public void TheLoadingScreenStartsAMatchOnTheBoardWithTheFirstPlayersTurn()
 	{

@@ -88,9 +88,7 @@ public class SignInTests : Served
 		Press(login, "LoginButton");
 		Until(() => GameCenterService.instance.isSignedIn() && !GameCenterService.instance.Authenticating);
 		GameSetupController setup = UnityEngine.Object.FindObjectOfType<GameSetupController>();
-		Press(setup, "List/NewGame");
-		Press(setup, "GameTypeSelect/PassNPlay");
-		Engine.RunFrames(2);
+		NewGame(setup, "PassNPlay", "PassNPlay");
 		Press(setup, "PassNPlay/Slot0/Race");
 		Press(setup, "PassNPlay/Slot1/Race");
 		Press(setup, "PassNPlay/Next");
