@@ -288,10 +288,10 @@ public class UIFont : MonoBehaviour
 public class UICamera : MonoBehaviour
 {
 	public static Camera currentCamera;
+	public static GameObject hoveredObject;
 
 	void Awake() { currentCamera = GetComponent<Camera>(); }
 
-	public static GameObject hoveredObject;
 	public static bool IsHighlighted(GameObject go) { return hoveredObject == go; }
 }
 
