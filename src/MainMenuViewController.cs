@@ -11,6 +11,7 @@ public class MainMenuViewController : MonoBehaviour
 	{
 		public NavTab tab;
 		public GameObject panel;
+		public UIToggle toggle;
 	}
 
 	private static MainMenuViewController _instance;
@@ -57,12 +58,30 @@ public class MainMenuViewController : MonoBehaviour
 		ShowTab(NavTab.NT_Games);
 	}
 
+	/// <summary>
+	/// Shows the tab's panel and turns its toggle on the tab bar on, which turns the others off.
+	/// </summary>
 	public void ShowTab(NavTab tab)
 	{
 		_currentTab = tab;
 		foreach (TabEntry entry in tabs)
 		{
 			entry.panel.SetActive(entry.tab == tab);
+			if (entry.tab == tab)
+			{
+				entry.toggle.value = true;
+			}
+		}
+	}
+
+	/// <summary>
+	/// A tab bar toggle changed: the tab shows when its toggle turns on.
+	/// </summary>
+	public void OnTabToggled(NavTab tab)
+	{
+		if (UIToggle.current.value)
+		{
+			ShowTab(tab);
 		}
 	}
 
@@ -75,12 +94,17 @@ public class MainMenuViewController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Opens the store tab, at once when the menu is up, else as soon as it starts.
+	/// Opens the store tab: at once when the menu is up; from a match, on the menu it returns to;
+	/// else as soon as the menu starts.
 	/// </summary>
 	public static void GoToStoreDirectly()
 	{
 		if (_instance != null)
 		{
+			if (!_instance.gameObject.activeSelf)
+			{
+				GameUtil.GoToMainMenuFromInGame();
+			}
 			_instance.ShowTab(NavTab.NT_Unlocks);
 		}
 		else

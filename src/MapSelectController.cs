@@ -56,7 +56,7 @@ public class MapSelectController : MonoBehaviour
 	/// <summary>
 	/// A map by its place in the list, or -1 for a random map.
 	/// </summary>
-	public void SelectMap(int index)
+	void SelectMap(int index)
 	{
 		_selected = index;
 		bool isLocked = index >= 0 && (bool)_maps[index]["isLocked"];

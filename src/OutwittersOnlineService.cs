@@ -29,9 +29,11 @@ public class OutwittersOnlineService : IService {
 	}
 
 	/// <summary>
+	/// The signed-in player takes the name they logged in with, so the server knows them by it.
 	/// After a first run of a version, the purchases are restored once the player has signed in.
 	/// </summary>
 	void onSignIn(string playerName) {
+		IsUsernameValid(playerName, (bool isUnique, string error) => {});
 		if (_unlockOnSignIn) {
 			_unlockOnSignIn = false;
 			DLCService.instance.RestoreTransactions(null);
@@ -67,12 +69,13 @@ public class OutwittersOnlineService : IService {
 	}
 
 	/// <summary>
-	/// Asks the server whether a user name is free, and takes it if it is. The callback gets
-	/// false and the message to show when it is taken or the server cannot be reached.
+	/// Asks the server whether a user name is free, and takes it for the local player if it is. The
+	/// callback gets false and the message to show when it is taken or the server cannot be reached.
 	/// </summary>
 	public void IsUsernameValid(string name, Action<bool, string> callback) {
 		SYVEVOWebRequest request = new SYVEVOWebRequest("/usernameValid", "GET");
 		request.RequestData["name"] = name;
+		request.RequestData["gcID"] = GameCenterService.GetLocalPlayerGCID();
 		request.Send((bool success, SYVEVOWebResponse response) => {
 			if (!success) {
 				callback(false, response.Response);

@@ -179,7 +179,7 @@ public class ScreenManager : MonoBehaviour {
 	{	
 		List<GameScreen> screenList = new List<GameScreen>(_screenObjects);
 
-		if(transitionTopScreen)
+		if(transitionTopScreen && screenList.Count > 0)
 		{
 			GameScreen lastScreen = screenList[screenList.Count-1];
 			lastScreen.ExitScreen();

@@ -17,8 +17,8 @@ public partial class GameServer : IDisposable
 	readonly object gate = new object();
 	// player id -> the name they play under
 	readonly Dictionary<string, string> players = new Dictionary<string, string>();
-	// names registered at login, by any player
-	readonly HashSet<string> takenNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+	// names registered at login -> the player id that took each ("" until its player signs in)
+	readonly Dictionary<string, string> takenNames = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 	// the path of each request answered, in order
 	readonly List<string> answered = new List<string>();
 
@@ -111,10 +111,12 @@ public partial class GameServer : IDisposable
 				return new Dictionary<string, object>();
 			case "/usernameValid":
 			{
-				string name = Arg(args, "name");
-				if (takenNames.Contains(name))
+				string name = Arg(args, "name"), owner;
+				// a name taken before sign-in goes to the first player who signs in with it
+				if (takenNames.TryGetValue(name, out owner) && (gcID == string.Empty || owner != string.Empty && owner != gcID))
 					return new Dictionary<string, object> { { "isUnique", false }, { "error", "The name " + name + " is already taken." } };
-				takenNames.Add(name);
+				takenNames[name] = gcID;
+				if (gcID != string.Empty) players[gcID] = name;
 				return new Dictionary<string, object> { { "isUnique", true }, { "error", string.Empty } };
 			}
 			case "/profile":

@@ -97,6 +97,29 @@ public class MainMenuTests : Fresh
 	}
 
 	[Fact]
+	public void TheGameOverScreensStoreButtonReturnsToTheMenuOnTheStoreTab()
+	{
+		StartMenu();
+		MapSelectController maps = MapSelect(PassAndPlay(false));
+		Press(maps, "NextMap");
+		Press(maps, "Start");
+		Engine.RunFrames(60);
+		Press(TopMenuController.instance, "GiveUp");
+		Engine.RunFrames(2);
+		Press(Screen<UIPopUpController>(), "Multi/Yes");
+		Engine.RunFrames((int)((GameConstants.baseExplosionDuration + 2f) * 60));
+		Press(Screen<GameOverController>(), "Store");
+		Engine.RunFrames(60);
+
+		MainMenuViewController menu = Object.FindObjectOfType<MainMenuViewController>();
+		Assert.Same(menu.gameObject, ScreenManager.instance.TopScreenObject);
+		Assert.True(menu.gameObject.activeSelf);
+		Assert.True(menu.transform.Find("Unlocks").gameObject.activeSelf);
+		Assert.True(menu.transform.Find("Tabs/Unlocks").GetComponent<UIToggle>().value);
+		Assert.Null(GameObject.FindGameObjectWithTag("MainNavScreenRefHolder"));
+	}
+
+	[Fact]
 	public void ATwoVersusTwoSetupSeatsFourPlayersInTeamTurns()
 	{
 		StartMenu();

@@ -176,6 +176,9 @@ public class OnlineTests : Served
 		As("Ann");
 		ActiveGameCell cell = Cell();
 		Assert.Equal(GameStatus.GS_MyTurn, cell.status);
+		// a short press opens the game
+		cell.transform.Find("BG").SendMessage("OnPress", true);
+		cell.transform.Find("BG").SendMessage("OnPress", false);
 		Press(cell, "BG");
 		GameState ann = Loaded();
 		Assert.Equal(id, ann.getPawnAtPosition(fromI - 1, fromJ).identifier);
@@ -291,18 +294,27 @@ public class OnlineTests : Served
 	}
 
 	[Fact]
-	public void AFinishedGamesLinkIsCopiedByALongPressAndOpensItAsAReplayWithNoLocalControl()
+	public void TheWinnerIsAddedAsFriendOnTheGameOverScreenAndTheGamesLinkIsCopiedByALongPressAndOpensAsAReplay()
 	{
 		Paired();
 		Press(TopMenuController.instance, "GiveUp");
 		Engine.RunFrames(2);
 		Press(Screen<UIPopUpController>(), "Multi/Yes");
+		Until(() => Screen<GameOverController>() != null && Screen<GameOverController>().gameObject.activeSelf);
+		Engine.RunFrames(2);
+		GameOverSlot winner = Screen<GameOverController>().slots[0];
+		Press(winner, "Friend");
+		Assert.True(LocalFriendsList.instance.IsFriend("g-Ann"));
+		Assert.False(winner.friendButton.activeSelf);
 		Settle("/sendTurn", 2);
+
 		As("Ann");
 		ActiveGameCell cell = Cell();
 		Assert.Equal(GameStatus.GS_YouWin, cell.status);
-		cell.OnPressedRow();
+		GameObject row = cell.transform.Find("BG").gameObject;
+		row.SendMessage("OnPress", true);
 		Engine.RunFrames(70);
+		row.SendMessage("OnPress", false);
 		Assert.Equal("outwitters://viewgame?id=" + cell.roomKey, UniPasteBoard.text);
 		Assert.NotNull(Screen<UILinkCopiedController>());
 

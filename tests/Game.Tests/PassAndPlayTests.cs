@@ -122,7 +122,7 @@ public class PassAndPlayTests : Fresh
 	}
 
 	[Fact]
-	public void ANewPlayersTutorialShowsItsSlidesAndRingsTheTileOfEachStep()
+	public void ANewPlayersTutorialShowsEachSlideWithTheRingItsStepPuts()
 	{
 		gs = StartMatch();
 		Press(Screen<TurnStartController>());
@@ -130,23 +130,24 @@ public class PassAndPlayTests : Fresh
 		TutorialController tutorial = Screen<TutorialController>();
 		Assert.True(tutorial.slides[0].activeSelf);
 
-		Press(tutorial, "Next");
-		Engine.RunFrames(60);
-		Assert.False(tutorial.slides[0].activeSelf);
-		Assert.True(tutorial.slides[1].activeSelf);
-		Assert.NotNull(tutorial.transform.Find("TutorialHighlight(Clone)"));
-
-		for (int slide = 2; slide <= tutorial.slides.Count; slide++)
+		for (int slide = 1; slide < tutorial.slides.Count; slide++)
 		{
+			// the second slide rings the unit the player has selected
+			if (slide == 2) Tap(2, 3);
 			Press(tutorial, "Next");
-			Engine.RunFrames(30);
+			Engine.RunFrames(60);
+			Assert.False(tutorial.slides[slide - 1].activeSelf);
+			Assert.True(tutorial.slides[slide].activeSelf);
+			Assert.True(GameObject.Find("TutorialHighlight(Clone)") != null, "slide " + slide);
 		}
+		Press(tutorial, "Next");
+		Engine.RunFrames(30);
 		Assert.True(Preferences.IsTutorialComplete(Preferences.kMainTutorial));
 		Assert.Null(Screen<TutorialController>());
 	}
 
 	[Fact]
-	public void ADestroyedBaseEndsAnOfflineGameRemovesItsSaveAndShowsTheWinnerOnTheGameOverScreen()
+	public void ADestroyedBaseEndsAnOfflineGameRemovesItsSaveAndShowsTheWinnerOnTheGameOverScreenAndViewShowsTheBoard()
 	{
 		gs = StartMatch();
 		GameStateUtil.FinalizeGameStateToDisk();
@@ -168,6 +169,13 @@ public class PassAndPlayTests : Fresh
 		GameOverController gameOver = Screen<GameOverController>();
 		Assert.Equal(gs.getPlayer(0).name, gameOver.slots[0].nameLabel.text);
 		Assert.False(gameOver.slots[2].gameObject.activeSelf);
+
+		// View leaves the game over screen for the board and its HUD
+		Press(gameOver, "View");
+		Engine.RunFrames(60);
+		Assert.Null(Screen<GameOverController>());
+		Assert.True(TopMenuController.instance.gameObject.activeSelf);
+		Assert.NotNull(HexViewComponent.instance);
 	}
 
 	[Fact]

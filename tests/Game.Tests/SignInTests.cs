@@ -81,7 +81,7 @@ public class SignInTests : Served
 	}
 
 	[Fact]
-	public void LoggingOutAfterAMatchShowsTheLoginPanelOfTheOneNavigationScreen()
+	public void LoggingOutAfterAMatchShowsTheLoginPanelOfTheOneNavigationScreenAndRecoverSignsThePlayerBackIn()
 	{
 		StartMenu();
 		login.usernameInput.value = "Rowan";
@@ -101,7 +101,14 @@ public class SignInTests : Served
 		ChooseTab("Options");
 		Press(UnityEngine.Object.FindObjectOfType<MainMenuViewController>(), "Options/Logout");
 		Engine.RunFrames(5);
-		Assert.True(UnityEngine.Object.FindObjectOfType<MainMenuViewController>().login.activeSelf);
+		MainMenuViewController menu = UnityEngine.Object.FindObjectOfType<MainMenuViewController>();
+		Assert.True(menu.login.activeSelf);
+		Assert.False(PlayerPrefs.HasKey(OutwittersLocalUser.kRegNameKey));
+
+		Press(menu, "Login/RecoverButton");
+		Until(() => !menu.login.activeSelf);
+		Assert.Equal("Rowan", PlayerPrefs.GetString(OutwittersLocalUser.kRegNameKey));
+		Assert.True(GameCenterService.instance.isSignedIn());
 	}
 
 	[Fact]

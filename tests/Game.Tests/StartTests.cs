@@ -31,24 +31,28 @@ public class StartTests : Fresh
 
 		MainMenuViewController menu = Object.FindObjectOfType<MainMenuViewController>();
 		System.Func<NavTab, GameObject> panel = tab => menu.tabs.Find(t => t.tab == tab).panel;
+		// the shown tab's panel, the only one shown, and its toggle the only one on
+		System.Action<NavTab> shown = tab =>
+		{
+			Assert.Equal(tab, menu.CurrentTab);
+			foreach (MainMenuViewController.TabEntry entry in menu.tabs)
+				Assert.Equal((entry.tab == tab, entry.tab == tab), (entry.panel.activeSelf, entry.toggle.value));
+		};
 		Assert.Same(menu.gameObject, ScreenManager.instance.TopScreenObject);
-		Assert.Equal(NavTab.NT_Games, menu.CurrentTab);
-		Assert.True(panel(NavTab.NT_Games).activeSelf);
-		Assert.False(panel(NavTab.NT_Unlocks).activeSelf);
+		shown(NavTab.NT_Games);
 
 		MainMenuViewController.GoToStoreDirectly();
-		Assert.Equal(NavTab.NT_Unlocks, menu.CurrentTab);
-		Assert.True(panel(NavTab.NT_Unlocks).activeSelf);
-		Assert.False(panel(NavTab.NT_Games).activeSelf);
-
+		shown(NavTab.NT_Unlocks);
 		ChooseTab("Games");
-		Assert.True(panel(NavTab.NT_Games).activeSelf);
-		Assert.False(panel(NavTab.NT_Unlocks).activeSelf);
+		shown(NavTab.NT_Games);
 
 		ChooseTab("Profile");
-		Assert.True(panel(NavTab.NT_Profile).activeSelf);
-		Assert.False(panel(NavTab.NT_Games).activeSelf);
+		shown(NavTab.NT_Profile);
 		Assert.Null(Object.FindObjectOfType<AchievementsButton>());
+		menu.BackToGamesTab();
+		shown(NavTab.NT_Games);
+		ChooseTab("Profile");
+		shown(NavTab.NT_Profile);
 	}
 
 	[Fact]

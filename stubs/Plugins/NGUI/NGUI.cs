@@ -137,6 +137,16 @@ public class UIToggle : MonoBehaviour
 	}
 }
 
+/// <summary>Runs its onPress delegates when its object is pressed and its onRelease delegates when the
+/// press ends.</summary>
+public class UIEventTrigger : MonoBehaviour
+{
+	public List<EventDelegate> onPress = new List<EventDelegate>();
+	public List<EventDelegate> onRelease = new List<EventDelegate>();
+
+	void OnPress(bool pressed) { EventDelegate.Execute(pressed ? onPress : onRelease); }
+}
+
 /// <summary>Shows the activate objects while its toggle is on and the deactivate objects while it is
 /// off, before the toggle's other delegates run.</summary>
 public class UIToggledObjects : MonoBehaviour
