@@ -19,8 +19,6 @@ public partial class GameServer : IDisposable
 	readonly Dictionary<string, string> players = new Dictionary<string, string>();
 	// names registered at login -> the player id that took each ("" until its player signs in)
 	readonly Dictionary<string, string> takenNames = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-	// the path of each request answered, in order
-	readonly List<string> answered = new List<string>();
 
 	public string Url { get; private set; }
 
@@ -37,12 +35,6 @@ public partial class GameServer : IDisposable
 		server.listener.Start();
 		new Thread(server.Serve) { IsBackground = true, Name = "GameServer" }.Start();
 		return server;
-	}
-
-	/// <summary>How many requests to the path (such as "/sendChat"; "" for any) have been answered.</summary>
-	public int Answered(string path)
-	{
-		lock (gate) return answered.FindAll(p => p.EndsWith(path)).Count;
 	}
 
 	public void Dispose()
@@ -71,7 +63,7 @@ public partial class GameServer : IDisposable
 		foreach (KeyValuePair<string, string> kv in Parse(body, false)) args[kv.Key] = kv.Value;
 		object answer;
 		// a request the server cannot read is refused, as a real server would
-		try { lock (gate) { answer = Answer(context.Request.Url.AbsolutePath, args); answered.Add(context.Request.Url.AbsolutePath); } }
+		try { lock (gate) { answer = Answer(context.Request.Url.AbsolutePath, args); } }
 		catch (Exception) { answer = null; }
 		byte[] bytes = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(answer));
 		context.Response.StatusCode = answer == null ? 404 : 200;

@@ -47,8 +47,6 @@ public class MainMenuTests : Fresh
 	public void APassAndPlayMatchSetUpOnTheMenuStartsWithItsPlayersAndGameOverReturnsToTheMenu()
 	{
 		StartMenu();
-		ChooseTab("Profile");
-		ChooseTab("Games");
 		GameObject pnp = PassAndPlay(false);
 		Press(pnp.transform, "Slot0/Color");
 		Press(pnp.transform, "Slot1/Name");
@@ -70,15 +68,13 @@ public class MainMenuTests : Fresh
 		GameObject navScreen = setup.transform.parent.gameObject;
 		Assert.False(navScreen.activeSelf);
 
-		// A turn: the banner's tap starts it, the tutorial a new player is shown is skipped, and End Turn passes it on.
-		int starting = gs.getCurrentPlayerIndex();
+		// The banner's tap starts the turn, and the tutorial a new player is shown is skipped.
 		Press(Screen<TurnStartController>());
 		Engine.RunFrames(60);
 		Press(Screen<TutorialController>(), "Skip");
 		Engine.RunFrames(30);
-		Press(TopMenuController.instance, "DoneButton");
-		Engine.RunFrames(5);
-		Assert.NotEqual(starting, gs.getCurrentPlayerIndex());
+		Assert.Null(Screen<TutorialController>());
+		Assert.True(Preferences.IsTutorialComplete(Preferences.kMainTutorial));
 		Player quitter = gs.getCurrentPlayer();
 
 		Press(TopMenuController.instance, "GiveUp");

@@ -8,6 +8,7 @@ using Xunit;
 public class OnlineTests : Served
 {
 	GameSetupController setup;
+	GameObject spinner;
 
 	/// <summary>The player's own phone started up to the games list, signed in (a first start logs in with the name).</summary>
 	void As(string name)
@@ -17,7 +18,7 @@ public class OnlineTests : Served
 		GameStateUtil.SetDataPath(Application.persistentDataPath);
 		Environment.SetEnvironmentVariable("GAME_PLAYER_ID", "g-" + name);
 		FirstScene.Load();
-		Engine.RunFrames(5);
+		Until(() => UnityEngine.Object.FindObjectOfType<GameSetupController>() != null);
 		LoginScreenController login = UnityEngine.Object.FindObjectOfType<LoginScreenController>();
 		if (login != null)
 		{
@@ -26,31 +27,40 @@ public class OnlineTests : Served
 		}
 		Until(() => GameCenterService.instance.isSignedIn() && !GameCenterService.instance.Authenticating);
 		setup = UnityEngine.Object.FindObjectOfType<GameSetupController>();
-		GameObject spinner = setup.GetComponent<GamesListViewController>().listProgressIcon;
-		// The start and the sign-in may each ask for the list: it is taken once the server has had no new request for 20 frames.
-		int asked = -1, quiet = 0;
+		spinner = setup.GetComponent<GamesListViewController>().listProgressIcon;
+		Until(() => !spinner.activeSelf && (UnityEngine.Object.FindObjectOfType<ActiveGameCell>() != null || UnityEngine.Object.FindObjectOfType<VersionMismatchCell>() != null));
+	}
+
+	/// <summary>The player leaves the app and comes back to the games list, until the list shows what they wait for.</summary>
+	void Relisted(Func<bool> shows)
+	{
 		Until(() =>
 		{
-			int answered = server.Answered("");
-			quiet = answered == asked ? quiet + 1 : 0;
-			asked = answered;
-			return quiet >= 20 && !spinner.activeSelf && (UnityEngine.Object.FindObjectOfType<ActiveGameCell>() != null || UnityEngine.Object.FindObjectOfType<VersionMismatchCell>() != null);
+			if (shows()) return true;
+			if (!spinner.activeSelf)
+			{
+				UnityEngine.Object.FindObjectOfType<ServiceLocator>().SendMessage("OnApplicationPause", false);
+				ChooseTab("Profile");
+				ChooseTab("Games");
+			}
+			return false;
 		});
 	}
 
-	/// <summary>Frames run until the server has answered that many requests to the path, which the game sends with no answer awaited.</summary>
-	void Settle(string path, int count)
+	/// <summary>The games list's first cell shows the game as the condition wants it.</summary>
+	static bool Listed(Func<ActiveGameCell, bool> shows)
 	{
-		Engine.RunFrame();
-		Until(() => server.Answered(path) >= count);
+		ActiveGameCell cell = UnityEngine.Object.FindObjectOfType<ActiveGameCell>();
+		return cell != null && shows(cell);
 	}
 
 	static GameState Loaded()
 	{
-		Until(() => TopMenuController.instance != null && UnityEngine.Object.FindObjectOfType<LoadingScreenController>() == null);
-		Engine.RunFrames(30);
-		// The replay of the turns since the player's last is skipped with whichever Skip it shows.
-		Transform skip = new[] { "Replay/HUD/Buttons/Skip", "Replay/HUD/Skip/Skip" }.Select(path => TopMenuController.instance.transform.Find(path)).FirstOrDefault(t => t.gameObject.activeInHierarchy);
+		// The player's turn starts with its banner, or with the replay of the turns since their last, skipped with whichever Skip it shows.
+		Transform skip = null;
+		Until(() => TopMenuController.instance != null && UnityEngine.Object.FindObjectOfType<LoadingScreenController>() == null
+			&& ((skip = new[] { "Replay/HUD/Buttons/Skip", "Replay/HUD/Skip/Skip" }.Select(path => TopMenuController.instance.transform.Find(path)).FirstOrDefault(t => t.gameObject.activeInHierarchy)) != null
+				|| Screen<TurnStartController>() != null || !GameStateService.GetCurrentGameState().isLocallyControlled()));
 		if (skip != null) Press(skip);
 		return GameStateService.GetCurrentGameState();
 	}
@@ -66,7 +76,14 @@ public class OnlineTests : Served
 	{
 		Press(TopMenuController.instance, "DoneButton");
 		Until(() => UnityEngine.Object.FindObjectOfType<MainMenuViewController>() != null);
-		Engine.RunFrames(30);
+	}
+
+	/// <summary>Give Up, and Yes on the question it asks.</summary>
+	static void GiveUp()
+	{
+		Press(TopMenuController.instance, "GiveUp");
+		Until(() => Screen<UIPopUpController>() != null);
+		Press(Screen<UIPopUpController>(), "Multi/Yes");
 	}
 
 	/// <summary>A search from the random-opponent or league screen, with the first race picked.</summary>
@@ -138,11 +155,10 @@ public class OnlineTests : Served
 	{
 		Invite();
 		Press(Cell(), "Status/GS_Invited/Decline");
-		Settle("/declineInvite", 1);
-		Assert.Null(UnityEngine.Object.FindObjectOfType<ActiveGameCell>());
+		Until(() => UnityEngine.Object.FindObjectOfType<ActiveGameCell>() == null);
 
 		As("Ann");
-		Assert.Null(UnityEngine.Object.FindObjectOfType<ActiveGameCell>());
+		Relisted(() => UnityEngine.Object.FindObjectOfType<ActiveGameCell>() == null);
 	}
 
 	[Fact]
@@ -198,22 +214,21 @@ public class OnlineTests : Served
 		chat.chatInputField.value = "our plan";
 		Press(chat, "Send");
 		Assert.Equal(2, OutwittersOnlineService.instance.getChatData().Count);
-		Settle("/sendChat", 2);
 
 		As("Ann");
-		ActiveGameCell cell = Cell();
-		Assert.Equal(1, cell.chatCount);
-		Press(cell, "BG");
+		Relisted(() => Listed(cell => cell.chatCount == 1));
+		Press(Cell(), "BG");
 		Loaded();
 		TinyJSON.ProxyArray history = OutwittersOnlineService.instance.getChatData();
 		Assert.Equal(new[] { "hello" }, history.Select(m => (string)m["message"]));
+		Func<bool> chatShown = () => Screen<ChatViewController>() != null && Screen<ChatViewController>().textlist.lines.Count > 0;
 		Press(TopMenuController.instance, "ChatButton");
-		Engine.RunFrames(2);
+		Until(chatShown);
 		int lines = Screen<ChatViewController>().textlist.lines.Count;
 		Press(Screen<ChatViewController>(), "Close");
-		Engine.RunFrames(60);
+		Until(() => Screen<ChatViewController>() == null);
 		Press(TopMenuController.instance, "ChatButton");
-		Engine.RunFrames(2);
+		Until(chatShown);
 		Assert.Equal(lines, Screen<ChatViewController>().textlist.lines.Count);
 		Press(TopMenuController.instance, "Games");
 		Until(() => UnityEngine.Object.FindObjectOfType<MainMenuViewController>() != null);
@@ -228,9 +243,7 @@ public class OnlineTests : Served
 		EndTurn();
 		As("Ben");
 		Search("League");
-		Press(TopMenuController.instance, "GiveUp");
-		Engine.RunFrames(2);
-		Press(Screen<UIPopUpController>(), "Multi/Yes");
+		GiveUp();
 		Until(() => GameStateService.GetCurrentNonReplayGameState().getEndGameStats().isLeagueMatch());
 
 		EndGameStats stats = GameStateService.GetCurrentNonReplayGameState().getEndGameStats();
@@ -255,15 +268,20 @@ public class OnlineTests : Served
 	}
 
 	[Fact]
+	public void ALaunchLinkWithNoGameIdOpensNoReplayAndTheGamesListComesUp()
+	{
+		Environment.SetEnvironmentVariable("GAME_LAUNCH_URL", "outwitters://viewgame?id=");
+		As("Ann");
+		Assert.False(OutwittersOnlineService.IsFetchingReplay());
+	}
+
+	[Fact]
 	public void ASearchWithTheServerOutOfReachShowsTheCodesMessage()
 	{
 		As("Ann");
 		server.Dispose();
 		GameObject search = StartSearch("Random");
-		Until(() => Screen<UIPopUpController>() != null);
-		Engine.RunFrames(2);
-
-		Assert.Equal("Could not contact server. Please check network connection.", Screen<UIPopUpController>().messageLabel.text);
+		Until(() => Screen<UIPopUpController>() != null && Screen<UIPopUpController>().messageLabel.text == "Could not contact server. Please check network connection.");
 		Assert.True(search.transform.Find("Find").GetComponent<UIButton>().isEnabled);
 	}
 
@@ -273,10 +291,8 @@ public class OnlineTests : Served
 		Paired();
 		Press(TopMenuController.instance, "ChatButton");
 		Press(Screen<ChatViewController>(), "Players/Player0");
-		Engine.RunFrames(2);
-		AddFriendButton add = Screen<ProfileViewController>().GetComponentInChildren<AddFriendButton>();
-		Assert.Equal("g-Ann", add.playerID);
-		Press(add);
+		Until(() => Screen<ProfileViewController>() != null && Screen<ProfileViewController>().GetComponentInChildren<AddFriendButton>().playerID == "g-Ann");
+		Press(Screen<ProfileViewController>().GetComponentInChildren<AddFriendButton>());
 
 		As("Ben");
 		ChooseTab("Profile");
@@ -287,7 +303,7 @@ public class OnlineTests : Served
 		ChooseTab("Games");
 		GameObject league = NewGame(setup, "League", "League");
 		league.transform.Find("ChoosePartner").GetComponent<UIToggle>().value = true;
-		Engine.RunFrames(2);
+		Until(() => league.transform.Find("PickPartner").GetComponentInChildren<FriendCell>() != null);
 		Press(league.transform.Find("PickPartner").GetComponentInChildren<FriendCell>(), "BG");
 		Until(() => league.transform.Find("Partner").GetComponent<PlayerSlotData>().PlayerID == "g-Ann");
 		Assert.Equal("g-Ann", league.GetComponent<GameSetupDataHolder>().Data.PartnerID);
@@ -297,20 +313,16 @@ public class OnlineTests : Served
 	public void TheWinnerIsAddedAsFriendOnTheGameOverScreenAndTheGamesLinkIsCopiedByALongPressAndOpensAsAReplay()
 	{
 		Paired();
-		Press(TopMenuController.instance, "GiveUp");
-		Engine.RunFrames(2);
-		Press(Screen<UIPopUpController>(), "Multi/Yes");
-		Until(() => Screen<GameOverController>() != null && Screen<GameOverController>().gameObject.activeSelf);
-		Engine.RunFrames(2);
+		GiveUp();
+		Until(() => Screen<GameOverController>() != null && Screen<GameOverController>().slots[0].PlayerID == "g-Ann");
 		GameOverSlot winner = Screen<GameOverController>().slots[0];
 		Press(winner, "Friend");
 		Assert.True(LocalFriendsList.instance.IsFriend("g-Ann"));
 		Assert.False(winner.friendButton.activeSelf);
-		Settle("/sendTurn", 2);
 
 		As("Ann");
+		Relisted(() => Listed(cell => cell.status == GameStatus.GS_YouWin));
 		ActiveGameCell cell = Cell();
-		Assert.Equal(GameStatus.GS_YouWin, cell.status);
 		GameObject row = cell.transform.Find("BG").gameObject;
 		row.SendMessage("OnPress", true);
 		Engine.RunFrames(70);
@@ -323,8 +335,7 @@ public class OnlineTests : Served
 		Environment.SetEnvironmentVariable("GAME_PLAYER_ID", null);
 		Environment.SetEnvironmentVariable("GAME_LAUNCH_URL", UniPasteBoard.text);
 		FirstScene.Load();
-		Until(() => TopMenuController.instance != null);
-		Engine.RunFrames(30);
+		Until(() => TopMenuController.instance != null && UnityEngine.Object.FindObjectOfType<LoadingScreenController>() == null);
 
 		GameState replay = GameStateService.GetCurrentNonReplayGameState();
 		Assert.True(replay.isPublicReplay());

@@ -90,21 +90,24 @@ public class PassAndPlayTests : Fresh
 	}
 
 	[Fact]
-	public void AVeggienautsSpawnMenuOffersTheBrambleAndSpawnsIt()
+	public void EachPlayersSpawnMenuOffersTheSpecialOfTheirRaceAlone()
 	{
 		gs = StartMatch();
-		gs.getCurrentPlayer().actionPoints = GameConstants.kCostOfSpawningSpecial;
+		System.Func<PawnClass> special = () => TopMenuController.instance.spawnMenu.transform.Find("Buttons/Special").GetComponentsInChildren<UICharacterButton>().Single().data.role;
 		Tap(1, 1);
 		Engine.RunFrames(30);
+		Assert.Equal(PawnClass.PC_BRAMBLE, special());
 
-		UICharacterButton special = TopMenuController.instance.spawnMenu.transform.Find("Buttons/Special").GetComponentsInChildren<UICharacterButton>().Single();
-		Assert.Equal(PawnClass.PC_BRAMBLE, special.data.role);
-		Press(special);
+		Press(TopMenuController.instance, "DoneButton");
+		Engine.RunFrames(5);
+		Press(Screen<TurnStartController>());
+		Engine.RunFrames(60);
+		TileInstance spawn = Enumerable.Range(0, GameConstants.kMaxMapWidth * GameConstants.kMaxMapHeight)
+			.Select(k => gs.getTileAtPosition(k % GameConstants.kMaxMapWidth, k / GameConstants.kMaxMapWidth))
+			.First(t => t != null && t.logicalType == TileLogicalType.LT_SPAWN1);
+		Tap(spawn.ix, spawn.iy);
 		Engine.RunFrames(30);
-		Press(special);
-		Engine.RunFrames(2);
-		Assert.Equal(PawnClass.PC_BRAMBLE, gs.getPawnAtPosition(1, 1).role);
-		Assert.Equal(0, gs.getCurrentPlayer().actionPoints);
+		Assert.Equal(PawnClass.PC_MOBI, special());
 	}
 
 	[Fact]

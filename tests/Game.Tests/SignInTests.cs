@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -101,7 +102,9 @@ public class SignInTests : Served
 		ChooseTab("Options");
 		Press(UnityEngine.Object.FindObjectOfType<MainMenuViewController>(), "Options/Logout");
 		Engine.RunFrames(5);
-		MainMenuViewController menu = UnityEngine.Object.FindObjectOfType<MainMenuViewController>();
+		// one navigation screen: the screens hold one, and no other is left in the scene before it
+		MainMenuViewController menu = Assert.Single(ScreenManager.instance.AllScreens.Select(s => s.GetComponent<MainMenuViewController>()).Where(c => c != null));
+		Assert.Same(menu, UnityEngine.Object.FindObjectOfType<MainMenuViewController>());
 		Assert.True(menu.login.activeSelf);
 		Assert.False(PlayerPrefs.HasKey(OutwittersLocalUser.kRegNameKey));
 

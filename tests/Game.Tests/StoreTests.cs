@@ -1,5 +1,4 @@
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -22,19 +21,13 @@ public class StoreTests : Served
 		return Object.FindObjectOfType<MainMenuViewController>().transform.Find("Unlocks/" + name).GetComponent<DLCBuyButton>();
 	}
 
-	static UIPopUpController Popup()
-	{
-		Engine.RunFrames(2);
-		return ScreenManager.instance.AllScreens.Select(s => s.GetComponent<UIPopUpController>()).LastOrDefault(c => c != null);
-	}
-
 	[Fact]
 	public void BuyingAnswersUnpaidAndOnceBoughtTheButtonDisablesAndTheMapPackUnlocks()
 	{
 		DLCBuyButton buy = StoreButton("MapPack1");
 		Assert.True(DLCService.IAPEnabled);
 		Press(buy);
-		Assert.Equal("Purchase Failed", Popup().titleLabel.text);
+		Until(() => Screen<UIPopUpController>() != null && Screen<UIPopUpController>().titleLabel.text == "Purchase Failed");
 		Assert.False(Preferences.IsItemUnlocked(mapPack));
 		Assert.True(buy.GetComponent<UIButton>().isEnabled);
 
@@ -58,7 +51,7 @@ public class StoreTests : Served
 		Assert.False(Preferences.IsItemUnlocked(mapPack));
 		Press(Object.FindObjectOfType<MainMenuViewController>(), "Unlocks/Restore");
 
-		Assert.Equal("Purchases Restored!", Popup().titleLabel.text);
+		Until(() => Screen<UIPopUpController>() != null && Screen<UIPopUpController>().titleLabel.text == "Purchases Restored!");
 		Assert.True(Preferences.IsItemUnlocked(mapPack));
 		Assert.False(buy.GetComponent<UIButton>().isEnabled);
 	}
