@@ -75,11 +75,11 @@ public class MainMenuViewController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A tab bar toggle changed: the tab shows when its toggle turns on.
+	/// A tab bar toggle changed: the tab shows when its toggle turns on, unless ShowTab turned it on.
 	/// </summary>
 	public void OnTabToggled(NavTab tab)
 	{
-		if (UIToggle.current.value)
+		if (UIToggle.current.value && tab != _currentTab)
 		{
 			ShowTab(tab);
 		}
