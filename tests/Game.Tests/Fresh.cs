@@ -61,6 +61,14 @@ public abstract class Fresh : IDisposable
 		return setup.transform.Find(screen).gameObject;
 	}
 
+	/// <summary>Give Up in a match, and Yes on the question it asks.</summary>
+	protected static void GiveUp()
+	{
+		Press(TopMenuController.instance, "GiveUp");
+		Until(() => Screen<UIPopUpController>() != null);
+		Press(Screen<UIPopUpController>(), "Multi/Yes");
+	}
+
 	/// <summary>The navigation screen's tab of that name, chosen on its tab bar.</summary>
 	protected static void ChooseTab(string tab)
 	{

@@ -43,6 +43,15 @@ public class MainMenuTests : Fresh
 		return Object.FindObjectOfType<MapSelectController>();
 	}
 
+	/// <summary>A pass-and-play match on the first map of its game type, started from the menu.</summary>
+	void StartPassAndPlay(bool twoVsTwo)
+	{
+		MapSelectController maps = MapSelect(PassAndPlay(twoVsTwo));
+		Press(maps, "NextMap");
+		Press(maps, "Start");
+		Engine.RunFrames(60);
+	}
+
 	[Fact]
 	public void APassAndPlayMatchSetUpOnTheMenuStartsWithItsPlayersAndGameOverReturnsToTheMenu()
 	{
@@ -77,9 +86,7 @@ public class MainMenuTests : Fresh
 		Assert.True(Preferences.IsTutorialComplete(Preferences.kMainTutorial));
 		Player quitter = gs.getCurrentPlayer();
 
-		Press(TopMenuController.instance, "GiveUp");
-		Engine.RunFrames(2);
-		Press(Screen<UIPopUpController>(), "Multi/Yes");
+		GiveUp();
 		Assert.Equal(quitter == first ? GameOutcome.GO_Player2Wins : GameOutcome.GO_Player1Wins, gs.getOutcome());
 		Engine.RunFrames((int)((GameConstants.baseExplosionDuration + 2f) * 60));
 		Press(Screen<GameOverController>(), "Back");
@@ -96,13 +103,8 @@ public class MainMenuTests : Fresh
 	public void TheGameOverScreensStoreButtonReturnsToTheMenuOnTheStoreTab()
 	{
 		StartMenu();
-		MapSelectController maps = MapSelect(PassAndPlay(false));
-		Press(maps, "NextMap");
-		Press(maps, "Start");
-		Engine.RunFrames(60);
-		Press(TopMenuController.instance, "GiveUp");
-		Engine.RunFrames(2);
-		Press(Screen<UIPopUpController>(), "Multi/Yes");
+		StartPassAndPlay(false);
+		GiveUp();
 		Engine.RunFrames((int)((GameConstants.baseExplosionDuration + 2f) * 60));
 		Press(Screen<GameOverController>(), "Store");
 		Engine.RunFrames(60);
@@ -119,10 +121,7 @@ public class MainMenuTests : Fresh
 	public void ATwoVersusTwoSetupSeatsFourPlayersInTeamTurns()
 	{
 		StartMenu();
-		MapSelectController maps = MapSelect(PassAndPlay(true));
-		Press(maps, "NextMap");
-		Press(maps, "Start");
-		Engine.RunFrames(60);
+		StartPassAndPlay(true);
 
 		GameState gs = GameStateService.GetCurrentGameState();
 		Assert.Equal("fourcorners.bytes", System.IO.Path.GetFileName(gs.getMapName()));
@@ -174,10 +173,7 @@ public class MainMenuTests : Fresh
 	public void ASavedLocalMatchIsListedAndATapResumesIt()
 	{
 		StartMenu();
-		MapSelectController maps = MapSelect(PassAndPlay(false));
-		Press(maps, "NextMap");
-		Press(maps, "Start");
-		Engine.RunFrames(60);
+		StartPassAndPlay(false);
 		string key = GameStateService.GetCurrentGameState().getLocalKey();
 		int wits = GameStateService.GetCurrentGameState().getCurrentPlayer().actionPoints;
 		GameStateUtil.FinalizeGameStateToDisk();

@@ -57,11 +57,10 @@ public class OnlineTests : Served
 	static GameState Loaded()
 	{
 		// The player's turn starts with its banner, or with the replay of the turns since their last, skipped with whichever Skip it shows.
-		Transform skip = null;
+		Func<Transform> skip = () => new[] { "Replay/HUD/Buttons/Skip", "Replay/HUD/Skip/Skip" }.Select(path => TopMenuController.instance.transform.Find(path)).FirstOrDefault(t => t.gameObject.activeInHierarchy);
 		Until(() => TopMenuController.instance != null && UnityEngine.Object.FindObjectOfType<LoadingScreenController>() == null
-			&& ((skip = new[] { "Replay/HUD/Buttons/Skip", "Replay/HUD/Skip/Skip" }.Select(path => TopMenuController.instance.transform.Find(path)).FirstOrDefault(t => t.gameObject.activeInHierarchy)) != null
-				|| Screen<TurnStartController>() != null || !GameStateService.GetCurrentGameState().isLocallyControlled()));
-		if (skip != null) Press(skip);
+			&& (skip() != null || Screen<TurnStartController>() != null || !GameStateService.GetCurrentGameState().isLocallyControlled()));
+		if (skip() != null) Press(skip());
 		return GameStateService.GetCurrentGameState();
 	}
 
@@ -76,14 +75,6 @@ public class OnlineTests : Served
 	{
 		Press(TopMenuController.instance, "DoneButton");
 		Until(() => UnityEngine.Object.FindObjectOfType<MainMenuViewController>() != null);
-	}
-
-	/// <summary>Give Up, and Yes on the question it asks.</summary>
-	static void GiveUp()
-	{
-		Press(TopMenuController.instance, "GiveUp");
-		Until(() => Screen<UIPopUpController>() != null);
-		Press(Screen<UIPopUpController>(), "Multi/Yes");
 	}
 
 	/// <summary>A search from the random-opponent or league screen, with the first race picked.</summary>

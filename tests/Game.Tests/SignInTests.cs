@@ -21,6 +21,13 @@ public class SignInTests : Served
 		login = UnityEngine.Object.FindObjectOfType<LoginScreenController>();
 	}
 
+	/// <summary>The name typed on the login screen, and Login pressed.</summary>
+	void LogIn(string name)
+	{
+		login.usernameInput.value = name;
+		Press(login, "LoginButton");
+	}
+
 	[Fact]
 	public void LoggingInWithANewNameSignsThePlayerInAndTheGamesListAsksTheServer()
 	{
@@ -30,8 +37,7 @@ public class SignInTests : Served
 		string signedIn = null;
 		GameCenterService.instance.OnSignInEvent += name => signedIn = name;
 
-		login.usernameInput.value = "Rowan";
-		Press(login, "LoginButton");
+		LogIn("Rowan");
 		Until(() => signedIn != null);
 
 		Assert.Equal("Rowan", signedIn);
@@ -47,15 +53,13 @@ public class SignInTests : Served
 	public void LoggingInWithNoNameOrATakenNameShowsWhy()
 	{
 		StartMenu();
-		login.usernameInput.value = "";
-		Press(login, "LoginButton");
+		LogIn("");
 		Assert.Equal("Please Enter Your Username.", login.errorLabel.text);
 
 		bool taken = false;
 		OutwittersOnlineService.instance.IsUsernameValid("Rowan", (unique, message) => taken = unique);
 		Until(() => taken);
-		login.usernameInput.value = "Rowan";
-		Press(login, "LoginButton");
+		LogIn("Rowan");
 		Until(() => login.errorContainer.activeSelf);
 
 		Assert.Equal("The name Rowan is already taken.", login.errorLabel.text);
@@ -68,8 +72,7 @@ public class SignInTests : Served
 	public void WhenTheServerCannotBeReachedTheGamesListStillComesBack()
 	{
 		StartMenu();
-		login.usernameInput.value = "Rowan";
-		Press(login, "LoginButton");
+		LogIn("Rowan");
 		GamesListViewController list = UnityEngine.Object.FindObjectOfType<GamesListViewController>();
 		Func<bool> listed = () => !list.listProgressIcon.activeSelf && UnityEngine.Object.FindObjectOfType<VersionMismatchCell>() != null;
 		Until(listed);
@@ -85,8 +88,7 @@ public class SignInTests : Served
 	public void LoggingOutAfterAMatchShowsTheLoginPanelOfTheOneNavigationScreenAndRecoverSignsThePlayerBackIn()
 	{
 		StartMenu();
-		login.usernameInput.value = "Rowan";
-		Press(login, "LoginButton");
+		LogIn("Rowan");
 		Until(() => GameCenterService.instance.isSignedIn() && !GameCenterService.instance.Authenticating);
 		GameSetupController setup = UnityEngine.Object.FindObjectOfType<GameSetupController>();
 		NewGame(setup, "PassNPlay", "PassNPlay");
@@ -118,8 +120,7 @@ public class SignInTests : Served
 	public void TheGamesListIsKeptForTwoMinutesThenAskedForAgain()
 	{
 		StartMenu();
-		login.usernameInput.value = "Rowan";
-		Press(login, "LoginButton");
+		LogIn("Rowan");
 		Until(() => UnityEngine.Object.FindObjectOfType<VersionMismatchCell>() != null);
 		bool listed = false;
 		TurnListCacheService.instance.fetchList((outdated, rooms) => listed = true);
@@ -144,8 +145,7 @@ public class SignInTests : Served
 			Application.persistentDataPath = System.IO.Path.Combine(DataDir, "new-phone");
 			StartMenu();
 			Assert.False(Preferences.IsItemUnlocked(GameConstants.kIAPMapPack1));
-			login.usernameInput.value = "Rowan";
-			Press(login, "LoginButton");
+			LogIn("Rowan");
 			Until(() => GameCenterService.instance.isSignedIn() && !GameCenterService.instance.Authenticating);
 
 			Assert.True(Preferences.IsItemUnlocked(GameConstants.kIAPMapPack1));
