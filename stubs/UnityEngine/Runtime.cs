@@ -225,8 +225,8 @@ namespace UnityEngine
 	public enum KeyCode { None, Backspace, Return, Escape, Space, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9, LeftArrow, RightArrow, UpArrow, DownArrow, Mouse0 }
 
 	/// <summary>
-	/// Answers from what the Player or a test feeds it: each fed press or release takes effect at
-	/// the start of a frame of its own, in the order fed. A touch is the mouse's button 0.
+	/// Answers from what the Player or a test feeds it: each fed press, release or key release takes
+	/// effect at the start of a frame of its own, in the order fed. A touch is the mouse's button 0.
 	/// </summary>
 	public static class Input
 	{
@@ -247,6 +247,12 @@ namespace UnityEngine
 		public static void FeedRelease(Vector2 screenPoint)
 		{
 			fed.Enqueue(() => { mousePosition = screenPoint; mouseHeld = false; mouseUp = true; });
+		}
+
+		/// <summary>A key comes up; GetKeyUp answers true for it during that frame.</summary>
+		public static void FeedKeyRelease(KeyCode key)
+		{
+			fed.Enqueue(() => released.Add(key));
 		}
 
 		internal static void BeginFrame()

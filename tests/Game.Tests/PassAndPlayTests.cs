@@ -182,6 +182,25 @@ public class PassAndPlayTests : Fresh
 	}
 
 	[Fact]
+	public void ViewFromAGameOverOpenedByTheLeagueChangeScreenShowsTheHud()
+	{
+		gs = StartMatch();
+		// as GameOverController opens it for a demoted player
+		DemotionController demotion = ScreenManager.instance.AddScreen("UI_DemotionScreen", 0.3f).GetComponent<DemotionController>();
+		demotion.NewLeague = "Fluffy";
+		demotion.OldLeague = "Clever";
+		Engine.RunFrames(60);
+
+		Press(demotion, "Exit");
+		Engine.RunFrames(60);
+		Press(Screen<GameOverController>(), "View");
+		Engine.RunFrames(60);
+
+		Assert.Null(Screen<GameOverController>());
+		Assert.True(TopMenuController.instance.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void BoardInputIsIgnoredWhileTurnedOff()
 	{
 		gs = StartMatch();

@@ -49,7 +49,8 @@ public class StartTests : Fresh
 		ChooseTab("Profile");
 		shown(NavTab.NT_Profile);
 		Assert.Null(Object.FindObjectOfType<AchievementsButton>());
-		menu.BackToGamesTab();
+		Input.FeedKeyRelease(KeyCode.Escape);
+		Engine.RunFrames(2);
 		shown(NavTab.NT_Games);
 		ChooseTab("Profile");
 		shown(NavTab.NT_Profile);
