@@ -109,7 +109,6 @@ namespace UnityEngine
 			if (was != activeInHierarchy) Engine.ActiveChanged(this, !was);
 		}
 
-
 		internal Component AddComponentNoAwake(Type type)
 		{
 			Component c = (Component)Activator.CreateInstance(type, true);
@@ -289,7 +288,6 @@ namespace UnityEngine
 			object[] args = m.GetParameters().Length == 1 ? new object[] { value } : null;
 			return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, args));
 		}
-
 
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
 		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
