@@ -204,6 +204,12 @@ public class ActionManager
 				gs.popLastActionFromTimeline();	
 			}
 			gs.pushOntoTimeline(GameStateTimeline.CreateActionTimelineData(action));	
+			// The last undoable step is kept for undo; a commit point ends what can be undone.
+			if (action.isUndoable()) {
+				setAction(action);
+			} else {
+				clear();
+			}
 		}
 		
 		checkForEndGame(gs);
@@ -259,6 +265,7 @@ public class ActionManager
 		if (gs.isInCheckmateCondition())
 		{
 			Actions.ShowWinner(gs, gs.getCurrentPlayer());
+			return;
 		}
 		
 		// check if any player's base is dead
@@ -283,6 +290,7 @@ public class ActionManager
 				}
 				
 				Actions.ShowWinner(gs, winningPlayer);
+				return;
 			}
 		}
 	}

@@ -112,12 +112,15 @@ public class ActiveGameCell : MonoBehaviour
 
 		}
 
-		// The chat badge is only ever switched on here, never off, so a reused cell keeps its old
-		// badge.
+		// The chat badge is switched off for no unread chats, so a reused cell drops its old badge.
 		if(chatCount > 0)
 		{
 			chatIcon.SetActive(true);
 			chatLabel.text = chatCount.ToString();
+		}
+		else
+		{
+			chatIcon.SetActive(false);
 		}
 
 		mapLabel.text = mapName;

@@ -59,8 +59,8 @@ public class ChatButtonGameOver : MonoBehaviour
 		Transform t = chatBubble.transform;
 		chatLabel.text = "[b]"+count.ToString()+"[/b]";
 		t.localScale = Vector3.zero;
-		// The bubble starts at zero scale and pops in after a 1 second delay. It is never
-		// explicitly set active here.
+		// The bubble is shown again at zero scale and pops in after a 1 second delay.
+		chatBubble.SetActive(true);
 		Go.to(t, 0.3f, new GoTweenConfig().scale(1f).setEaseType(GoEaseType.BackOut).setDelay(1f));
 	}
 	

@@ -55,6 +55,7 @@ public class ChatButtonInGame : MonoBehaviour
 		chatLabel.text = "[b]"+count.ToString()+"[/b]";
 		// The scale is reset to zero before each pop-in, so repeated updates animate again.
 		t.localScale = Vector3.zero;
+		chatBubble.SetActive(true);
 		Go.to(t, 0.3f, new GoTweenConfig().scale(1f).setEaseType(GoEaseType.BackOut).setDelay(1f));
 	}
 

@@ -10,8 +10,7 @@ public class ConnectionRequiredMessage : MonoBehaviour {
 
 	// Use this for initialization
 	void Awake () {
-		// Always shows the Android text; iOSMsg is never read here.
-		label.text = androidMsg;
+		label.text = Application.platform == RuntimePlatform.IPhonePlayer ? iOSMsg : androidMsg;
 	}
 	
 	void Start () {

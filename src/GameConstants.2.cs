@@ -22,9 +22,9 @@ public partial class GameConstants : MonoBehaviour
     /// <summary>
     /// These three endpoints share one script and differ only in the op query parameter.
     /// </summary>
-    public static String URL_BATTLE_RESULTS = "http://www.game-server.example/iphone.php?op=battleresults";
-    public static String URL_CREATE_ACCOUNT = "http://www.game-server.example/iphone.php?op=create_account";
-    public static String URL_CHANGE_ALIAS = "http://www.game-server.example/iphone.php?op=change_alias";
+    public static String URL_BATTLE_RESULTS = "https://www.game-server.example/iphone.php?op=battleresults";
+    public static String URL_CREATE_ACCOUNT = "https://www.game-server.example/iphone.php?op=create_account";
+    public static String URL_CHANGE_ALIAS = "https://www.game-server.example/iphone.php?op=change_alias";
     public static String URL_GET_NEWS = "http://game-server.example/ufo/iphone/news_headline.php";
     public static String URL_GET_STATS = "http://game-server.example/ufo/iphone/stats.php";
 

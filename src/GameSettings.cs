@@ -78,10 +78,13 @@ public class GameSettings
 				}
 			}
 
-			// Once a side runs out, player stays null here; Remove(null) removes nothing, so the
+			// Once a side runs out, player stays null here and that side's turn is skipped; the
 			// loop does not end while other sides still have players.
-			_orderedPlayerList.Add(player);
-			_unorderedPlayerList.Remove(player);
+			if (player != null)
+			{
+				_orderedPlayerList.Add(player);
+				_unorderedPlayerList.Remove(player);
+			}
 
 			sideIndex++;
 			if (sideIndex >= teamSides.Count)

@@ -641,7 +641,7 @@ public class GameState
 			Player p = _players[j];
 			// A base can be hit only by a player on a different team from the base's owner. A type
 			// that maps to no base returns false.
-			if (p.owner == hittingPlayer)
+			if (p.owner == hittingPlayer && realBase != null)
 			{
 				Player baseO = getBaseOwner(realBase);
 				if (baseO != null)
@@ -964,7 +964,10 @@ public class GameState
 	public void sendHealthMessageUpdateOut(int pawnID)
 	{
 		Pawn p = getPawnWithID(pawnID);
-		OnHealthChanged(p.health, p.health, false, p.identifier);
+		if (OnHealthChanged != null)
+		{
+			OnHealthChanged(p.health, p.health, false, p.identifier);
+		}
 	}
 	public void addBuffToPawn(int buffToAdd, int pawnID)
 	{
@@ -1009,7 +1012,10 @@ public class GameState
     {
         TileInstance tile = _tiles[i, j];
         tile.logicalType = newType;
-        OnCapturePointsChanged(i, j, newType);
+        if (OnCapturePointsChanged != null)
+        {
+            OnCapturePointsChanged(i, j, newType);
+        }
     }
     public void addHPToBase(int hpToAdd, PlayerIdentifier baseOwner)
 	{

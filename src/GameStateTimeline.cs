@@ -261,8 +261,9 @@ public class GameStateTimeline
         // if trimTimeline == true - then we stop at the most recent State and only return Actions prior to that point
         int startIndex = 0;
 
-        // The loop below stops before startIndex. With trimming, that is the most recent State.
-        startIndex = _timeline.Count - 1;
+        // The loop below stops before startIndex: the end of the timeline or, with trimming, the
+        // most recent State.
+        startIndex = _timeline.Count;
         if (trimTimeline == true)
         {
             for (int i = _timeline.Count - 1; i >= 0; --i)

@@ -28,6 +28,7 @@ public static class GameStateUtil
 	
 	static string g_rollBackKey = string.Empty;
 	static string g_rollBackState = string.Empty;
+	static bool g_rollBackIsLocal = false;
 	
 	static bool g_savingLocalGame = false;
 
@@ -424,12 +425,14 @@ public static class GameStateUtil
 		// before a newer SaveGameStateToDisk overwrites the staging.
 		g_rollBackKey = g_gameStateKey;
 		g_rollBackState = g_gameStateToSave;
+		g_rollBackIsLocal = g_savingLocalGame;
 	}
 
 	public static void ApplyRollbackGameState()
 	{
 		g_gameStateKey = g_rollBackKey;
 		g_gameStateToSave = g_rollBackState;
+		g_savingLocalGame = g_rollBackIsLocal;
 		// The write is dispatched through the task distributor rather than run inline here.
 		UnityThreadHelper.TaskDistributor.Dispatch(FinalizeGameStateToDisk);
 	}
@@ -438,6 +441,7 @@ public static class GameStateUtil
 	{
 		g_rollBackKey = string.Empty;
 		g_rollBackState = string.Empty;
+		g_rollBackIsLocal = false;
 	}
 
 
@@ -828,13 +832,14 @@ public static class GameStateUtil
 					sorted.Add(m);
 
 					// Rooms lacking "isLocal" are treated as online here.
+					bool isLocalGame = false;
 					if(m.ContainsKey("isLocal"))
 					{
-						bool isLocalGame = ((int)m["isLocal"] == 1);
-						if(!isLocalGame)
-						{
-							turnCount++;
-						}
+						isLocalGame = ((int)m["isLocal"] == 1);
+					}
+					if(!isLocalGame)
+					{
+						turnCount++;
 					}
 				}
 				continue;

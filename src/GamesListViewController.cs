@@ -37,11 +37,19 @@ public class GamesListViewController : MonoBehaviour
     bool _isFetchingReplays = false;
 
     /// <summary>
-    /// These listeners are added in Awake and removed only in OnDestroy, so the replay flags keep
-    /// updating while this object is disabled.
+    /// The flags start clear here, before the first OnEnable sets them. These listeners are added
+    /// in Awake and removed only in OnDestroy, so the replay flags keep updating while this object
+    /// is disabled.
     /// </summary>
     void Awake()
     {
+        _isFetchingReplays = false;
+
+        _noGamesActive = false;
+        _showGCLogin = false;
+        _isLoadingGame = false;
+        _versionMisMatched = false;
+
         Messenger.AddListener("setWillFetchReplay", new Callback(setWillFetchReplay));
         Messenger.AddListener("clearFetchingReplay", new Callback(clearFetchingReplay));
     }
@@ -52,12 +60,6 @@ public class GamesListViewController : MonoBehaviour
     void Start()
     {
         _setup = GetComponent<GameSetupController>();
-        _isFetchingReplays = false;
-
-        _noGamesActive = false;
-        _showGCLogin = false;
-        _isLoadingGame = false;
-        _versionMisMatched = false;
 
         // Keeps a non-null list, so that ReloadData can read Count before the first turn list
         // arrives.
@@ -431,10 +433,11 @@ public class GamesListViewController : MonoBehaviour
 
         CoreUtil.SetAppBadgeNumber(CoreUtil.GetAppBadgeNumber() - 1);
 
-        // The room is moved to the end of the data list. Every later room shifts down one index,
-        // which is why the cells are reindexed.
+        // The room and its cell are moved to the end of the data list and the grid. Every later
+        // room shifts down one index, which is why the cells are reindexed.
         _gameListData.RemoveAt(i);
         _gameListData.Add(roomObj);
+        cell.transform.SetAsLastSibling();
 
         UpdateActiveCell(cell.gameObject, roomObj, _gameListData.Count-1);
 
@@ -564,7 +567,7 @@ public class GamesListViewController : MonoBehaviour
         ProxyObject room = _gameListData[index] as ProxyObject;
         ProxyObject gameState = ((string)room["turnData"]).ToJSONValue() as ProxyObject;
 
-        bool isinvited = (int)room["isInvited"] == 1;
+        bool isinvited = room.ContainsKey("isInvited") && (int)room["isInvited"] == 1;
         if (isinvited)
         {
             //accepted...

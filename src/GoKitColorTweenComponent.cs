@@ -57,7 +57,7 @@ public class GoKitColorTweenComponent : MonoBehaviour
             MeshRenderer renderer = GetComponent<MeshRenderer>();
             // Renderer.material makes a per-object material instance, so shared materials are not
             // recoloured.
-            target = renderer.material;
+            target = renderer != null ? renderer.material : null;
             if(target == null)
             Debug.Log("wtf");
             isMaterial = true;

@@ -46,6 +46,10 @@ public class GoKitFillSpriteTransitionComponent : WidgetBaseTransition
 		inConfig.startPaused();
 		inConfig.setEaseType(inCurve);
 		inConfig.addTweenProperty(inPropList);
+		if (timeScaleIndependent)
+		{
+			inConfig.setUpdateType(GoUpdateType.TimeScaleIndependentUpdate);
+		}
 		_inTween = new GoTween( this, inTime, inConfig );
 		_inTween.autoRemoveOnComplete = false;
 
@@ -55,6 +59,10 @@ public class GoKitFillSpriteTransitionComponent : WidgetBaseTransition
 		outConfig.startPaused();
 		outConfig.setEaseType(outCurve);
 		outConfig.addTweenProperty(outPropList);
+		if (timeScaleIndependent)
+		{
+			outConfig.setUpdateType(GoUpdateType.TimeScaleIndependentUpdate);
+		}
 		_outTween = new GoTween(this, outTime, outConfig);
 		_outTween.autoRemoveOnComplete = false;
 

@@ -34,7 +34,7 @@ public class HighlightEnemyBases : MonoBehaviour {
 			// Per-iteration copy, so each completion callback destroys its own ring.
 			var localCircle = circle;
 			if (circle == null) {
-				return;
+				continue;
 			}
 			Go.to(circle.transform, 0.4f, new GoTweenConfig()
 			      .scale(1.2f)
@@ -91,7 +91,7 @@ public class HighlightEnemyBases : MonoBehaviour {
 		}
 
 		// Center screen on centroid of these tiles
-		if (!DeviceInfo.IsOniPad) {
+		if (!DeviceInfo.IsOniPad && tileList.Count > 0) {
 			// The camera target is the average world position of the collected tiles. Its z is
 			// replaced by the camera's z, so only x and y move.
 			Vector3 center = Vector3.zero;

@@ -56,14 +56,14 @@ public class InviteSetupController : MonoBehaviour {
 
 
 	/// <summary>
-	/// Only the exact string "2v2" reads the 2v2 chooser. Any other value, including null, reads
-	/// the 1v1 chooser.
+	/// Only a league "2v2" invite, the one that shows the 2v2 view, reads the 2v2 chooser. Any
+	/// other invite, including a null type, reads the 1v1 chooser.
 	/// </summary>
 	public string Race {
 		get {
 			if (_gameType == "1v1") {
 				return GameDataFunctions.GetRaceToString((TeamRace)raceChooser1v1.CurrentRace);	
-			} else if (_gameType == "2v2") {
+			} else if (_gameType == "2v2" && _isLeagueGame) {
 				return GameDataFunctions.GetRaceToString((TeamRace)raceChooser2v2.CurrentRace);	
 			}
 			return GameDataFunctions.GetRaceToString((TeamRace)raceChooser1v1.CurrentRace);

@@ -185,12 +185,12 @@ public class LeagueBoardController : MonoBehaviour {
 	}
 	
 	void updateHeader() {
+		divisionNameText.text = string.Format("[b]{0}[/b]", _divisionName);
 		if (string.IsNullOrEmpty(_leagueHeader)) {
 			leagueHeaderImage.color = Color.black;
 			return;
 		}
 		leagueHeaderImage.spriteName = _leagueHeader;
-		divisionNameText.text = string.Format("[b]{0}[/b]", _divisionName);
 		Go.to(leagueHeaderImage, 0.4f, new GoTweenConfig().colorProp("color", Color.white));
 	}
 	

@@ -17,7 +17,7 @@ public class NGUIResolutionSetup : MonoBehaviour {
 
 	private void Awake()
 	{
-		if (sdAtlasses.Length != hdretAtlasses.Length && sdFonts.Length != udFonts.Length)
+		if (sdAtlasses.Length != hdretAtlasses.Length || sdFonts.Length != udFonts.Length)
 		{
 			Debug.LogError("Low res and high res atlasses do not fit!");
 			return;

@@ -143,8 +143,7 @@ public class OutwittersLocalUser : IUserProfile, ILocalUser
                     if (success)
                     {
                         ProxyObject o = response.Response.ToJSONValue() as ProxyObject;
-                        // A successful response that does not parse to an object never invokes the
-                        // callback.
+                        // A successful response that does not parse to an object fails the recovery.
                         if (o != null)
                         {
                             if (o.ContainsKey("playerName"))
@@ -167,6 +166,10 @@ public class OutwittersLocalUser : IUserProfile, ILocalUser
                                     callback(false);
                                 }
                             }
+                        }
+                        else if (callback != null)
+                        {
+                            callback(false);
                         }
                     }
                     else

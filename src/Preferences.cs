@@ -775,11 +775,12 @@ public static class Preferences
 	}
 
 	/// <summary>
-	/// Unlike the other getters, this applies no default for a missing key.
+	/// A missing key reads as false.
 	/// </summary>
 	public static bool IsFirstRunFromCrash()
 	{
-		return (bool)GetPreferenceValue( kFirstRunCrashKey );
+		Variant val = GetPreferenceValue( kFirstRunCrashKey );
+		return val != null && (bool)val;
 	}
 
 	/// <summary>

@@ -90,7 +90,7 @@ public class ReviewRequestPlugin
 		{
 			return false;
 		}
-		return false;
+		return true;
 	}
 	
 	private static void _AskForAndroidReview()

@@ -31,10 +31,12 @@ public class TimeManager {
 		instance._Pause();
 	}
 	/// <summary>
-	/// Saves the current scale so Unpause can restore it.
+	/// Saves the current scale so Unpause can restore it; a second Pause keeps the saved one.
 	/// </summary>
 	private void _Pause() {
-		_pausedTimeScale = _gameTimeScale;
+		if (!isPaused) {
+			_pausedTimeScale = _gameTimeScale;
+		}
 		_gameTimeScale = 0;
 		Time.timeScale = 0;
 	}

@@ -50,6 +50,9 @@ public class TimerManager : IService, IUpdateableService
 	
 	private double _currentDelta;
 	
+	// when the last update ran, so a resume can count the time spent in the background
+	private System.DateTime _lastUpdateTime;
+	
 
 
 	/// <summary>
@@ -70,6 +73,8 @@ public class TimerManager : IService, IUpdateableService
 		_gameTimeSpeed = 1.0;
 		
 		_currentDelta = 0;
+		
+		_lastUpdateTime = System.DateTime.UtcNow;
 		
 
 	}
@@ -128,14 +133,17 @@ public class TimerManager : IService, IUpdateableService
 	/// </summary>
 	public void update(  )
 	{
-		double deltaTime = TimeManager.deltaTime;
+		// Real time is not scaled by the game's time scale or pause.
+		double deltaTime = RealTime.deltaTime;
 		
 		_currentRealTime += deltaTime;
 		
 		// calculate the current game time
-		_currentGameTime += deltaTime * _gameTimeSpeed;
+		_currentGameTime += getDeltaGameTime();
 		
 		_currentDelta = deltaTime;
+		
+		_lastUpdateTime = System.DateTime.UtcNow;
 		
 		
 		// List of timers that will be destroyed
@@ -230,15 +238,16 @@ public class TimerManager : IService, IUpdateableService
 	/// </summary>
 	public void onResumeFromBackground()
 	{
-		// Only opted-in real timers are advanced here, by the delta stored at the last update.
+		// Only opted-in real timers are advanced here, by the time since the last update.
 		// Game timers are not touched.
+		double backgroundTime = (System.DateTime.UtcNow - _lastUpdateTime).TotalSeconds;
 		for( int i = 0 ; i < _realTimers.Count; i++ )
 		{
 			Timer ti = _realTimers[i];
 			
 			if( ti.isIncludingBackgroundTime() )
 			{
-				ti.update( getDeltaRealTime() );
+				ti.update( backgroundTime );
 			}
 		}
 	}

@@ -216,8 +216,8 @@ public class TurnListCacheService : IService, IUpdateableService {
     }
 
     /// <summary>
-    /// Rebuilds _roomList from a server reply plus local saves. A failed, empty or unparsable reply
-    /// drops the cache instead.
+    /// Rebuilds _roomList from a server reply plus local saves. A failed reply drops the cache
+    /// instead; an empty or unparsable one drops it and lists the local saves only.
     /// </summary>
     private void buildTurnList (bool success, string response) {
         bool isOutdated = false;
@@ -225,10 +225,14 @@ public class TurnListCacheService : IService, IUpdateableService {
             Variant obj = response.ToJSONValue();
             if (obj == null || string.IsNullOrEmpty(response)) {
                 forceRefresh();
+                buildTurnList(true, "{\"rooms\":[]}");
                 return;
             }
 
             TinyJSON.ProxyArray rooms = obj["rooms"] as TinyJSON.ProxyArray;
+            if (rooms == null) {
+                rooms = new TinyJSON.ProxyArray();
+            }
             // An outdated client is signalled by no rooms plus this error. Local saves are then
             // not merged either.
             if (rooms.Count == 0 && obj.ContainsKey("error")) {
@@ -257,10 +261,6 @@ public class TurnListCacheService : IService, IUpdateableService {
                     game["lastMove"] = new TinyJSON.ProxyString(timestampWithMilliseconds);
                     game["isLocal"] = new TinyJSON.ProxyNumber(0);
                 }
-            }
-
-            if (rooms == null) {
-                rooms = new TinyJSON.ProxyArray();
             }
 
             if (!isOutdated) {

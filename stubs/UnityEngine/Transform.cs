@@ -31,6 +31,7 @@ namespace UnityEngine
 
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 		public Transform GetChild(int index) { return children[index]; }
+		public void SetAsLastSibling() { SetParent(parentTransform, false); }
 		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
 		/// <summary>A child by name, or a descendant by a path such as "Child/Grandchild".</summary>

@@ -22,6 +22,14 @@ public class ActionTests : Fresh
 		GameState gs = Match.Begin();
 		Assert.Equal(5, gs.getCurrentPlayer().actionPoints);
 
+		// A spawn can be undone: the unit goes, and the wits and the spawn point come back.
+		Match.Do(gs, "SelectSpawnTileAction", "\"ix\":1,\"iy\":1");
+		Match.Do(gs, "SpawnUnitAction", "\"color\":" + (int)TeamColor.TC_BLUE + ",\"role\":" + (int)PawnClass.PC_SOLDIER);
+		ActionManager.instance.undo(gs);
+		Assert.Null(gs.getPawnAtPosition(1, 1));
+		Assert.Equal(5, gs.getCurrentPlayer().actionPoints);
+		Assert.False(gs.isSpawnPointUsed(1, 1));
+
 		Match.Do(gs, "SelectSpawnTileAction", "\"ix\":1,\"iy\":1");
 		Match.Do(gs, "SpawnUnitAction", "\"color\":" + (int)TeamColor.TC_BLUE + ",\"role\":" + (int)PawnClass.PC_SOLDIER);
 
