@@ -9,6 +9,36 @@ public class OnlineTests : Served
 {
 	GameSetupController setup;
 	GameObject spinner;
+	System.Net.HttpListener fixedReply;
+
+	/// <summary>The server's address now answers every request with the same body.</summary>
+	void ServerAnswers(string body)
+	{
+		server.Dispose();
+		fixedReply = new System.Net.HttpListener();
+		fixedReply.Prefixes.Add(server.Url + "/");
+		fixedReply.Start();
+		new System.Threading.Thread(() =>
+		{
+			try
+			{
+				for (byte[] bytes = System.Text.Encoding.UTF8.GetBytes(body); ; )
+				{
+					System.Net.HttpListenerContext context = fixedReply.GetContext();
+					context.Response.ContentLength64 = bytes.Length;
+					context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+					context.Response.Close();
+				}
+			}
+			catch (Exception) { }
+		}) { IsBackground = true }.Start();
+	}
+
+	protected override void Close()
+	{
+		if (fixedReply != null) fixedReply.Close();
+		base.Close();
+	}
 
 	/// <summary>The player's own phone started up to the games list, signed in (a first start logs in with the name).</summary>
 	void As(string name)
@@ -103,13 +133,19 @@ public class OnlineTests : Served
 		return Search("Random");
 	}
 
-	/// <summary>Ann invites Ben to a friendly 1v1 on the first map and plays her first turn.</summary>
-	void Invite()
+	/// <summary>Ann invites Ben to a friendly game on the first map and plays her first turn; a 2v2 has Cat as her partner and Dan with Ben.</summary>
+	void Invite(bool twoVsTwo = false)
 	{
 		As("Ben");
 		As("Ann");
 		GameObject friendly = NewGame(setup, "Friendly", "FriendlyCreate");
 		Press(friendly.transform, "Race");
+		friendly.transform.Find("Toggle1v1").GetComponent<UIToggle>().value = !twoVsTwo;
+		if (twoVsTwo)
+		{
+			friendly.transform.Find("Partner").GetComponent<PlayerSlotData>().SetPlayer("g-Cat", "Cat");
+			friendly.transform.Find("Opponent2").GetComponent<PlayerSlotData>().SetPlayer("g-Dan", "Dan");
+		}
 		friendly.transform.Find("Opponent").GetComponent<PlayerSlotData>().SetPlayer("g-Ben", "Ben");
 		Press(friendly.transform, "Next");
 		MapSelectController maps = UnityEngine.Object.FindObjectOfType<MapSelectController>();
@@ -120,13 +156,15 @@ public class OnlineTests : Served
 		As("Ben");
 	}
 
-	[Fact]
-	public void AFriendlyGameIsListedToTheInvitedPlayerWhoJoinsItWithTheRaceTheyPick()
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void AFriendlyGameIsListedToTheInvitedPlayerWhoJoinsItWithTheRaceTheyPick(bool twoVsTwo)
 	{
-		Invite();
+		Invite(twoVsTwo);
 		ActiveGameCell cell = Cell();
 		Assert.Equal(GameStatus.GS_Invited, cell.status);
-		Assert.Equal(new[] { "Ann", "Ben" }, cell.playerNames);
+		Assert.Equal(twoVsTwo ? new[] { "Ann", "Ben", "Cat", "Dan" } : new[] { "Ann", "Ben" }, cell.playerNames);
 
 		Press(cell, "BG");
 		InviteSetupController invite = UnityEngine.Object.FindObjectOfType<InviteSetupController>();
@@ -256,6 +294,38 @@ public class OnlineTests : Served
 		Until(() => Screen<LeagueBoardController>() != null && Screen<LeagueBoardController>().tableView.GetChildList().Count == 2);
 		LeaderboardCell first = Screen<LeagueBoardController>().tableView.GetChildList()[0].GetComponent<LeaderboardCell>();
 		Assert.Equal(("[b]Ann[/b]", "[b]25[/b]"), (first.player1Label.text, first.pointsLabel.text));
+	}
+
+	[Fact]
+	public void AClosedWonGameGoesToTheEndOfTheListAndTheGameAboveItOpensFromItsRow()
+	{
+		Paired();
+		GiveUp();
+		Until(() => Screen<GameOverController>() != null);
+		As("Ann");
+		Search("Random");
+		EndTurn();
+		Func<ActiveGameCell[]> cells = () => setup.GetComponent<GamesListViewController>().listGridContainer.GetChildList().Select(t => t.GetComponent<ActiveGameCell>()).ToArray();
+		Relisted(() => cells().Length == 2 && cells()[0] != null && cells()[0].status == GameStatus.GS_YouWin);
+		ActiveGameCell waiting = cells()[1];
+
+		Press(cells()[0], "Status/GS_YouWin/Close");
+		Assert.Equal(GameStatus.GS_YouWinOld, cells()[1].status);
+		Press(waiting, "BG");
+		Assert.Equal(waiting.roomKey, Loaded().getOnlineRoomKey());
+	}
+
+	[Theory]
+	[InlineData("{\"error\":\"version mis-match\"}", true)]
+	[InlineData("", false)]
+	public void AGamesListReplyWithNoRoomsShowsTheVersionMismatchOrTheNoGamesCell(string reply, bool mismatch)
+	{
+		As("Ann");
+		Search("Random");
+		EndTurn();
+		ServerAnswers(reply);
+		Relisted(() => !spinner.activeSelf && UnityEngine.Object.FindObjectOfType<ActiveGameCell>() == null
+			&& UnityEngine.Object.FindObjectOfType<VersionMismatchCell>() != null && UnityEngine.Object.FindObjectOfType<VersionMismatchCell>().isVersionMisMatch == mismatch);
 	}
 
 	[Fact]
