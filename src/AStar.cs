@@ -75,8 +75,7 @@ public class AStar
 		// An excluded destination can never be entered, so the search is skipped.
 		if(!isValidTileType(endTile.logicalType))
 		{
-			List<TileInstance> rempty = new List<TileInstance>();
-			return rempty;
+			return new List<TileInstance>();
 		}
 		
 		ANode startNode = new ANode(startTile, null);
@@ -161,8 +160,8 @@ public class AStar
 		
 		//remove invalid tiles
 		List<TileInstance> toRemove = new List<TileInstance>();
-		int eee = childrenTiles.Count;
-		for(int  kk = 0; kk < eee; kk++)
+		int childCount = childrenTiles.Count;
+		for(int  kk = 0; kk < childCount; kk++)
 		{
 			TileInstance cur = childrenTiles[kk];
 			// Enemy-occupied tiles are removed before the closed check. They are never queued, so

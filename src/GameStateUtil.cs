@@ -206,8 +206,7 @@ public static class GameStateUtil
 
 		stateMap.Add("gameState", gameMap); 
 
-		string gs_stateStr = TinyJSON.JSON.Dump(stateMap, false);
-		return gs_stateStr;
+		return TinyJSON.JSON.Dump(stateMap, false);
 	}
 
 	/// <summary>
@@ -456,8 +455,7 @@ public static class GameStateUtil
 			return null;
 		}
 		string gameSaveData = EncryptionUtil.DecryptFile(filename);
-		Variant localGameSaves = TinyJSON.JSON.Load(gameSaveData);
-		return localGameSaves;
+		return TinyJSON.JSON.Load(gameSaveData);
 	}
 	
 	private static object saveFileLocker = new object();
@@ -616,8 +614,7 @@ public static class GameStateUtil
 		}
 
 		//find the room
-		string lkString = gs.getLocalKey();
-		string lk = lkString;
+		string lk = gs.getLocalKey();
 
 		ProxyObject localGames = localGameSaves["localGames_keys_dict"] as ProxyObject;
 		if(localGames == null)

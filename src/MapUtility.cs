@@ -32,8 +32,7 @@ public static class MapUtility
 				mapsToChooseFrom.Add (mapFilename);
 			}
 		}
-		string randomFilename = mapsToChooseFrom[UnityEngine.Random.Range(0, mapsToChooseFrom.Count)];
-		return randomFilename;
+		return mapsToChooseFrom[UnityEngine.Random.Range(0, mapsToChooseFrom.Count)];
 	}
 
 	public static ProxyArray GetMapListForGameType(string gameType)

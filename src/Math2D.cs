@@ -54,8 +54,8 @@ public static class Math2D
 			pointToLine = pointToLine.Perpendicular();
 			pointToLine.Normalize();
 			Vector2 pointToStart = startPoint - point;
-			float crossPoduct = Math.Abs(Vector2.Dot(pointToLine, pointToStart));
-			return crossPoduct * crossPoduct;
+			float distance = Math.Abs(Vector2.Dot(pointToLine, pointToStart));
+			return distance * distance;
 		}
 		else
 		{

@@ -103,8 +103,7 @@ public class RetractThornAction : IAction
 		int mobiI = _desti;
 		int mobiJ = _destj;
 		
-		bool state = gs.isTileVisible ( mobiI, mobiJ );
-		return state;
+		return gs.isTileVisible ( mobiI, mobiJ );
 	}
 	public void getFocalPoint(GameState gs, out int ix, out int iy) 
 	{

@@ -153,8 +153,7 @@ public class RootBrambleAction : IAction
 		int iy;
 		gs.getPawnPosition(_pawnID, out ix, out iy);
 
-		bool visible = gs.isTileVisible(ix,iy);
-		return visible;
+		return gs.isTileVisible(ix,iy);
 	}
 	
 	public void getFocalPoint(GameState gs, out int ix, out int iy)
