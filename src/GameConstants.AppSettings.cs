@@ -30,8 +30,8 @@ public partial class GameConstants : MonoBehaviour
 
     public static String let_us_know_what_you_think_url = "https://support.google.com/googleplay/android-developer/?notice=ads";
 
-	private static String MmetaValueSeperator_Win = "?=&()*";
-	private static String MmetaValueSeperator_Mac = "!@#$%^&*()_-+";
+	private static String MetaValueSeparator_Win = "?=&()*";
+	private static String MetaValueSeparator_Mac = "!@#$%^&*()_-+";
 	
 	private static string win_chrome_path = @"C:\Program Files (x86)\Google\Chrome\Application\chrome.exe";
 	
