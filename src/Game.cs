@@ -19,8 +19,8 @@ public class Game
 
 		}
 
-		GameObject hexxx = GameObject.FindGameObjectWithTag ("HexView");
-		GameObject.Destroy(hexxx);
+		GameObject hexView = GameObject.FindGameObjectWithTag ("HexView");
+		GameObject.Destroy(hexView);
 
 
 		GameObject[] hqs = GameObject.FindGameObjectsWithTag("HeadQuarters");

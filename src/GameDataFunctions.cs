@@ -777,8 +777,8 @@ public class GameDataFunctions
         return false;
     }
 
-    // Given a pawns class, determines if they are a special unity unit.
-    public static bool IsPawnSpecialUnity(PawnClass role)
+    // Given a pawns class, determines if they are a special unit.
+    public static bool IsPawnSpecialUnit(PawnClass role)
     {
         // Bramble is not counted here, although GetCostOfUnit charges it the special price.
         if (role == PawnClass.PC_BOMBSHELL || role == PawnClass.PC_SCRAMBLER || role == PawnClass.PC_MOBI)

@@ -390,8 +390,7 @@ public class GamesListViewController : MonoBehaviour
 
     GameObject ShowNoGames()
     {
-        GameObject go = AddToList(noGamesPrefab);
-        return go;
+        return AddToList(noGamesPrefab);
     }
 
     GameObject ShowMisMatch()
@@ -404,8 +403,7 @@ public class GamesListViewController : MonoBehaviour
 
     GameObject ShowGCLogin()
     {
-        GameObject go = AddToList(gcRequiredPrefab);
-        return go;
+        return AddToList(gcRequiredPrefab);
     }
 
     /// <summary>

@@ -461,8 +461,7 @@ public static class Preferences
 		ProxyObject prefs = g_prefs;
 		if ( prefs != null && prefs.ContainsKey( "musicVolume" ) )
 		{
-			float vol = (float)prefs["musicVolume"];
-			return vol;
+			return (float)prefs["musicVolume"];
 		}
 		return 1.0f;
 	}
@@ -472,8 +471,7 @@ public static class Preferences
 		ProxyObject prefs = g_prefs;
 		if ( prefs != null && prefs.ContainsKey( "sfxVolume" ) )
 		{
-			float vol = (float)prefs["sfxVolume"];
-			return vol;
+			return (float)prefs["sfxVolume"];
 		}
 		return 1.0f;
 	}

@@ -454,8 +454,7 @@ public class TopMenuController : MonoBehaviour {
 		
 		Vector3 pos = HexViewComponent.instance.getWorldPositionOfTileIndex(dRow, dCol);
 		// The popup is placed in UI space, so the tile's world position is converted.
-		Vector3 uiPos = UICameraHelper.WorldToUISpace(pos);
-		return uiPos;
+		return UICameraHelper.WorldToUISpace(pos);
 	}
 	
 	public void updateWitAmount(int value)
