@@ -90,8 +90,7 @@ public class BaseQuadViewController : MonoBehaviour
 		string team = GameDataFunctions.GetRaceToString(teamRace);
 		string selectedBase = _selectedBase.ToString();
 		// The sprite name is race, base number and colour, for example "<race>_2_r".
-		string t_c = team + "_" + selectedBase + "_" + _color;
-		return t_c;
+		return team + "_" + selectedBase + "_" + _color;
 	}
 
 	void loadBaseImage(string baseGraphic)

@@ -320,9 +320,7 @@ public class ScreenManager : MonoBehaviour {
 
 		if(prefab)
 		{
-			GameObject gameObj = Instantiate(prefab) as GameObject;
-			
-			return gameObj;
+			return Instantiate(prefab) as GameObject;
 		}
 		
 		return null;
@@ -336,9 +334,7 @@ public class ScreenManager : MonoBehaviour {
 		
 		if(prefab)
 		{
-			GameObject gameObj = Instantiate(prefab) as GameObject;
-			
-			return gameObj;
+			return Instantiate(prefab) as GameObject;
 		}
 		
 		return null;

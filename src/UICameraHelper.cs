@@ -22,9 +22,6 @@ public class UICameraHelper : MonoBehaviour
         Vector3 ViewportPosition = Camera.main.WorldToViewportPoint(worldPos);
         GameObject ui = GameObject.FindGameObjectWithTag("UICamera");
         Camera uiCam = ui.GetComponent<Camera>();
-        Vector3 CanvasScreenPosition = uiCam.ViewportToWorldPoint(ViewportPosition);
-        
-        
-        return CanvasScreenPosition;
+        return uiCam.ViewportToWorldPoint(ViewportPosition);
     }// WorldToUISpace
 }
