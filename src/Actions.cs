@@ -18,9 +18,8 @@ public static class Actions
 
 		GameObject[] allDragOverlays = GameObject.FindGameObjectsWithTag("DragOverlay");
 
-		foreach(GameObject go in  allDragOverlays)
+		foreach(GameObject drag in  allDragOverlays)
 		{
-			var drag = go;
 			drag.transform.localScale = Vector3.one;
 			Go.to( drag.transform, 0.3f,
 			      new GoTweenConfig()
@@ -64,8 +63,8 @@ public static class Actions
 				newScreen = ScreenManager.instance.AddScreen("UI_SendTurn");
 			}
 
-			SendTurnController propController = newScreen.GetComponent<SendTurnController>();
-			propController.Initialize(gs);
+			SendTurnController sendTurnController = newScreen.GetComponent<SendTurnController>();
+			sendTurnController.Initialize(gs);
 
 			if( TopMenuController.instance != null)
 			{

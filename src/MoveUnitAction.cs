@@ -108,8 +108,8 @@ public class MoveUnitAction : IAction
 		if (end0hit && !Preferences.IsTutorialComplete(Preferences.kFlagTutorial) 	&& !gs.isInReplay())
 		{
 			GameObject screen = ScreenManager.instance.AddScreen("UI_TutorialCap");
-			TutorialController propController = screen.GetComponent<TutorialController>();
-			propController.setTileOfInterest( _desti, _destj );
+			TutorialController tutorialController = screen.GetComponent<TutorialController>();
+			tutorialController.setTileOfInterest( _desti, _destj );
 		}
 
 		gs.clearContext();
