@@ -22,11 +22,11 @@ public class ChatButtonGameOver : MonoBehaviour
 	void OnUpdateChatCount()
 	{
 		//Called from notification center on device
-		GameOverController tm = NGUITools.FindInParents<GameOverController>(this.gameObject);
+		GameOverController gameOver = NGUITools.FindInParents<GameOverController>(this.gameObject);
 		
-		if(tm != null)
+		if(gameOver != null)
 		{
-			int count = tm.getUnreadChatCount();
+			int count = gameOver.getUnreadChatCount();
 			if(count > 0 )
 			{
 				ShowBubble(count);
@@ -37,7 +37,7 @@ public class ChatButtonGameOver : MonoBehaviour
 			}
 
 			// Offline games have no chat, so the button hides itself after the count is applied.
-			if(!tm.isOnlineGame()){
+			if(!gameOver.isOnlineGame()){
 				OnGoOffline();
 			}
 		}
